@@ -11,7 +11,10 @@ namespace SelbeRix.Analytics
 	{
 			start = 1,
 			restart	= 2,
-			mContinue = 3
+			mContinue = 3,
+			Rechallenge = 4,
+			RechallengeFail = 5,
+			TransitionFail = 6
 	}
 	
 	/// <summary>
@@ -23,7 +26,8 @@ namespace SelbeRix.Analytics
 			pass = 1,
 			restart	= 2,
 			homePlay = 3,
-			homeFail = 4
+			homeFail = 4,
+			LevelEndType2 = 5
 	}
 	
 	/// <summary>

@@ -23,7 +23,9 @@ namespace SelbeRix.Common
 			count = 6,
 			source = 7,
 			itemId = 8,
-			notifyId = 9
+			notifyId = 9,
+			maxLevelId = 10,
+			duration = 11
 	}
 
 	public enum FacebookFunc

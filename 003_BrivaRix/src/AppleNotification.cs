@@ -2,6 +2,7 @@ using UnityEngine;
 using BrivaRix.Common.ServiceLocator;
 using SelbeRix;
 using SelbeRix.App;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Notification hook that acts only on the appStore distribution channel.

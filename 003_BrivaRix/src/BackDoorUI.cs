@@ -6,6 +6,7 @@ using SelbeRix.Backdoor;
 using UnityEngine;
 using UnityEngine.UI;
 using BrivaRix.Common.Enum;
+using SelbeRix.Ads.CP;
 /// <summary>
 /// Tester panel. Login shows the command area only after the password matches.
 /// </summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Utils;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Chooses and caches level backgrounds, and decides whether each background reads as light or

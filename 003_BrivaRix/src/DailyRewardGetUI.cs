@@ -1,8 +1,10 @@
 using BrivaRix.Common.Enum;
+using BrivaRix.NorteFen.View;
 using BrivaRix.NorteFen.View.Data;
 using BrivaRix.UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 public class DailyRewardGetUI : UIWindowBase
 {

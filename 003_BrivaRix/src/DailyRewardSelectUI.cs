@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BrivaRix.HiBase.Common;
 using BrivaRix.Common.Enum;
-using BrivaRix.NorteFen.Common;
 using BrivaRix.NorteFen.View.Data;
 using BrivaRix.UIFramework;
 using DG.Tweening;
@@ -10,6 +9,7 @@ using SelbeRix.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 using BrivaRix.NorteFen.View;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Daily gift window: the player opens one of three boxes, then claims the prize either plainly or

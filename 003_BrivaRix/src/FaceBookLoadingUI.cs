@@ -1,17 +1,17 @@
 using BrivaRix.Common.Enum;
-using BrivaRix.NorteFen.Common;
 using BrivaRix.NorteFen.View;
 using BrivaRix.NorteFen.View.Data;
 using BrivaRix.UIFramework;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Social login window: connects and grants a one-time coin bonus, or asks to confirm a disconnect
 /// when already logged in.
 /// </summary>
-public class FacebookLoadingUI : UIWindowBase
+public class FaceBookLoadingUI : UIWindowBase
 {
     [SerializeField] private GameObject LoadingObj;
     [SerializeField] private GameObject LoadingStopUIObj;

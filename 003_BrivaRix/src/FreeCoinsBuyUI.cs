@@ -1,5 +1,4 @@
 using BrivaRix.Common.Enum;
-using BrivaRix.NorteFen.Common;
 using BrivaRix.UIFramework;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,6 +6,7 @@ using DG.Tweening;
 using System;
 using BrivaRix.NorteFen.View;
 using BrivaRix.NorteFen.View.Data;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Panel that grants coins after a rewarded video purchase and counts the coin label up to the new

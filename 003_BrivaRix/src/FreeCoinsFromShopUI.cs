@@ -9,6 +9,7 @@ using UnityEngine.Events;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using BrivaRix.UIFramework;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Shop pop-up that grants a fixed reward after a rewarded video; gold is counted up and flown to

@@ -8,6 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using BrivaRix.UIFramework;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Container window for turntable rewards; it shows exactly one child panel chosen by the reward

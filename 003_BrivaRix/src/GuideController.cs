@@ -11,6 +11,7 @@ using SelbeRix.BigLambda;
 using SelbeRix.Utils;
 using UnityEngine;
 using Newtonsoft.Json;
+using SelbeRix.Ads.CP;
 
 
 public class GuideController : Singleton<GuideController>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using SelbeRix;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Places cross-promotion ad items under this transform.

@@ -12,6 +12,7 @@ using HiQFramework;
 using SelbeRix.Ads;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// WinUI.

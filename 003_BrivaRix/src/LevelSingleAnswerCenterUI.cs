@@ -2,6 +2,7 @@ using BrivaRix.NorteFen.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 //单答案中间ui界面
 public class LevelSingleAnswerCenterUI : MonoBehaviour

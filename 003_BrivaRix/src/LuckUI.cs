@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 #if UNITY_EDITOR
 using Object = System.Object;
 #endif

@@ -1,6 +1,7 @@
 using BrivaRix.NorteFen.View;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 public class PackItem : MonoBehaviour
 {

@@ -8,6 +8,7 @@ using BrivaRix.CallaVik.Controller;
 using CallaVik.Data;
 using Newtonsoft.Json;
 using System;
+using SelbeRix.Ads.CP;
 
 public class PlayController : IPlayController
 {

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Lays out the word cards of the current and the round levels, moves the map to centre them, and

@@ -1,5 +1,6 @@
 using UnityEngine;
 using BrivaRix.NorteFen.Controller;
+using SelbeRix.Ads.CP;
 
 /// <summary> 游戏中音效控制类继承设置类 </summary>
 public class PlayViewAudioController : Singleton<PlayViewAudioController>

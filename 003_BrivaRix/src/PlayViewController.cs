@@ -7,6 +7,7 @@ using BrivaRix.NorteFen.View.Data;
 using System;
 using CallaVik.Data;
 using System.Collections.Generic;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// 游戏界面控制器

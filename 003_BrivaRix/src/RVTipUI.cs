@@ -12,6 +12,7 @@ using SelbeRix.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using BrivaRix.Analytics;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Pop-up offering the reward count from RVTipUIData for watching a rewarded video. The count is

@@ -9,6 +9,7 @@ using Screen = UnityEngine.Screen;
 using SelbeRix.App;
 using SelbeRix.Framework.Rest;
 using BrivaRix.Analytics;
+using SelbeRix.Ads.CP;
 
 /// <summary>
 /// Settings panel. It wires every button once in Start, mirrors SettingsUIData into toggle visuals,

@@ -6,7 +6,6 @@ using BrivaRix.NorteFen.View.Data;
 using BrivaRix.UIFramework;
 using SelbeRix.App;
 using SelbeRix.Utils;
-using LogoScripts;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -127,7 +126,7 @@ public class StartUI : UIWindowBase
                         effect.localScale = Vector3.one;
                         effect.localPosition = Vector3.zero;
                         effect.localRotation = Quaternion.identity;
-                        LogoScripts.ParticleLayerSet plset = bgEffect.GetComponent<LogoScripts.ParticleLayerSet>();
+                        ParticleLayerSet plset = bgEffect.GetComponent<ParticleLayerSet>();
                         if (plset != null)
                         {
                             // This aligns the particles with this window's canvas sorting order,

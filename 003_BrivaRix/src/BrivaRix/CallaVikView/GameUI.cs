@@ -3,6 +3,7 @@ using BrivaRix.UIFramework;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.CallaVikView
 {

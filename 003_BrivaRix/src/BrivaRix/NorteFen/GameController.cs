@@ -15,6 +15,7 @@ using SelbeRix.App;
 using SelbeRix.WebView;
 using SelbeRix.IAP;
 using BrivaRix.UIFramework;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.NorteFen{
     public class GameController: IGameController {

@@ -2,6 +2,7 @@ using BrivaRix.Common.Enum;
 using BrivaRix.Common.Interface;
 using BrivaRix.MiniGame;
 using UnityEngine;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.NorteFen {
     public class GameManager : MonoSingleton<GameManager> {

@@ -5,6 +5,7 @@ using SelbeRix.App;
 using SelbeRix.Notification;
 using SelbeRix.Utils;
 using UnityEngine;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.NorteFen {
     /// <summary>

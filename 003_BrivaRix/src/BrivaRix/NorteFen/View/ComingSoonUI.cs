@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using BrivaRix.UIFramework;
 using BrivaRix.Data;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.NorteFen.View
 {

@@ -17,6 +17,7 @@ using SelbeRix.IAP;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using SelbeRix.Ads.CP;
 
 namespace BrivaRix.NorteFen.View
 {

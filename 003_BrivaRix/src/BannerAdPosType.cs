@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the banner sits on the play screen.
+/// </summary>
+public enum BannerAdPosType
+{
+    None,
+    Top,
+    Bottom
+}

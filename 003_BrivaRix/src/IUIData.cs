@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the data object handed to a window.
+/// </summary>
+public interface IUIData
+{
+}

@@ -1,0 +1,11 @@
+namespace Utils
+{
+    /// <summary>
+    /// Brightness theme of a background image.
+    /// </summary>
+    public enum BackgroundType
+    {
+        Light,
+        Dark
+    }
+}

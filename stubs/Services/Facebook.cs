@@ -1,0 +1,60 @@
+// Stand-in for the maker's Facebook wrapper: log-in and log-out succeed at once; every call is logged.
+using System;
+using System.Collections.Generic;
+using Facebook.Unity;
+using UnityEngine;
+
+namespace SelbeRix.Facebook
+{
+    public static class FacebookService
+    {
+        private static bool loggedIn;
+
+        /// <summary>A new session starts logged out.</summary>
+        public static void Init(Action onInitComplete, bool logging)
+        {
+            loggedIn = false;
+            Log("init");
+            onInitComplete?.Invoke();
+        }
+
+        public static void LogIn(FacebookDelegate<ILoginResult> callback, IEnumerable<string> permissions)
+        {
+            loggedIn = true;
+            Log("log in");
+            callback?.Invoke(new LoginResult());
+        }
+
+        public static void LogOut(Action callback)
+        {
+            loggedIn = false;
+            Log("log out");
+            callback?.Invoke();
+        }
+
+        public static bool IsLoggedIn()
+        {
+            return loggedIn;
+        }
+
+        public static bool IsBusying()
+        {
+            return false;
+        }
+
+        private static void Log(string message)
+        {
+            Debug.Log("facebook: " + message);
+        }
+
+        private class LoginResult : ILoginResult
+        {
+            public string RawResult => "{\"status\":\"logged in\"}";
+
+            public override string ToString()
+            {
+                return "login result " + RawResult;
+            }
+        }
+    }
+}
