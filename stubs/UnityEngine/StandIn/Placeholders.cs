@@ -97,6 +97,9 @@ namespace UnityStandIn
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
                     GameObject child = null;
                     foreach (Transform t in c.gameObject.transform.children) if (t.name == f.Name) { child = t.gameObject; break; }
+                    // As in the editor, a field of a game component may point at a child of another name holding it.
+                    if (child == null && ft.Assembly != Engine)
+                        foreach (Transform t in c.gameObject.transform.children) if (t.gameObject.Find(ft) != null) { child = t.gameObject; break; }
                     f.SetValue(c, Entry(child ?? Child(c.gameObject, f.Name), ft));
                 }
             }

@@ -40,10 +40,7 @@ namespace BrivaRix.NorteFen.View
         public override void UIInit(IUIData uiData)
         {
             data = (RateUIData)uiData;
-            if (ResourceManager.TextDataPool.ContainsKey("RateUI_RewardText"))
-            {
-                RewardText.text = string.Format(ResourceManager.TextDataPool["RateUI_RewardText"].Value, data.RewardGoldNum);
-            }
+            RewardText.text = string.Format(ResourceManager.TextDataPool["RateUI_RewardText"].Value, data.RewardGoldNum);
         }
     }
 }

@@ -83,7 +83,6 @@ namespace BrivaRix.NorteFen.View
 
         private static string TextFormat(string key, int number)
         {
-            if (!ResourceManager.TextDataPool.ContainsKey(key)) return string.Empty;
             return string.Format(ResourceManager.TextDataPool[key].Value, number);
         }
     }

@@ -43,9 +43,7 @@ namespace BrivaRix.NorteFen.View
             GoldText.text = data.Gold.ToString();
             GoldText.gameObject.SetActive(data.Gold > 0);
             PriceText.text = data.Price;
-            DiscountText.text = ResourceManager.TextDataPool.ContainsKey("SpecialOfferUI_DiscountText")
-                ? string.Format(ResourceManager.TextDataPool["SpecialOfferUI_DiscountText"].Value, data.Discount)
-                : string.Empty;
+            DiscountText.text = string.Format(ResourceManager.TextDataPool["SpecialOfferUI_DiscountText"].Value, data.Discount);
             DiscountText.gameObject.SetActive(data.Discount > 0);
             // As in the shop: on the Apple channel only an item without coins counts as remove-ads.
             RemoveAdsObj.SetActive(data.IsRmAd && (!data.IsAppleChannel || data.Gold <= 0));
