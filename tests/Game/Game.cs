@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using BrivaRix.NorteFen;
 using UnityStandIn;
 using Xunit;
@@ -19,7 +22,33 @@ namespace BrivaRix.Tests
         /// <summary>Boots again on a kept data folder, as a second run of the host.</summary>
         public static void Boot(string data)
         {
+            ForgetLastRun();
             Driver.Boot(new[] { TestEnv.GameResources }, data, typeof(GameLauncher));
+        }
+
+        /// <summary>
+        /// A new process starts with fresh statics: the plain singletons and the game's static references to
+        /// objects of the last run (pooled objects, the top bar) are dropped, as they would be.
+        /// </summary>
+        static void ForgetLastRun()
+        {
+            foreach (Type type in typeof(GameLauncher).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                Type singleton = type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>) ? type.BaseType : null;
+                singleton?.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(f => !f.IsLiteral))
+                {
+                    object value = field.GetValue(null);
+                    if (value is UnityEngine.Object && !field.IsInitOnly)
+                    {
+                        field.SetValue(null, null);
+                    }
+                    else if (value is IDictionary pool && field.IsInitOnly)
+                    {
+                        pool.Clear();
+                    }
+                }
+            }
         }
 
         /// <summary>The text shown at the element whose path ends with the given path.</summary>
