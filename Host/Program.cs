@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using BrivaRix.NorteFen;
+using SelbeRix.Ads;
 using UnityStandIn;
 
 string root = AppContext.BaseDirectory;
@@ -13,6 +14,7 @@ while (!File.Exists(Path.Combine(root, "BrivaRix.sln")))
 string data = args.Length == 2 && args[0] == "--data" ? args[1] : Path.Combine(root, "Host", "data");
 Directory.CreateDirectory(data);
 
+CPServer.Start(Path.Combine(root, "stubs", "Services", "CPServer"));
 Driver.Boot(new[] { Path.Combine(root, "003_BrivaRix", "Resources") }, data, typeof(GameLauncher));
 Console.Write(Driver.Screen());
 string line;

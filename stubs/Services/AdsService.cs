@@ -16,6 +16,22 @@ namespace SelbeRix.Ads
         public static event Action OnHiCPPrepareAdsCompleted;
         public static event Action OnHiCPAdShowed;
 
+        /// <summary>Every call of this run, as logged (without the "ads: " prefix).</summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        /// <summary>A boot is a fresh process: the service forgets the last run's listeners.</summary>
+        static AdsService()
+        {
+            UnityStandIn.Player.Booting += () =>
+            {
+                hiCP = null;
+                Calls.Clear();
+                OnHiCPInitalize = null;
+                OnHiCPPrepareAdsCompleted = null;
+                OnHiCPAdShowed = null;
+            };
+        }
+
         /// <summary>Starts the cross-promotion service with this app's id, version 1, its store channel and country.</summary>
         public static void Init(IAdClient adClient, IHiCP cp)
         {
@@ -27,7 +43,11 @@ namespace SelbeRix.Ads
             hiCP = cp;
             cp.OnInitalize += () => OnHiCPInitalize?.Invoke();
             cp.OnAdsPrepareCompleted += () => OnHiCPPrepareAdsCompleted?.Invoke();
-            cp.OnAdShowed += (adUnitId) => OnHiCPAdShowed?.Invoke();
+            cp.OnAdShowed += (adUnitId) =>
+            {
+                Log("cross-promotion ad shown " + adUnitId);
+                OnHiCPAdShowed?.Invoke();
+            };
             cp.Init(AppService.AppId, 1, (int)AppService.DistChannels, "US");
         }
 
@@ -77,6 +97,7 @@ namespace SelbeRix.Ads
 
         private static void Log(string message)
         {
+            Calls.Add(message);
             Debug.Log("ads: " + message);
         }
     }

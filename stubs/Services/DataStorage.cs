@@ -11,6 +11,12 @@ namespace SelbeRix.Utils
     {
         private static Dictionary<string, string> appParams;
 
+        /// <summary>A boot is a new launch: the parameters are read again from its Resources.</summary>
+        static DataStorage()
+        {
+            UnityStandIn.Player.Booting += () => appParams = null;
+        }
+
         public static string GetString(string category, string key, string defaultValue)
         {
             if (category != AppService.CATEG_APPPARAMS)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's web layer (UnityWebRequest, WWW, WWWForm): real requests made with
 // System.Net.Http on a background task, file:// URLs read from disk. A web host reaches a local
-// server only through UnityStandIn.WebHosts; any other host fails as a network error.
+// server only through UnityStandIn.WebHosts; any other host fails as a network error. System.Net
+// requests (HttpWebRequest) take the same map through a proxy that closes every other host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,19 @@ namespace UnityStandIn
         public static readonly Dictionary<string, int> Ports = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+
+        static WebHosts()
+        {
+            System.Net.WebRequest.DefaultWebProxy = new MapProxy();
+        }
+
+        /// <summary>A mapped host goes to its local port, any other to port 0, which refuses.</summary>
+        private sealed class MapProxy : System.Net.IWebProxy
+        {
+            public System.Net.ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination) => new Uri("http://127.0.0.1:" + (Ports.TryGetValue(destination.Host, out int port) ? port : 0));
+            public bool IsBypassed(Uri host) => false;
+        }
 
         internal sealed class Reply
         {

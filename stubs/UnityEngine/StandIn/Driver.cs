@@ -29,10 +29,17 @@ namespace UnityStandIn
             public Component Target;
         }
 
-        /// <summary>Boots a fresh world, adds the start component on a new object and settles.</summary>
+        /// <summary>Boots a fresh world, adds the start component on a new object and settles. A boot
+        /// is a new process: the plain singletons of the start's assembly (a Singleton`1 base's static
+        /// "instance") start empty.</summary>
         public static void Boot(IEnumerable<string> resourceRoots, string dataFolder, System.Type start)
         {
             Player.Boot(resourceRoots, dataFolder);
+            foreach (System.Type type in start.Assembly.GetTypes())
+            {
+                if (type.BaseType is { IsGenericType: true } single && single.Name == "Singleton`1")
+                    single.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
+            }
             new GameObject(start.Name).AddComponent(start);
             Settle();
         }
@@ -60,13 +67,14 @@ namespace UnityStandIn
             return items;
         }
 
-        /// <summary>Paths join object names with '/'; siblings sharing a name get [i].</summary>
+        /// <summary>Paths join object names with '/'; siblings sharing a name get [i]. A canvas
+        /// group faded out to alpha 0 hides its objects.</summary>
         private static void Visit(List<GameObject> siblings, string prefix, List<Item> items)
         {
             for (int i = 0; i < siblings.Count; i++)
             {
                 GameObject go = siblings[i];
-                if (!go.activeSelf) continue;
+                if (!go.activeSelf || go.components.Exists(c => c is CanvasGroup g && g.alpha <= 0)) continue;
                 string name = go.name;
                 if (siblings.Count(s => s.name == name) > 1) name += "[" + siblings.Take(i).Count(s => s.name == name) + "]";
                 string path = prefix + name;

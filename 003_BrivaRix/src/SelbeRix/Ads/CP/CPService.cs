@@ -88,7 +88,7 @@ namespace SelbeRix.Ads.CP
             }
             else
             {
-                StartCoroutine(AdResoucesManager.LoadText("hicp/hicp.txt", (str) =>
+                StartCoroutine(AdResoucesManager.LoadText(CPUtil.GetFilePath("hicp/hicp.txt"), (str) =>
                 {
                     hiCP = JsonConvert.DeserializeObject<HiCP>(str);
                     CreateAdPlayer();

@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using BrivaRix.NorteFen;
+using com.adjust.sdk;
+using SelbeRix.Ads;
+using SelbeRix.Ads.CP;
+using SelbeRix.Analytics;
+using SelbeRix.Notification;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+namespace BrivaRix.Tests
+{
+    /// <summary>Cross-promotion, notifications, interstitial and banner ads, analytics.</summary>
+    public class AdsTests : IDisposable
+    {
+        static readonly string ServerFolder = Path.Combine(TestEnv.RepoRoot, "stubs", "Services", "CPServer");
+
+        public void Dispose() => WebHosts.Ports.Clear();
+
+        /// <summary>Waits (real time) until every file the server holds is cached under data/hicp.</summary>
+        static void WaitForDownloads(string data)
+        {
+            Assert.True(SpinWait.SpinUntil(() => FileCP.currentDownloading.Count == 0 && Directory.GetFiles(ServerFolder).All(f =>
+            {
+                string cached = Path.Combine(data, "hicp", Path.GetFileName(f));
+                return File.Exists(cached) && File.ReadAllBytes(cached).SequenceEqual(File.ReadAllBytes(f));
+            }), 10000));
+        }
+
+        /// <summary>From the start screen, taps the keyboard keys of each level's answer, waiting for the next level.</summary>
+        static void Play(params int[][] levels)
+        {
+            Driver.Tap("LevelBtn");
+            Driver.Tap("HideButton");
+            foreach (int[] keys in levels)
+            {
+                foreach (int key in keys)
+                {
+                    Driver.Tap("KeyboardCell[" + key + "]/BackgroundImage");
+                }
+                Driver.Wait(5);
+            }
+        }
+
+        static readonly int[][] ChapterOne = { new[] { 0, 1, 2, 3 }, new[] { 0, 1, 2 }, new[] { 0, 1, 2 } };
+
+        [Fact]
+        public void CrossPromotionFilesComeOnFirstLaunchAndTheAdBoxPlaysThemOnTheNext()
+        {
+            CPServer.Start(ServerFolder);
+            string data = Game.Boot();
+            Assert.Contains(CPServer.Requests, r => r.StartsWith("POST /v1/cp 200 {\"Aid\":\"BrivaRix\",\"Version\":1"));
+            WaitForDownloads(data);
+            Assert.True(File.Exists(Path.Combine(data, "hicp", "hicp", "hicp.txt")));
+            Assert.False(Game.Shows("HiCPAdBoxItem/AdBoxItemUI(Clone)"));
+
+            Game.Boot(data);
+            Driver.Tap("LevelBtn");
+            Driver.Tap("HomeBtn");
+            Assert.False(Game.Shows("btnClose"));
+            var seen = new List<string>();
+            CPService.Instance.OnInstallClicked += id => seen.Add("install " + id);
+            CPService.Instance.OnAdClosed += id => seen.Add("closed " + id);
+
+            Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
+            Assert.Contains("cross-promotion ad shown u1", AdsService.Calls);
+            Assert.True(Game.Shows("btnClose") && Game.Shows("btnDownload"));
+            Driver.Tap("Content/AdBoxItemUI(Clone)");
+            Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
+            Driver.Tap("btnDownload");
+            Driver.Tap("btnClose");
+            Assert.Equal(new[] { "install u2", "closed u2" }, seen);
+            Assert.False(Game.Shows("btnClose"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void CachedFilesFailingTheirMd5AreDroppedAndAnEmptyAnswerUsesTheCachedConfig()
+        {
+            CPServer.Start(ServerFolder);
+            string data = Game.Boot();
+            WaitForDownloads(data);
+            string icon = Path.Combine(data, "hicp", "4d47e55124766c0f6497609b6df33242.png");
+            File.WriteAllText(icon, "x");
+            string empty = TestEnv.NewFolder();
+            Directory.CreateDirectory(Path.Combine(empty, "v1"));
+            File.WriteAllText(Path.Combine(empty, "v1", "cp.json"), "");
+            CPServer.Start(empty);
+
+            Game.Boot(data);
+            Driver.Tap("LevelBtn");
+            Driver.Tap("HomeBtn");
+            Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
+            Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
+            Assert.DoesNotContain("cross-promotion ad shown u1", AdsService.Calls);
+            Assert.True(SpinWait.SpinUntil(() => FileCP.currentDownloading.Count == 0, 10000));
+            Assert.False(File.Exists(icon) && File.ReadAllText(icon) == "x");
+        }
+
+        [Fact]
+        public void FiveRemindersAt19hAndTheSettingsSwitchTurnsThemOffAndOn()
+        {
+            string data = Game.Boot();
+            int[] days = { 1, 3, 6, 10, 15 };
+            Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 }, LocalNotifyServices.Scheduled.Keys.OrderBy(k => k));
+            for (int i = 0; i < days.Length; i++)
+            {
+                Match m = Regex.Match(LocalNotifyServices.Scheduled[1001 + i], @"\|.+ in (\d+)d (\d+)h (\d+)m$");
+                DateTime at = DateTime.Now + new TimeSpan(int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), 0);
+                Assert.True(Math.Abs((DateTime.Today.AddDays(days[i]).AddHours(19) - at).TotalMinutes) < 2, LocalNotifyServices.Scheduled[1001 + i]);
+            }
+
+            Driver.Tap("SettingsBtn");
+            Driver.Tap("NotificationOpenBtn");
+            Assert.True(Game.Shows("NotificationCloseBtn"));
+            Driver.Quit();
+            Game.Boot(data);
+            Assert.Empty(LocalNotifyServices.Scheduled);
+
+            Driver.Tap("SettingsBtn");
+            Driver.Tap("NotificationCloseBtn");
+            Assert.Equal(5, LocalNotifyServices.Scheduled.Count);
+            Assert.Equal(1, PlayerPrefs.GetInt("NotifyEnabled"));
+            Game.NoErrors();
+        }
+
+        /// <summary>Boots a new user on a config whose ad field is replaced, plays chapter 1 and taps Next.</summary>
+        static void EndChapterOne(string adConfig)
+        {
+            string root = TestEnv.NewFolder();
+            string file = Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json");
+            File.WriteAllText(Path.Combine(root, "AppParams_BrivaRix.json"), File.ReadAllText(file).Replace("#1_2_30|3_3_60|4_1_10#", "#" + adConfig + "#"));
+            Driver.Boot(new[] { root, TestEnv.GameResources }, TestEnv.NewFolder(), typeof(GameLauncher));
+            Play(ChapterOne);
+            Assert.Equal("show banner TOP, height 150", AdsService.Calls.Last(c => c.Contains("banner")));
+            Driver.Tap("NextBtn");
+        }
+
+        [Fact]
+        public void BannerShowsFromLevelTwoAndTheChapterEndShowsAnInterstitialUnderIt()
+        {
+            EndChapterOne("1_2_30|3_3_0|4_1_10");
+            Assert.Equal("hide banner", AdsService.Calls.First(c => c.Contains("banner")));
+            int shown = AdsService.Calls.IndexOf("interstitial shown and closed ''");
+            Assert.True(shown > 0);
+            Assert.Equal(new[] { "hide banner", "show banner BottomCenter, height 150" },
+                new[] { AdsService.Calls.Take(shown).Last(c => c.Contains("banner")), AdsService.Calls.Skip(shown).First(c => c.Contains("banner")) });
+            Assert.Equal("Level 4", Game.Text("PlayUI/TopMoveLayer/TopTipsUI/CurrentLevelTxt"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void InterstitialWaitsOutItsCooldownCountedFromLaunch()
+        {
+            EndChapterOne("1_2_30|3_3_60|4_1_10");
+            Assert.DoesNotContain(AdsService.Calls, c => c.StartsWith("interstitial"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void AnalyticsFollowLevelsTutorialCoinsAndItems()
+        {
+            Game.Boot();
+            Play(ChapterOne[0], ChapterOne[1]);
+            Driver.Tap("HintBtn");
+            Assert.Equal(new[] { "LogLevelBegin {levelId=1,beginType=6,coin=200,maxLevelId=1}", "LogStartTutorial", "LogCompleteTutorial" },
+                TrackService.Events.Where(e => e.StartsWith("LogLevelBegin") || e.Contains("Tutorial")));
+            Assert.Equal(2, TrackService.Events.Count(e => e.StartsWith("LogLevelEnd 5 {duration=")));
+            Assert.Contains("LogItemGot CURRENCY_COIN 10 4", TrackService.Events);
+            Assert.StartsWith("LogItemUsed 2 1 2 ", TrackService.Events.Last());
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void AdjustJsonArrayAddsIndexesRemovesEnumeratesAndPrints()
+        {
+            var array = new JSONArray();
+            array.Add(1);
+            array["key ignored"] = "a";
+            array[9] = true;
+            array[0] = 2;
+            Assert.True(array[5] == null);
+            Assert.Equal("[ 2, \"a\", true ]", array.ToString());
+            Assert.Equal("a", (string)array.Remove(1));
+            Assert.Null(array.Remove(7));
+            Assert.Equal(new[] { "2", "true" }, array.Cast<JSONNode>().Select(n => n.Value));
+            Assert.Equal(2, array.Count);
+        }
+    }
+}
