@@ -62,6 +62,7 @@ namespace BrivaRix.Tests
 
             Game.Boot(data);
             Driver.Tap("LevelBtn");
+            Driver.Tap("MapBtn");
             Driver.Tap("HomeBtn");
             Assert.False(Game.Shows("btnClose"));
             var seen = new List<string>();
@@ -95,6 +96,7 @@ namespace BrivaRix.Tests
 
             Game.Boot(data);
             Driver.Tap("LevelBtn");
+            Driver.Tap("MapBtn");
             Driver.Tap("HomeBtn");
             Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
             Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
@@ -135,8 +137,8 @@ namespace BrivaRix.Tests
         {
             string root = TestEnv.NewFolder();
             string file = Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json");
-            File.WriteAllText(Path.Combine(root, "AppParams_BrivaRix.json"), File.ReadAllText(file).Replace("#1_2_30|3_3_60|4_1_10#", "#" + adConfig + "#"));
-            Driver.Boot(new[] { root, TestEnv.GameResources }, TestEnv.NewFolder(), typeof(GameLauncher));
+            File.WriteAllText(Path.Combine(root, "AppParams_BrivaRix.json"), File.ReadAllText(file).Replace("#1_2_30|3_3_60|4_1_0#", "#" + adConfig + "#"));
+            Game.Boot(TestEnv.NewFolder(), root);
             Play(ChapterOne);
             Assert.Equal("show banner TOP, height 150", AdsService.Calls.Last(c => c.Contains("banner")));
             Driver.Tap("NextBtn");

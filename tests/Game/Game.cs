@@ -19,11 +19,12 @@ namespace BrivaRix.Tests
             return data;
         }
 
-        /// <summary>Boots again on a kept data folder, as a second run of the host.</summary>
-        public static void Boot(string data)
+        /// <summary>Boots again on a kept data folder, as a second run of the host; extra Resources folders
+        /// are searched before the game's.</summary>
+        public static void Boot(string data, params string[] extraRoots)
         {
             ForgetLastRun();
-            Driver.Boot(new[] { TestEnv.GameResources }, data, typeof(GameLauncher));
+            Driver.Boot(extraRoots.Append(TestEnv.GameResources), data, typeof(GameLauncher));
         }
 
         /// <summary>

@@ -29,17 +29,10 @@ namespace UnityStandIn
             public Component Target;
         }
 
-        /// <summary>Boots a fresh world, adds the start component on a new object and settles. A boot
-        /// is a new process: the plain singletons of the start's assembly (a Singleton`1 base's static
-        /// "instance") start empty.</summary>
+        /// <summary>Boots a fresh world, adds the start component on a new object and settles.</summary>
         public static void Boot(IEnumerable<string> resourceRoots, string dataFolder, System.Type start)
         {
             Player.Boot(resourceRoots, dataFolder);
-            foreach (System.Type type in start.Assembly.GetTypes())
-            {
-                if (type.BaseType is { IsGenericType: true } single && single.Name == "Singleton`1")
-                    single.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.SetValue(null, null);
-            }
             new GameObject(start.Name).AddComponent(start);
             Settle();
         }
