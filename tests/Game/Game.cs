@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using BrivaRix.NorteFen;
 using UnityStandIn;
 using Xunit;
@@ -19,6 +20,14 @@ namespace BrivaRix.Tests
         /// <summary>Boots again on a kept data folder, as a second run of the host.</summary>
         public static void Boot(string data)
         {
+            // Each launch is a new process: the game's plain singletons start empty again.
+            foreach (System.Type t in typeof(GameLauncher).Assembly.GetTypes())
+            {
+                if (t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                {
+                    b.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
             Driver.Boot(new[] { TestEnv.GameResources }, data, typeof(GameLauncher));
         }
 

@@ -14,7 +14,7 @@ namespace BrivaRix.Tests
 
             Driver.Tap("LevelBtn");
             Assert.Equal("It has a trunk and leaves(4)", Game.Text("PlayUI/ThemeLabel"));
-            Assert.Equal("T", Game.Text("KeyboardCell[0]/InfoLabel"));
+            Assert.Equal("T", Game.Text("KeyboardCell[0]/BackgroundImage/InfoLabel"));
             Assert.True(Game.Shows("NowLevelParent/400/BackgroundImage"));
             Driver.Tap("HideButton");
             Driver.Tap("KeyboardCell[0]/BackgroundImage");

@@ -4,8 +4,8 @@
 //   click child/path T.Method     the Button there calls public T.Method() of the T above it
 //   list Field N                  the serialized list/array Field gets N blank entries
 // A placeholder fills its components' null serialized Component/GameObject fields with blank
-// children named after the field, adds a missing component on GetComponent, and a missing child
-// on Transform.Find.
+// children named after the field (or the deeper child of that name the prefab file made), adds
+// a missing component on GetComponent, and a missing child on Transform.Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -89,15 +89,22 @@ namespace UnityStandIn
             fillDepth++;
             try
             {
+                // The child named after a field may sit deeper, where the prefab file put it.
+                var named = new Dictionary<string, GameObject>();
+                var queue = new Queue<Transform>(c.gameObject.transform.children);
+                while (queue.Count > 0)
+                {
+                    Transform t = queue.Dequeue();
+                    named.TryAdd(t.name, t.gameObject);
+                    foreach (Transform k in t.children) queue.Enqueue(k);
+                }
                 foreach (FieldInfo f in GameFields(c.GetType()))
                 {
                     Type ft = f.FieldType;
                     if (!Serialized(f) || HasAttribute(f, "HideInInspector")) continue;
                     if (ft != typeof(GameObject) && !CanAdd(ft)) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
-                    GameObject child = null;
-                    foreach (Transform t in c.gameObject.transform.children) if (t.name == f.Name) { child = t.gameObject; break; }
-                    f.SetValue(c, Entry(child ?? Child(c.gameObject, f.Name), ft));
+                    f.SetValue(c, Entry(named.TryGetValue(f.Name, out GameObject child) ? child : Child(c.gameObject, f.Name), ft));
                 }
             }
             finally
