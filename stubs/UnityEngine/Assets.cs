@@ -1,5 +1,6 @@
 // Stand-in for Unity's asset types: textures, sprites, materials, fonts, audio and animation clips,
 // animation curves. A blank asset (no file behind it) is a plain instance with a name.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -161,9 +162,12 @@ namespace UnityEngine
 
     /// <summary>A curve through its keys, straight between them and flat beyond the ends.
     /// A curve with no keys gives back its argument.</summary>
+    [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
+
+        public AnimationCurve() : this(new Keyframe[0]) { }
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 

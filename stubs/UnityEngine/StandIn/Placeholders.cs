@@ -3,9 +3,10 @@
 //   component T [child/path]      the game's component T on the root or on that child
 //   click child/path T.Method     the Button there calls public T.Method() of the T above it
 //   list Field N                  the serialized list/array Field gets N blank entries
-// A placeholder fills its components' null serialized Component/GameObject fields with blank
-// children named after the field, adds a missing component on GetComponent, and a missing child
-// on Transform.Find.
+// A placeholder fills its components' null serialized Component/GameObject fields with the
+// (deeper) child named after the field or a new blank one, and its null AnimationCurve fields
+// with an empty curve; it adds a missing component on GetComponent, and a missing child on
+// Transform.Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,10 +94,10 @@ namespace UnityStandIn
                 {
                     Type ft = f.FieldType;
                     if (!Serialized(f) || HasAttribute(f, "HideInInspector")) continue;
+                    if (ft == typeof(AnimationCurve) && f.GetValue(c) == null) f.SetValue(c, new AnimationCurve());
                     if (ft != typeof(GameObject) && !CanAdd(ft)) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
-                    GameObject child = null;
-                    foreach (Transform t in c.gameObject.transform.children) if (t.name == f.Name) { child = t.gameObject; break; }
+                    GameObject child = Named(c.gameObject.transform, f.Name);
                     f.SetValue(c, Entry(child ?? Child(c.gameObject, f.Name), ft));
                 }
             }
@@ -104,6 +105,19 @@ namespace UnityStandIn
             {
                 fillDepth--;
             }
+        }
+
+        /// <summary>The child of that name, else the first deeper one (a prefab line may put it
+        /// there, e.g. `component Button panel/OkBtn`).</summary>
+        private static GameObject Named(Transform parent, string name)
+        {
+            foreach (Transform t in parent.children) if (t.name == name) return t.gameObject;
+            foreach (Transform t in parent.children)
+            {
+                GameObject found = Named(t, name);
+                if (found != null) return found;
+            }
+            return null;
         }
 
         private static object Entry(GameObject go, Type type) => type == typeof(GameObject) ? go : (object)go.GetComponent(type);

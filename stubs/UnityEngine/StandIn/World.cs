@@ -303,8 +303,9 @@ namespace UnityStandIn
         internal static bool WaitingOnCustom => Coroutines.Exists(co => !co.done && co.wait is CustomYieldInstruction);
 
         /// <summary>True while a coroutine waits for time, a custom wait or another coroutine,
-        /// or an Invoke or a delayed Destroy is due.</summary>
+        /// an Invoke or a delayed Destroy is due, or a behaviour has yet to Start.</summary>
         internal static bool Pending => invokes.Count > 0 || destroys.Count > 0
+            || Behaviours.Exists(mb => !mb.started && mb.awoken && Running(mb))
             || Coroutines.Exists(co => !co.done && (co.wait is WaitForSeconds || co.wait is CustomYieldInstruction || co.wait is Coroutine));
 
         // ---- Invoke ----
