@@ -11,6 +11,12 @@ namespace SelbeRix.Utils
     {
         private static Dictionary<string, string> appParams;
 
+        /// <summary>Each boot of the app reads the file again.</summary>
+        static DataStorage()
+        {
+            UnityStandIn.Player.Booting += () => appParams = null;
+        }
+
         public static string GetString(string category, string key, string defaultValue)
         {
             if (category != AppService.CATEG_APPPARAMS)

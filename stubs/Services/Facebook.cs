@@ -1,4 +1,5 @@
-// Stand-in for the maker's Facebook wrapper: log-in and log-out succeed at once; every call is logged.
+// Stand-in for the maker's Facebook wrapper: log-in succeeds on the next frame (the login dialog
+// answers later), log-out at once; every call is logged.
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
@@ -20,9 +21,12 @@ namespace SelbeRix.Facebook
 
         public static void LogIn(FacebookDelegate<ILoginResult> callback, IEnumerable<string> permissions)
         {
-            loggedIn = true;
             Log("log in");
-            callback?.Invoke(new LoginResult());
+            new GameObject("FacebookLogin").AddComponent<Answer>().Callback = () =>
+            {
+                loggedIn = true;
+                callback?.Invoke(new LoginResult());
+            };
         }
 
         public static void LogOut(Action callback)
@@ -45,6 +49,18 @@ namespace SelbeRix.Facebook
         private static void Log(string message)
         {
             Debug.Log("facebook: " + message);
+        }
+
+        /// <summary>Runs its callback on its first frame, then goes.</summary>
+        private sealed class Answer : MonoBehaviour
+        {
+            public Action Callback;
+
+            private void Update()
+            {
+                Destroy(gameObject);
+                Callback();
+            }
         }
 
         private class LoginResult : ILoginResult
