@@ -1,0 +1,245 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using BrivaRix.NorteFen;
+using SelbeRix.Analytics;
+using SelbeRix.App;
+using SelbeRix.Facebook;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+namespace BrivaRix.Tests
+{
+    /// <summary>Daily reward, coming soon, prize wheels, settings, back door and Facebook connect.</summary>
+    public class RewardTests
+    {
+        /// <summary>Boots on a data folder holding these PlayerPrefs (int or string values); with
+        /// fastVideo the remote parameters give rewarded video no cooldown.</summary>
+        static string Boot(bool fastVideo, params (string Key, object Value)[] prefs)
+        {
+            string data = TestEnv.NewFolder();
+            var saved = prefs.ToDictionary(p => p.Key, p => new[] { p.Value is int ? "int" : "string", p.Value.ToString() });
+            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), JsonSerializer.Serialize(saved));
+            string parameters = TestEnv.NewFolder();
+            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
+            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), fastVideo ? defaults.Replace("4_1_10", "4_1_0") : defaults);
+            Driver.Boot(new[] { parameters, TestEnv.GameResources }, data, typeof(GameLauncher));
+            return data;
+        }
+
+        static string Boot(params (string, object)[] prefs) => Boot(false, prefs);
+
+        static (string, object) Max(int level) => ("MaxCurrentLevel", level);
+
+        static (string, object) Current(int level) => ("CurrentLevel", level);
+
+        /// <summary>The daily reward was taken just now, so it does not open at the start.</summary>
+        static (string, object) Claimed => ("DailyLastDT", DateTime.UtcNow.ToString());
+
+        /// <summary>What the game and its services write to the log while the action runs.</summary>
+        static string Logged(Action action)
+        {
+            TextWriter error = Console.Error;
+            var log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            return log.ToString();
+        }
+
+        static void Tap(params string[] paths)
+        {
+            foreach (string path in paths) Driver.Tap(path);
+        }
+
+        static string Coins => Game.Text("GoleCountTxt");
+
+        [Fact]
+        public void InChapterTwoThePlayerOpensADailyBoxAndClaimsItsCoinsOncePerDay()
+        {
+            string data = Boot(Max(4), Current(4));
+            Assert.True(Game.Shows("DailyRewardSelectUI"));
+            Assert.False(Game.Shows("OkBtn"));
+
+            Driver.Tap("RewardToggleList[1]");
+            Driver.Wait(3);
+            int gift = int.Parse(Game.Text("DailyRewardSelectUI/GoldText").TrimStart('+'));
+            Assert.Contains(gift, new[] { 35, 40, 45 });
+            Assert.Equal("Pick a gift!", Game.Text("DescribeText"));
+            Driver.Tap("normalPoint/OkBtn");
+            Driver.Wait(2);
+            Assert.Equal((200 + gift).ToString(), Coins);
+            Assert.NotEqual("", PlayerPrefs.GetString("DailyLastDT"));
+            Driver.Quit();
+
+            Game.Boot(data);
+            Assert.False(Game.Shows("DailyRewardSelectUI"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void TheDailyBoxIsSmallerForAPoorPlayerAndAVideoDoublesIt()
+        {
+            Boot(true, Max(4), Current(4), ("MusicEnable", 1), ("SoundEnable", 1),
+                ("PlayerData", "{\"GoldCoin\":50,\"TOOL_CLUE\":0,\"TOOL_MAGNIFIER\":3,\"Discard\":1,\"TOOL_EXTRA_WRNO_NUM\":0,\"TOOL_EXTRA_WRNO_PART\":0,\"TOOL_EXTRA_TIME\":0,\"ITEM_REMOVE_AD\":0}"));
+            Driver.Tap("RewardToggleList[0]");
+            Driver.Wait(3);
+            int gift = int.Parse(Game.Text("DailyRewardSelectUI/GoldText").TrimStart('+'));
+            Assert.Contains(gift, new[] { 25, 30 });
+            Assert.False(Game.Shows("normalPoint/OkBtn"));
+            Assert.Equal("x2", Game.Text("RVBtn/timeupText"));
+            Driver.Tap("rvPoint/RVBtn");
+            Driver.Wait(2);
+            Assert.Equal((50 + 2 * gift).ToString(), Coins);
+            Driver.Tap("rvPoint/OkBtn2");
+            Assert.Equal((50 + 2 * gift).ToString(), Coins);
+            Game.NoErrors();
+        }
+
+        static void SolveLevelFive()
+        {
+            Tap("LevelBtn", "KeyboardCell[0]/BackgroundImage", "KeyboardCell[1]/BackgroundImage", "KeyboardCell[2]/BackgroundImage");
+            Driver.Wait(5);
+            Driver.Tap("NextBtn");
+            Driver.Wait(3);
+        }
+
+        [Fact]
+        public void AfterTheLastLevelComingSoonShowsAndAReplayKeepsItThere()
+        {
+            Boot(Max(5), Current(5), Claimed);
+            SolveLevelFive();
+            Assert.True(Game.Shows("ComingSoonUI/BtnOk"));
+            Assert.Equal(1, PlayerPrefs.GetInt("ComingSoon"));
+            Assert.Equal(1, PlayerPrefs.GetInt("GameClearance"));
+            Driver.Tap("BtnOk");
+            Assert.False(Game.Shows("ComingSoonUI"));
+            Assert.Equal("Level 5", Game.Text("StartUI/LevelText"));
+
+            SolveLevelFive();
+            Assert.True(Game.Shows("ComingSoonUI/BtnOk"));
+            Assert.Equal(2, PlayerPrefs.GetInt("ComingSoon"));
+            Assert.Equal(5, PlayerPrefs.GetInt("MaxCurrentLevel"));
+            Game.NoErrors();
+        }
+
+        /// <summary>Level 2 is TOP with T given: S and A fill it wrong, A is taken back and typed again.</summary>
+        static void TwoWrongWords()
+        {
+            Tap("LevelBtn", "KeyboardCell[3]/BackgroundImage", "KeyboardCell[4]/BackgroundImage", "NowLevelParent/402/BackgroundImage", "KeyboardCell[4]/BackgroundImage");
+        }
+
+        [Fact]
+        public void TwoWrongWordsBringTheMiniWheelWhichOpensThePrizeWheel()
+        {
+            Boot(true, Max(2), Current(2));
+            TwoWrongWords();
+            Assert.True(Game.Shows("TurntableMiniUI/animationPoint/ShowTurntableBtn"));
+
+            Driver.Tap("ShowTurntableBtn");
+            Assert.Equal("20 Coins", Game.Text("itemPrefab[0]/rewardText"));
+            Assert.Equal("$1.99", Game.Text("itemPrefab[5]/costPriceText"));
+            Assert.Equal("Free x2", Game.Text("itemPrefab[7]/rewardText"));
+            Driver.Tap("stopBtn");
+            Assert.False(Game.Shows("TurntableUI"));
+            Assert.True(Game.Shows("FreeCoinsFromTurntableUI"));
+            Assert.Equal(1, PlayerPrefs.GetInt("TurntableMiniCount"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void TheMiniWheelStaysAwayAfterTwoShowsOnALevelOrOnAnOlderLevel()
+        {
+            Boot(true, Max(2), Current(2), ("TurntableMiniCount", 2));
+            TwoWrongWords();
+            Assert.False(Game.Shows("ShowTurntableBtn"));
+
+            Boot(true, Max(3), Current(2));
+            TwoWrongWords();
+            Assert.False(Game.Shows("ShowTurntableBtn"));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void SettingsTurnMusicAndSoundOffAndOpenPrivacySupportAndRating()
+        {
+            string data = Boot();
+            Driver.Tap("SettingsBtn");
+            Driver.Tap("MusicOpenBtn");
+            Assert.True(Game.Shows("MusicMuteBtn"));
+            Assert.Equal(0, PlayerPrefs.GetInt("MusicEnable"));
+            Driver.Tap("SoundOpenBtn");
+            Assert.True(Game.Shows("SoundMuteBtn"));
+            Assert.Equal(0, PlayerPrefs.GetInt("SoundEnable"));
+
+            string log = Logged(() => Tap("PrivacyPolicyBtn", "EmailUSBtn", "RateBtn"));
+            Assert.Equal("https://example.invalid/privacy", WebViewUI.Url);
+            Assert.Contains("support: support desk shown", log);
+            Assert.Contains("rate: store rating asked", log);
+            Assert.DoesNotContain("audio play", log);
+            Driver.Quit();
+
+            Assert.DoesNotContain("audio play BgMusic", Logged(() => Game.Boot(data)));
+            Driver.Tap("SettingsBtn");
+            Assert.True(Game.Shows("MusicMuteBtn"));
+            Assert.Contains("audio play BgMusic", Logged(() => Driver.Tap("MusicMuteBtn")));
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void ThirtyTapsOpenTheBackDoorWhosePasswordComesFromTheRemoteParameters()
+        {
+            Boot();
+            Driver.Tap("SettingsBtn");
+            for (int i = 0; i < 29; i++) Driver.Tap("BackDoorBtn");
+            Assert.False(Game.Shows("BackDoorUI(Clone)"));
+            Driver.Tap("BackDoorBtn");
+            Driver.Type("PasswordInfd", "letme");
+            Driver.Tap("LoginBtn");
+            Assert.False(Game.Shows("ExecuteBtn"));
+            Driver.Type("PasswordInfd", " LetMeIn ");
+            Driver.Tap("LoginBtn");
+
+            Driver.Type("CommandInfd", "AddCoin");
+            Driver.Tap("ExecuteBtn");
+            Driver.Type("ParamInfd", "100");
+            string log = Logged(() => Driver.Tap("ExecuteBtn"));
+            Assert.Contains("backdoor: call addcoin 100", log);
+            Driver.Type("CommandInfd", "gotolevel");
+            Driver.Type("ParamInfd", "3");
+            Driver.Tap("ExecuteBtn");
+            Assert.Equal(4, PlayerPrefs.GetInt("MaxCurrentLevel"));
+            Tap("CloseBtn", "MaskBtn");
+            Driver.Wait(1);
+            Assert.Equal("300", Coins);
+            Game.NoErrors();
+        }
+
+        [Fact]
+        public void FacebookConnectGivesThreeHundredCoinsOnceAndLogsOut()
+        {
+            Boot();
+            Tap("SettingsBtn", "FacebookBtn");
+            Assert.False(Game.Shows("SettingsUI"));
+            Assert.False(Game.Shows("FaceBookLoadingUI"));
+            Assert.Equal("500", Coins);
+            Assert.Equal(1, PlayerPrefs.GetInt("HasGetConnectReward"));
+            Assert.Contains(TrackService.Events, e => e.Contains("CompletedRegistration"));
+
+            Tap("SettingsBtn", "FacebookBtn", "LogOutVerifyUIObj/YesButton");
+            Assert.False(FacebookService.IsLoggedIn());
+            Tap("FacebookBtn");
+            Assert.True(FacebookService.IsLoggedIn());
+            Assert.Equal("500", Coins);
+            Game.NoErrors();
+        }
+    }
+}
