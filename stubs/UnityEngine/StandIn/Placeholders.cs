@@ -3,9 +3,10 @@
 //   component T [child/path]      the game's component T on the root or on that child
 //   click child/path T.Method     the Button there calls public T.Method() of the T above it
 //   list Field N                  the serialized list/array Field gets N blank entries
-// A placeholder fills its components' null serialized Component/GameObject fields with blank
-// children named after the field (or the deeper child of that name the prefab file made), adds
-// a missing component on GetComponent, and a missing child on Transform.Find.
+// A placeholder fills its components' null serialized Component/GameObject fields with the
+// (deeper) child named after the field or a new blank one, and its null AnimationCurve fields
+// with an empty curve; it adds a missing component on GetComponent, and a missing child on
+// Transform.Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -104,6 +105,7 @@ namespace UnityStandIn
                 {
                     Type ft = f.FieldType;
                     if (!Serialized(f) || HasAttribute(f, "HideInInspector")) continue;
+                    if (ft == typeof(AnimationCurve) && f.GetValue(c) == null) f.SetValue(c, new AnimationCurve());
                     if (ft != typeof(GameObject) && !CanAdd(ft)) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
                     named.TryGetValue(f.Name, out GameObject child);
