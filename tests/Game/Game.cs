@@ -62,6 +62,23 @@ namespace BrivaRix.Tests
 
         public static bool Shows(string path) => Driver.Screen().Split('\n').Any(l => l.Contains("/" + path + " ") || l.EndsWith("/" + path));
 
+        /// <summary>What the game and its services wrote to the log while the action ran.</summary>
+        public static string Logged(Action action)
+        {
+            System.IO.TextWriter old = Console.Error;
+            var log = new System.IO.StringWriter();
+            Console.SetError(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetError(old);
+            }
+            return log.ToString();
+        }
+
         /// <summary>No exception was thrown by the game since the boot.</summary>
         public static void NoErrors() => Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
     }

@@ -38,23 +38,6 @@ namespace BrivaRix.Tests
         /// <summary>The daily reward was taken just now, so it does not open at the start.</summary>
         static (string, object) Claimed => ("DailyLastDT", DateTime.UtcNow.ToString());
 
-        /// <summary>What the game and its services write to the log while the action runs.</summary>
-        static string Logged(Action action)
-        {
-            TextWriter error = Console.Error;
-            var log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetError(error);
-            }
-            return log.ToString();
-        }
-
         static void Tap(params string[] paths)
         {
             foreach (string path in paths) Driver.Tap(path);
@@ -153,17 +136,17 @@ namespace BrivaRix.Tests
             Assert.True(Game.Shows("SoundMuteBtn"));
             Assert.Equal(0, PlayerPrefs.GetInt("SoundEnable"));
 
-            string log = Logged(() => Tap("PrivacyPolicyBtn", "EmailUSBtn", "RateBtn"));
+            string log = Game.Logged(() => Tap("PrivacyPolicyBtn", "EmailUSBtn", "RateBtn"));
             Assert.Equal("https://example.invalid/privacy", WebViewUI.Url);
             Assert.Contains("support: support desk shown", log);
             Assert.Contains("rate: store rating asked", log);
             Assert.DoesNotContain("audio play", log);
             Driver.Quit();
 
-            Assert.DoesNotContain("audio play BgMusic", Logged(() => Game.Boot(data)));
+            Assert.DoesNotContain("audio play BgMusic", Game.Logged(() => Game.Boot(data)));
             Driver.Tap("SettingsBtn");
             Assert.True(Game.Shows("MusicMuteBtn"));
-            Assert.Contains("audio play BgMusic", Logged(() => Driver.Tap("MusicMuteBtn")));
+            Assert.Contains("audio play BgMusic", Game.Logged(() => Driver.Tap("MusicMuteBtn")));
             Game.NoErrors();
         }
 
@@ -184,7 +167,7 @@ namespace BrivaRix.Tests
             Driver.Type("CommandInfd", "AddCoin");
             Driver.Tap("ExecuteBtn");
             Driver.Type("ParamInfd", "100");
-            string log = Logged(() => Driver.Tap("ExecuteBtn"));
+            string log = Game.Logged(() => Driver.Tap("ExecuteBtn"));
             Assert.Contains("backdoor: call addcoin 100", log);
             Driver.Type("CommandInfd", "gotolevel");
             Driver.Type("ParamInfd", "3");

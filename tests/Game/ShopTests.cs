@@ -14,23 +14,6 @@ namespace BrivaRix.Tests
     /// <summary>Map, shop, free coins, special offer, restore, top bar and rate prompt.</summary>
     public class ShopTests
     {
-        /// <summary>What the game wrote to the log while the action ran.</summary>
-        private static string Logged(Action action)
-        {
-            TextWriter old = Console.Error;
-            var log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetError(old);
-            }
-            return log.ToString();
-        }
-
         /// <summary>Taps the keyboard keys of the level's answer and lets the level end.</summary>
         private static void Answer(params int[] keys)
         {
@@ -102,7 +85,7 @@ namespace BrivaRix.Tests
             Assert.Equal("500", Game.Text("ShopItem2/GoldText"));
             Assert.Equal("20% OFF", Game.Text("ShopItem2/DiscountText"));
 
-            Assert.Contains("iap: purchase coins500: not paid", Logged(() => Driver.Tap("ShopItem2/BuyBtn")));
+            Assert.Contains("iap: purchase coins500: not paid", Game.Logged(() => Driver.Tap("ShopItem2/BuyBtn")));
             Assert.Equal("200", Game.Text("GoleCountTxt"));
             Assert.True(Game.Shows("ShopItem2/BuyBtn"));
 
@@ -205,7 +188,7 @@ namespace BrivaRix.Tests
         {
             Game.Boot();
             Driver.Tap("SettingsBtn");
-            string log = Logged(() =>
+            string log = Game.Logged(() =>
             {
                 Driver.Tap("RestoreBtn");
                 Driver.Wait(1);
@@ -252,7 +235,7 @@ namespace BrivaRix.Tests
             Assert.Equal("Rate us and get 50 coins!", Game.Text("RateUI/RewardText"));
             Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
             int coins = GameViewController.Instance.GetItemDB()[ItemIDType.Gold];
-            Assert.Contains("rate: store rating asked", Logged(() => Driver.Tap("RateUI/RateBtn")));
+            Assert.Contains("rate: store rating asked", Game.Logged(() => Driver.Tap("RateUI/RateBtn")));
             Assert.False(Game.Shows("RateUI/RateBtn"));
             Assert.Equal(coins + 50, GameViewController.Instance.GetItemDB()[ItemIDType.Gold]);
             Game.NoErrors();
