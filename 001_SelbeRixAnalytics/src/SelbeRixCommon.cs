@@ -16,13 +16,9 @@ namespace SelbeRix.Common
 	public enum ParamKey
 	{
 			levelId = 1,
-			levelName = 2,
 			beginType = 3,
-			endType = 4,
 			coin = 5,
-			count = 6,
 			source = 7,
-			itemId = 8,
 			notifyId = 9,
 			maxLevelId = 10,
 			duration = 11
@@ -30,27 +26,18 @@ namespace SelbeRix.Common
 
 	public enum FacebookFunc
 	{
-			login = 1,
-			logout = 2
 	}
 
 	public enum ViewEventType
 	{
-			show = 1,
-			close = 2
 	}
 
 	public enum SyncOperation
 	{
-			upload = 1,
-			download = 2
 	}
 
 	public enum PrivacyState
 	{
-			unknown = 0,
-			agreed = 1,
-			refused = 2
 	}
 
 	/// <summary>What the device tells an analytics backend about itself.</summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// The "breath" of a button or key: its scale swells and settles back once. PlayOnce breathes once
-/// (a tap); with Loop set it breathes on and on while enabled (a button asking to be pressed).
+/// The "breath" of a button or key: PlayOnce (a tap) makes its scale swell and settle back once.
 /// </summary>
 public class BreathEffect : MonoBehaviour
 {
-    public bool Loop;
     private const float Duration = 0.3f;
     /// <summary>How much bigger the scale gets at the top of a breath.</summary>
     private const float Amplitude = 0.1f;
@@ -18,14 +16,6 @@ public class BreathEffect : MonoBehaviour
     private void Awake()
     {
         restScale = transform.localScale;
-    }
-
-    private void OnEnable()
-    {
-        if (Loop)
-        {
-            time = 0f;
-        }
     }
 
     private void OnDisable()
@@ -48,7 +38,7 @@ public class BreathEffect : MonoBehaviour
         time += Time.deltaTime;
         if (time >= Duration)
         {
-            time = Loop ? time - Duration : -1f;
+            time = -1f;
         }
         float swell = time < 0f ? 0f : Mathf.Sin(time / Duration * Mathf.PI);
         transform.localScale = restScale * (1f + Amplitude * swell);

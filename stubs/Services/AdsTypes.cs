@@ -13,9 +13,6 @@ namespace SelbeRix.Ads
     /// <summary>The stand-in ad network: every ad is filled at once.</summary>
     public class AdClient : IAdClient
     {
-        public AdClient()
-        {
-        }
     }
 
     /// <summary>The cross-promotion service AdsService drives (CPService implements it).</summary>

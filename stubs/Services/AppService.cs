@@ -11,7 +11,7 @@ namespace SelbeRix.App
 
         public static string AppId => "BrivaRix";
 
-        /// <summary>The build ships on a Google-Play-like store.</summary>
+        /// <summary>The build ships on a plain store channel.</summary>
         public static DistChannels DistChannels => DistChannels.googlePlay;
 
         public static void SetPrivacyOpen(int state)

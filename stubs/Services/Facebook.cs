@@ -65,11 +65,9 @@ namespace SelbeRix.Facebook
 
         private class LoginResult : ILoginResult
         {
-            public string RawResult => "{\"status\":\"logged in\"}";
-
             public override string ToString()
             {
-                return "login result " + RawResult;
+                return "login result {\"status\":\"logged in\"}";
             }
         }
     }

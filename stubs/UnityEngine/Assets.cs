@@ -77,9 +77,6 @@ namespace UnityEngine
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
         Default = 7,
     }
 
@@ -89,26 +86,21 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; } = RenderTextureFormat.ARGB32;
+        public RenderTextureFormat format { get; set; }
     }
 
     public class Sprite : Object
     {
         private Texture2D tex;
 
-        public Sprite() { }
-
         /// <summary>The sprite's texture; a blank sprite has a blank texture of its name.</summary>
         public Texture2D texture => tex ??= new Texture2D { name = name };
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { tex = texture, rect = rect, pivot = pivot, name = texture?.name };
+            new Sprite { tex = texture, rect = rect, name = texture?.name };
     }
 
     /// <summary>Keeps the shader values set on it.</summary>
@@ -118,72 +110,26 @@ namespace UnityEngine
         private readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         private readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
-        public Material() { }
-        public Material(Material source)
-        {
-            name = source.name;
-            foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
-            foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
-            foreach (var kv in source.scales) scales[kv.Key] = kv.Value;
-        }
-
         public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out float v) ? v : 0f;
         public void SetTextureOffset(string property, Vector2 offset) => offsets[property] = offset;
-        public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero;
         public void SetTextureScale(string property, Vector2 scale) => scales[property] = scale;
-        public Vector2 GetTextureScale(string property) => scales.TryGetValue(property, out Vector2 v) ? v : Vector2.one;
     }
 
     public class Font : Object { }
 
-    public class AudioClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AudioClip : Object { }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AnimationClip : Object { }
 
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
-    public struct Keyframe
-    {
-        public float time;
-        public float value;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
-    }
-
-    /// <summary>A curve through its keys, straight between them and flat beyond the ends.
-    /// A curve with no keys gives back its argument.</summary>
+    /// <summary>A curve the game sets in the editor; none has keys here, so it gives back its argument.</summary>
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys;
-
-        public AnimationCurve() : this(new Keyframe[0]) { }
-
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-
-        public float Evaluate(float time)
-        {
-            if (keys.Length == 0) return time;
-            if (time <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-            {
-                Keyframe a = keys[i - 1], b = keys[i];
-                if (time <= b.time)
-                {
-                    return b.time == a.time ? b.value : a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-                }
-            }
-            return keys[keys.Length - 1].value;
-        }
+        public float Evaluate(float time) => time;
     }
 }

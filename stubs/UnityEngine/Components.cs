@@ -36,18 +36,12 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        /// <summary>The state last asked for by Play.</summary>
-        public string playingState { get; private set; }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => playingState = stateName;
+        public void Play(string stateName) { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
     }
 
     public class Renderer : Component
@@ -60,20 +54,10 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
 
         /// <summary>Writes "audio play CLIP" to the log, so music and sounds show there.</summary>
-        public void Play()
-        {
-            isPlaying = true;
-            Debug.Log("audio play " + clip?.name);
-        }
+        public void Play() => Debug.Log("audio play " + clip?.name);
 
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => Debug.Log("audio play " + oneShot?.name);
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
+        public void Stop() { }
     }
 }

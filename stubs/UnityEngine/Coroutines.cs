@@ -8,11 +8,10 @@ namespace UnityEngine
     public static class Time
     {
         /// <summary>The fixed length of one simulated frame.</summary>
-        public const float FrameLength = 1f / 30f;
+        internal const float FrameLength = 1f / 30f;
 
         public static float deltaTime => FrameLength;
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
     public class YieldInstruction

@@ -12,9 +12,9 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutQuart, OutExpo }
+    public enum Ease { Linear, OutQuad, OutQuart, OutExpo }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {
@@ -36,16 +36,10 @@ namespace DG.Tweening
 
         private float Eased(float t)
         {
-            if (curve != null)
-            {
-                float end = curve.keys.Length > 0 ? curve.keys[curve.keys.Length - 1].time : 1f;
-                return curve.Evaluate(t * end);
-            }
+            if (curve != null) return curve.Evaluate(t);
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 case Ease.OutQuart: return 1 - (1 - t) * (1 - t) * (1 - t) * (1 - t);
                 case Ease.OutExpo: return t >= 1 ? 1 : 1 - (float)Math.Pow(2, -10 * t);
                 default: return 1 - (1 - t) * (1 - t);
@@ -159,14 +153,8 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            new TweenerCore<float>(getter, setter, endValue, duration, Lerp.Float, null);
-
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
             new TweenerCore<Vector2>(getter, setter, endValue, duration, Lerp.V2, null);
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            new TweenerCore<Vector3>(getter, setter, endValue, duration, Lerp.V3, null);
     }
 
     public static class DOVirtual
@@ -240,11 +228,11 @@ namespace DG.Tweening
             new TweenerCore<float>(() => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z),
                 endValue, duration, Lerp.Float, target);
 
-        /// <summary>Turns to the end angles; Fast takes the shorter way round on each axis.</summary>
+        /// <summary>Turns to the end angles the shorter way round on each axis (Fast).</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new TweenerCore<Vector3>(() => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration,
-                (a, b, k) => Lerp.V3(a, mode == RotateMode.Fast ? a + new Vector3(Short(b.x - a.x), Short(b.y - a.y), Short(b.z - a.z)) : b, k), target);
+                (a, b, k) => Lerp.V3(a, a + new Vector3(Short(b.x - a.x), Short(b.y - a.y), Short(b.z - a.z)), k), target);
         }
 
         private static float Short(float delta)

@@ -1,10 +1,7 @@
 // Stand-in for the Facebook SDK types the game names: the login callback and its result.
 namespace Facebook.Unity
 {
-    public interface IResult
-    {
-        string RawResult { get; }
-    }
+    public interface IResult { }
 
     public interface ILoginResult : IResult { }
 

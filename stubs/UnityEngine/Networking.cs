@@ -17,15 +17,10 @@ namespace UnityStandIn
     {
         public static readonly Dictionary<string, int> Ports = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
-        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        private static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 
-        static WebHosts()
-        {
-            System.Net.WebRequest.DefaultWebProxy = new MapProxy();
-        }
-
-        /// <summary>A mapped host goes to its local port, any other to port 0, which refuses.</summary>
-        private sealed class MapProxy : System.Net.IWebProxy
+        /// <summary>A mapped host goes to its local port, any other to port 0, which refuses (set at boot).</summary>
+        internal sealed class MapProxy : System.Net.IWebProxy
         {
             public System.Net.ICredentials Credentials { get; set; }
             public Uri GetProxy(Uri destination) => new Uri("http://127.0.0.1:" + (Ports.TryGetValue(destination.Host, out int port) ? port : 0));

@@ -25,10 +25,10 @@ namespace UnityEngine
         internal static void Unload() => loaded.Clear();
 
         /// <summary>The text file at a Resources path (no extension; prefabs excluded), or null.</summary>
-        public static string FindFile(string path) => Search(path, f => Path.GetExtension(f) != ".prefab");
+        internal static string FindFile(string path) => Search(path, f => Path.GetExtension(f) != ".prefab");
 
         /// <summary>The prefab file `path.prefab`, or null.</summary>
-        public static string FindPrefab(string path) => Search(path, f => Path.GetExtension(f) == ".prefab");
+        internal static string FindPrefab(string path) => Search(path, f => Path.GetExtension(f) == ".prefab");
 
         private static string Search(string path, System.Func<string, bool> accept)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         private Material mat;
 
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
 
         /// <summary>Each graphic has its own material, made on first use.</summary>
@@ -150,14 +149,11 @@ namespace UnityEngine.UI
 
         /// <summary>Kept as set; the content is not moved.</summary>
         public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(value, normalizedPosition.y); }
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition = new Vector2(normalizedPosition.x, value); }
     }
 
     public class GridLayoutGroup : MonoBehaviour
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
     }
 
     public class CanvasScaler : MonoBehaviour
@@ -166,8 +162,5 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(750, 1334);
     }
 
-    public class Shadow : MonoBehaviour
-    {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-    }
+    public class Shadow : MonoBehaviour { }
 }

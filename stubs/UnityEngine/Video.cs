@@ -2,11 +2,11 @@
 // existing file, and counts frames while it plays. No picture or sound is decoded.
 namespace UnityEngine.Video
 {
-    public enum VideoSource { VideoClip, Url }
+    public enum VideoSource { Url }
 
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+    public enum VideoRenderMode { RenderTexture }
 
-    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
+    public enum VideoAudioOutputMode { AudioSource }
 
     public class VideoPlayer : MonoBehaviour
     {
@@ -15,7 +15,8 @@ namespace UnityEngine.Video
         public event EventHandler prepareCompleted;
 
         private bool preparing;
-        private System.Collections.Generic.List<AudioSource> audioTargets = new System.Collections.Generic.List<AudioSource>();
+        private bool prepared;
+        private bool playing;
 
         public string url { get; set; } = "";
         public VideoSource source { get; set; }
@@ -26,39 +27,29 @@ namespace UnityEngine.Video
         public bool waitForFirstFrame { get; set; } = true;
         public VideoAudioOutputMode audioOutputMode { get; set; }
         public ushort controlledAudioTrackCount { get; set; }
-        public bool isPrepared { get; private set; }
-        public bool isPlaying { get; private set; }
 
         /// <summary>The frame shown: counts up one a frame while playing.</summary>
         public long frame { get; set; }
 
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
-        {
-            while (audioTargets.Count <= trackIndex) audioTargets.Add(null);
-            audioTargets[trackIndex] = source;
-        }
-
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => trackIndex < audioTargets.Count ? audioTargets[trackIndex] : null;
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
         public bool IsAudioTrackEnabled(ushort trackIndex) => true;
 
         /// <summary>prepareCompleted fires on a later frame, if the url names an existing file.</summary>
         public void Prepare()
         {
-            if (!isPrepared) preparing = true;
+            if (!prepared) preparing = true;
         }
 
         /// <summary>Plays once prepared, preparing first when needed.</summary>
         public void Play()
         {
-            isPlaying = true;
+            playing = true;
             Prepare();
         }
 
-        public void Pause() => isPlaying = false;
-
         public void Stop()
         {
-            isPlaying = false;
+            playing = false;
             frame = 0;
         }
 
@@ -72,11 +63,11 @@ namespace UnityEngine.Video
                     Debug.LogError("VideoPlayer cannot open " + url);
                     return;
                 }
-                isPrepared = true;
+                prepared = true;
                 prepareCompleted?.Invoke(this);
                 return;
             }
-            if (isPlaying && isPrepared) frame++;
+            if (playing && prepared) frame++;
         }
     }
 }

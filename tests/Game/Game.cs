@@ -19,6 +19,15 @@ namespace BrivaRix.Tests
             return data;
         }
 
+        /// <summary>A new data folder already holding these PlayerPrefs (int or string values).</summary>
+        public static string NewData(params (string Key, object Value)[] prefs)
+        {
+            string data = TestEnv.NewFolder();
+            var saved = prefs.ToDictionary(p => p.Key, p => new[] { p.Value is int ? "int" : "string", p.Value.ToString() });
+            System.IO.File.WriteAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"), System.Text.Json.JsonSerializer.Serialize(saved));
+            return data;
+        }
+
         /// <summary>Boots again on a kept data folder, as a second run of the host; extra Resources folders
         /// are searched before the game's.</summary>
         public static void Boot(string data, params string[] extraRoots)

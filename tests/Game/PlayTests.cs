@@ -54,7 +54,7 @@ namespace BrivaRix.Tests
         }
 
         [Fact]
-        public void StartLevelShowsClueKeyboardToolsAndTopBar()
+        public void StartLevelShowsClueKeyboardToolsTopBarAndBoard()
         {
             ToLevel(2);
             Assert.Equal("The highest point(3)", Game.Text("ThemeLabel"));
@@ -64,19 +64,14 @@ namespace BrivaRix.Tests
             Assert.Equal("1", Game.Text("DiscardItemNumberLabel"));
             Assert.Equal(200, Coins);
             Assert.Contains("LogLevelBegin {levelId=1,beginType=6,coin=200,maxLevelId=1}", TrackService.Events);
-            Game.NoErrors();
-        }
-
-        [Fact]
-        public void BoardPinsTheSharedLetterAndShowsTheWordsBefore()
-        {
-            ToLevel(2);
+            // The board: the shared letter is pinned, the words before are shown, the ones after are blank.
             Assert.Equal("T", Game.Text("NowLevelParent/400/InfoLabel"));
             Assert.True(Game.Shows("NowLevelParent/401/BackgroundImage") && Game.Shows("NowLevelParent/402/BackgroundImage"));
             Assert.Equal("R", Game.Text("RoundLevelParent/300/InfoLabel"));
             Assert.Equal("E", Game.Text("RoundLevelParent/100/InfoLabel"));
             Assert.True(Game.Shows("RoundLevelParent/502/BackgroundImage"));
             Assert.False(Game.Shows("RoundLevelParent/502/InfoLabel"));
+            Game.NoErrors();
         }
 
         [Fact]

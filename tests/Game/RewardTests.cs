@@ -19,9 +19,7 @@ namespace BrivaRix.Tests
         /// fastVideo the remote parameters give rewarded video a 10 s cooldown, so none is ready at first.</summary>
         static string Boot(bool fastVideo, params (string Key, object Value)[] prefs)
         {
-            string data = TestEnv.NewFolder();
-            var saved = prefs.ToDictionary(p => p.Key, p => new[] { p.Value is int ? "int" : "string", p.Value.ToString() });
-            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), JsonSerializer.Serialize(saved));
+            string data = Game.NewData(prefs);
             string parameters = TestEnv.NewFolder();
             string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
             File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), fastVideo ? defaults : defaults.Replace("|4_1_0#", "|4_1_10#"));

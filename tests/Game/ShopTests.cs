@@ -67,9 +67,9 @@ namespace BrivaRix.Tests
         [Fact]
         public void MapOfAClearedGameEndsWithComingSoon()
         {
-            Game.Boot();
-            PlayerPrefs.SetInt("GameClearance", 1);
-            GameViewController.Instance.Show("PackUI");
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString())));
+            Driver.Tap("LevelBtn");
+            Driver.Tap("MapBtn");
             Assert.Equal("6", Game.Text("PackItem6/LevelNumText"));
             Driver.Tap("PackItem6/HasPassedBtn");
             Assert.True(Game.Shows("ComingSoonUI/BtnOk"));

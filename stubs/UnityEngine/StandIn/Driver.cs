@@ -15,13 +15,13 @@ namespace UnityStandIn
     public static class Driver
     {
         /// <summary>Frames run after every command (game seconds).</summary>
-        public static float SettleSeconds = 0.5f;
+        internal static float SettleSeconds = 0.5f;
 
         /// <summary>After SettleSeconds, frames go on while something is pending, up to this many game seconds.</summary>
-        public static float MaxSeconds = 5f;
+        internal static float MaxSeconds = 5f;
 
         /// <summary>Real-time cap while waiting on web requests.</summary>
-        public static float MaxRealSeconds = 10f;
+        internal static float MaxRealSeconds = 10f;
 
         private sealed class Item
         {
@@ -38,7 +38,7 @@ namespace UnityStandIn
         }
 
         /// <summary>Runs SettleSeconds of frames, then more while something is pending (capped).</summary>
-        public static void Settle()
+        internal static void Settle()
         {
             Player.RunSeconds(SettleSeconds);
             var real = Stopwatch.StartNew();
@@ -164,7 +164,7 @@ namespace UnityStandIn
         }
 
         /// <summary>The key is down for the next frame.</summary>
-        public static void Press(KeyCode key)
+        internal static void Press(KeyCode key)
         {
             Player.PressedKeys.Add(key);
             Settle();
@@ -174,7 +174,7 @@ namespace UnityStandIn
 
         public static void Pause() => Player.Focus(false);
 
-        public static void Resume()
+        internal static void Resume()
         {
             Player.Focus(true);
             Settle();

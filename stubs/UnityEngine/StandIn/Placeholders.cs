@@ -20,7 +20,7 @@ using Object = UnityEngine.Object;
 
 namespace UnityStandIn
 {
-    public static class Placeholders
+    internal static class Placeholders
     {
         private const int MaxFillDepth = 4;
         private static int fillDepth;
@@ -29,7 +29,7 @@ namespace UnityStandIn
 
         /// <summary>The active root object of that name holding T, or a new blank one (a scene
         /// object the code expects, e.g. the main camera).</summary>
-        public static T Make<T>(string name) where T : Component
+        internal static T Make<T>(string name) where T : Component
         {
             foreach (GameObject root in World.Roots)
             {

@@ -61,8 +61,6 @@ namespace UnityStandIn
             return methods[(type, name, argCount)] = found;
         }
 
-        internal static bool Has(MonoBehaviour mb, string message) => Method(mb.GetType(), message, 0) != null;
-
         /// <summary>Calls a message if the behaviour's class has it; exceptions are logged, as Unity does.</summary>
         internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
