@@ -37,14 +37,9 @@ namespace BrivaRix.Tests
         static void Play(params int[][] levels)
         {
             Driver.Tap("LevelBtn");
-            Driver.Tap("HideButton");
             foreach (int[] keys in levels)
             {
-                foreach (int key in keys)
-                {
-                    Driver.Tap("KeyboardCell[" + key + "]/BackgroundImage");
-                }
-                Driver.Wait(5);
+                Game.Answer(keys);
             }
         }
 

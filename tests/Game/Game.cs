@@ -88,6 +88,20 @@ namespace BrivaRix.Tests
             return log.ToString();
         }
 
+        /// <summary>Taps the keyboard keys of the level's answer (past the tutorial's first step) and lets the level end.</summary>
+        public static void Answer(params int[] keys)
+        {
+            if (Shows("HideButton"))
+            {
+                Driver.Tap("HideButton");
+            }
+            foreach (int key in keys)
+            {
+                Driver.Tap("KeyboardCell[" + key + "]/BackgroundImage");
+            }
+            Driver.Wait(5);
+        }
+
         /// <summary>No exception was thrown by the game since the boot.</summary>
         public static void NoErrors() => Assert.True(Player.Errors.Count == 0, string.Join("\n", Player.Errors));
     }

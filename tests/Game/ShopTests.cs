@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Collections.Generic;
 using System;
 using System.IO;
 using BrivaRix.Common.Enum;
@@ -14,32 +16,12 @@ namespace BrivaRix.Tests
     /// <summary>Map, shop, free coins, special offer, restore, top bar and rate prompt.</summary>
     public class ShopTests
     {
-        /// <summary>Taps the keyboard keys of the level's answer and lets the level end.</summary>
-        private static void Answer(params int[] keys)
-        {
-            if (Game.Shows("HideButton"))
-            {
-                Driver.Tap("HideButton");
-            }
-            foreach (int key in keys)
-            {
-                Driver.Tap("KeyboardCell[" + key + "]/BackgroundImage");
-            }
-            Driver.Wait(3);
-        }
-
         /// <summary>A returning player whose newest level is maxLevel, with today's daily box taken.</summary>
         private static string Returning(int maxLevel, params string[] bought)
         {
-            string data = Game.Boot();
-            PlayerPrefs.SetInt("MaxCurrentLevel", maxLevel);
-            PlayerPrefs.SetInt("CurrentLevel", maxLevel - 1);
-            PlayerPrefs.SetString("DailyLastDT", DateTime.UtcNow.ToString());
-            foreach (string key in bought)
-            {
-                PlayerPrefs.SetInt(key, 1);
-            }
-            Driver.Quit();
+            var prefs = new List<(string, object)> { ("MaxCurrentLevel", maxLevel), ("CurrentLevel", maxLevel - 1), ("DailyLastDT", DateTime.UtcNow.ToString()) };
+            prefs.AddRange(bought.Select(key => (key, (object)1)));
+            string data = Game.NewData(prefs.ToArray());
             Game.Boot(data);
             Driver.Wait(1);
             return data;
@@ -52,7 +34,7 @@ namespace BrivaRix.Tests
         {
             Game.Boot();
             Driver.Tap("LevelBtn");
-            Answer(0, 1, 2, 3);
+            Game.Answer(0, 1, 2, 3);
             Driver.Tap("MapBtn");
             Assert.Equal("2", Game.Text("PackUI/content/PackItem2/LevelNumText"));
             Assert.DoesNotContain("PackItem2/HasPassedBtn (disabled)", Driver.Screen());
@@ -107,7 +89,7 @@ namespace BrivaRix.Tests
         {
             Game.Boot();
             Driver.Tap("LevelBtn");
-            Answer(0, 1, 2, 3);
+            Game.Answer(0, 1, 2, 3);
             Driver.Tap("FreeCoinBtn");
             Assert.Equal("Watch a video to get 30 coins!", Game.Text("RVTipUI/text"));
             Driver.Tap("RVTipUI/movePanel/WatchBtn");
@@ -229,9 +211,9 @@ namespace BrivaRix.Tests
         {
             Game.Boot();
             Driver.Tap("LevelBtn");
-            Answer(0, 1, 2, 3);
-            Answer(1, 2);
-            Answer(0, 1, 2);
+            Game.Answer(0, 1, 2, 3);
+            Game.Answer(1, 2);
+            Game.Answer(0, 1, 2);
             Assert.Equal("Rate us and get 50 coins!", Game.Text("RateUI/RewardText"));
             Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
             int coins = GameViewController.Instance.GetItemDB()[ItemIDType.Gold];
