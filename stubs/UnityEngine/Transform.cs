@@ -82,7 +82,7 @@ namespace UnityEngine
                 localScale = p == null ? scale : Div(scale, p.lossyScale);
                 eulerAngles = angles;
             }
-            World.ParentChanged(gameObject, wasActive);
+            World.ActiveChanged(gameObject, wasActive);
         }
 
         /// <summary>The list this transform sits in: its parent's children, or the scene roots.</summary>

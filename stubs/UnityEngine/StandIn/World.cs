@@ -121,8 +121,6 @@ namespace UnityStandIn
             else Activate(go);
         }
 
-        internal static void ParentChanged(GameObject go, bool wasActive) => ActiveChanged(go, wasActive);
-
         /// <summary>Awake (first time) and OnEnable for an object that became active, then its active children.</summary>
         internal static void Activate(GameObject go)
         {
