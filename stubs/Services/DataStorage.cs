@@ -30,8 +30,7 @@ namespace SelbeRix.Utils
             return appParams.TryGetValue(key, out string value) ? value : defaultValue;
         }
 
-        /// <summary>Reads the shipped parameters file again.</summary>
-        internal static void Load()
+        private static void Load()
         {
             TextAsset file = Resources.Load<TextAsset>("AppParams_" + AppService.AppId);
             appParams = file == null ? new Dictionary<string, string>() : JsonSerializer.Deserialize<Dictionary<string, string>>(file.text);
@@ -44,11 +43,10 @@ namespace SelbeRix.App
 {
     public static class ApiUtils
     {
-        /// <summary>There is no parameter server: the shipped parameters are read again.</summary>
+        /// <summary>There is no parameter server: the shipped parameters, read on first use, stay as they are.</summary>
         public static void RequestParams()
         {
             Debug.Log("params: request");
-            SelbeRix.Utils.DataStorage.Load();
         }
     }
 }
