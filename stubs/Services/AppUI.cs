@@ -1,6 +1,8 @@
-// Stand-in for the maker's store-rating, web-view and support-desk services: they log what they are asked.
+// Stand-in for the maker's store-rating, web-view, data-consent and support-desk services: they
+// log what they are asked; the web-view and data-consent windows show what they are.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace SelbeRix.App
 {
@@ -12,9 +14,13 @@ namespace SelbeRix.App
         }
     }
 
-    public static class WebViewUI
+    /// <summary>The web-view window (UIPrefabs/GameLoad/UIWebView); the stand-in shows the address
+    /// it was given instead of the page.</summary>
+    public class WebViewUI : MonoBehaviour
     {
         private static string url;
+
+        [SerializeField] private Text UrlText;
 
         /// <summary>The page the web-view window opens next.</summary>
         public static string Url
@@ -25,6 +31,21 @@ namespace SelbeRix.App
                 url = value;
                 Debug.Log("webview: url " + value);
             }
+        }
+
+        private void OnEnable()
+        {
+            UrlText.text = url;
+        }
+    }
+
+    /// <summary>The data-consent window ("Manage my data", UIPrefabs/OprStrpoUI/OprStrpoUI); the
+    /// stand-in logs that it was shown.</summary>
+    public class OprStrpoUI : MonoBehaviour
+    {
+        private void OnEnable()
+        {
+            Debug.Log("consent: manage my data shown");
         }
     }
 }

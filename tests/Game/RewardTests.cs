@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.Json;
 using BrivaRix.NorteFen;
 using SelbeRix.Analytics;
-using SelbeRix.App;
 using SelbeRix.Facebook;
 using UnityEngine;
 using UnityStandIn;
@@ -134,11 +133,16 @@ namespace BrivaRix.Tests
             Assert.True(Game.Shows("SoundMuteBtn"));
             Assert.Equal(0, PlayerPrefs.GetInt("SoundEnable"));
 
-            string log = Game.Logged(() => Tap("PrivacyPolicyBtn", "EmailUSBtn", "RateBtn"));
-            Assert.Equal("https://example.invalid/privacy", WebViewUI.Url);
+            Driver.Tap("PrivacyPolicyBtn");
+            Assert.Equal("https://example.invalid/privacy", Game.Text("UIWebView/UrlText"));
+            Driver.Tap("UIWebView/CloseBtn");
+            Assert.Contains("consent: manage my data shown", Game.Logged(() => Driver.Tap("ManageMyDataBtn")));
+            Driver.Tap("OprStrpoUI/CloseBtn");
+            string log = Game.Logged(() => Tap("EmailUSBtn", "RateBtn", "MaskBtn"));
             Assert.Contains("support: support desk shown", log);
             Assert.Contains("rate: store rating asked", log);
             Assert.DoesNotContain("audio play", log);
+            Assert.False(Game.Shows("SettingsUI"));
             Driver.Quit();
 
             Assert.DoesNotContain("audio play BgMusic", Game.Logged(() => Game.Boot(data)));

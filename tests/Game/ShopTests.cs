@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using BrivaRix.Common.Enum;
 using BrivaRix.NorteFen.View;
-using BrivaRix.UIFramework;
 using SelbeRix.Analytics;
 using SelbeRix.IAP;
 using UnityEngine;
@@ -26,8 +25,6 @@ namespace BrivaRix.Tests
             Driver.Wait(1);
             return data;
         }
-
-        private static bool Active(string path) => HiUIManager.Instance.UIRoot.transform.Find(path).gameObject.activeSelf;
 
         [Fact]
         public void MapListsLevelsAndReplaysAPassedOne()
@@ -140,6 +137,9 @@ namespace BrivaRix.Tests
             Driver.Tap("SpecialOfferUI/BuyBtn");
             Assert.Equal("200", Game.Text("GoleCountTxt"));
             Driver.Tap("SpecialOfferUI/CloseBtn");
+            Driver.Tap("BuyBoxBg");
+            Assert.True(Game.Shows("SpecialOfferUI/BuyBtn"));
+            Driver.Tap("SpecialOfferUI/CloseBtn");
             Driver.Tap("RecommendBtn");
             IAPService.PayNextPurchase();
             Driver.Tap("SpecialOfferUI/BuyBtn");
@@ -176,11 +176,11 @@ namespace BrivaRix.Tests
                 Driver.Wait(1);
             });
             Assert.Contains("iap: restore: no data", log);
-            Assert.True(Active("Tips/WaitUI/LoadingFailedObj"));
-            Assert.False(Active("Tips/WaitUI/LoadingSuccessObj"));
+            Assert.True(Game.Shows("WaitUI/LoadingFailedObj/FailedOkBtn"));
+            Assert.False(Game.Shows("SuccessOkBtn"));
             Assert.Equal(0, GameViewController.Instance.GetItemDB()[ItemIDType.RemoveAd]);
-            Driver.Tap("WaitUI/FailedOkBtn");
-            Assert.False(Game.Shows("WaitUI/FailedOkBtn"));
+            Driver.Tap("FailedOkBtn");
+            Assert.False(Game.Shows("FailedOkBtn"));
             Assert.True(Game.Shows("SettingsUI/RestoreBtn"));
             Game.NoErrors();
         }

@@ -3,10 +3,11 @@
 //   component T [child/path]      the game's component T on the root or on that child
 //   click child/path T.Method     the Button there calls public T.Method() of the T above it
 //   list Field N                  the serialized list/array Field gets N blank entries
+//   inactive child/path           that child starts inactive
 // A placeholder fills its components' null serialized Component/GameObject fields with the
-// (deeper) child named after the field or a new blank one, and its null AnimationCurve fields
-// with an empty curve; it adds a missing component on GetComponent, and a missing child on
-// Transform.Find.
+// (deeper) child named after the field or a new blank one, its null asset fields (material,
+// sprite, texture...) with a blank asset, and its null AnimationCurve fields with an empty
+// curve; it adds a missing component on GetComponent, and a missing child on Transform.Find.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,6 +107,8 @@ namespace UnityStandIn
                     Type ft = f.FieldType;
                     if (!Serialized(f) || HasAttribute(f, "HideInInspector")) continue;
                     if (ft == typeof(AnimationCurve) && f.GetValue(c) == null) f.SetValue(c, new AnimationCurve());
+                    if (typeof(Object).IsAssignableFrom(ft) && ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) && Object.IsNull(f.GetValue(c) as Object))
+                        f.SetValue(c, Asset(ft, f.Name));
                     if (ft != typeof(GameObject) && !CanAdd(ft)) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
                     named.TryGetValue(f.Name, out GameObject child);
@@ -207,6 +210,10 @@ namespace UnityStandIn
                 else if (words[0] == "list" && words.Length == 3)
                 {
                     AddEntries(root, words[1], int.Parse(words[2]));
+                }
+                else if (words[0] == "inactive" && words.Length >= 2)
+                {
+                    root.transform.Find(line.Substring(8).Trim()).gameObject.SetActive(false);
                 }
                 else
                 {
