@@ -3,12 +3,13 @@ using UnityEngine;
 
 /// <summary>
 /// Reuses instances of prefabs. GetObj hands out a recycled instance of the prefab, or makes one;
-/// Recycle hides an instance and keeps it for the next GetObj. Instances are pooled by name, which
-/// is their prefab's name.
+/// Recycle hides an instance and keeps it for the next GetObj. Instances are pooled under their
+/// prefab's name, kept from GetObj, since callers may rename them (a card takes its cell id).
 /// </summary>
 public static class GameObjectPoolManager
 {
     private static readonly Dictionary<string, Stack<GameObject>> pool = new Dictionary<string, Stack<GameObject>>();
+    private static readonly Dictionary<GameObject, string> prefabNames = new Dictionary<GameObject, string>();
     private static Transform poolRoot;
 
     /// <summary>
@@ -41,6 +42,7 @@ public static class GameObjectPoolManager
         }
         GameObject created = Object.Instantiate(prefab);
         created.name = prefab.name;
+        prefabNames[created] = prefab.name;
         return created;
     }
 
@@ -60,11 +62,16 @@ public static class GameObjectPoolManager
             }
             obj.transform.SetParent(poolRoot, false);
         }
+        string key;
+        if (!prefabNames.TryGetValue(obj, out key))
+        {
+            key = obj.name;
+        }
         Stack<GameObject> free;
-        if (!pool.TryGetValue(obj.name, out free))
+        if (!pool.TryGetValue(key, out free))
         {
             free = new Stack<GameObject>();
-            pool.Add(obj.name, free);
+            pool.Add(key, free);
         }
         // An instance recycled twice is still handed out only once.
         if (!free.Contains(obj))

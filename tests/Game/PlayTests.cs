@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using BrivaRix.UIFramework;
 using SelbeRix.Analytics;
 using UnityEngine;
 using UnityStandIn;
@@ -101,6 +102,19 @@ namespace BrivaRix.Tests
             Key("O");
             Key("P");
             Assert.Equal("Level 3", Game.Text("CurrentLevelTxt"));
+        }
+
+        /// <summary>The card objects on the board (active), or in the whole scene with the pool's.</summary>
+        static int Cards(bool all) => HiUIManager.Instance.UIRoot.GetComponentsInChildren<CardCellController>(all).Length
+            + (all ? GameObject.Find("GameObjectPool").GetComponentsInChildren<CardCellController>(true).Length : 0);
+
+        [Fact]
+        public void EachNewBoardTakesItsCardsFromThePool()
+        {
+            ToLevel(4);
+            Assert.Equal(12, Cards(false));
+            Assert.Equal(12, Cards(true));
+            Game.NoErrors();
         }
 
         [Fact]
