@@ -1,7 +1,9 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The "breath" of a button or key: PlayOnce (a tap) makes its scale swell and settle back once.
+/// A click on the button of its own object plays it too, while the effect is enabled.
 /// </summary>
 public class BreathEffect : MonoBehaviour
 {
@@ -16,6 +18,17 @@ public class BreathEffect : MonoBehaviour
     private void Awake()
     {
         restScale = transform.localScale;
+        Button button;
+        if (TryGetComponent(out button))
+        {
+            button.onClick.AddListener(() =>
+            {
+                if (enabled)
+                {
+                    PlayOnce();
+                }
+            });
+        }
     }
 
     private void OnDisable()

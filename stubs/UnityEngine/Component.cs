@@ -17,6 +17,13 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
+
+        /// <summary>Finds the component without adding one, even on a placeholder.</summary>
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = (T)(object)owner.Find(typeof(T));
+            return component != null;
+        }
     }
 
     public class Behaviour : Component

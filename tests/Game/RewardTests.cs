@@ -3,9 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using BrivaRix.NorteFen;
+using BrivaRix.UIFramework;
 using SelbeRix.Analytics;
 using SelbeRix.Facebook;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
@@ -82,6 +84,28 @@ namespace BrivaRix.Tests
             Driver.Tap("rvPoint/OkBtn2");
             Assert.Equal((50 + 2 * gift).ToString(), Coins);
             Game.NoErrors();
+        }
+
+        /// <summary>A tap makes the video button breathe, but not while the window has its effect switched off.</summary>
+        [Fact]
+        public void TheDailyBoxVideoButtonBreathesOnATapOnlyWhileItsEffectIsOn()
+        {
+            Boot(true, Max(4), Current(4));
+            Driver.Tap("RewardToggleList[0]");
+            Driver.Wait(3);
+            Transform button = HiUIManager.Instance.UIRoot.transform.Find("Window/DailyRewardSelectUI/rvPoint/RVBtn");
+            BreathEffect effect = button.GetComponent<BreathEffect>();
+            Assert.True(effect.enabled);
+            button.GetComponent<Button>().onClick.Invoke();
+            Driver.Wait(0.1f);
+            Assert.True(button.localScale.x > 1.05f);
+
+            Driver.Wait(1);
+            effect.enabled = false;
+            button.GetComponent<Button>().onClick.Invoke();
+            effect.enabled = true;
+            Driver.Wait(0.1f);
+            Assert.Equal(1f, button.localScale.x);
         }
 
         /// <summary>Level 2 is TOP with T given: S and A fill it wrong, A is taken back and typed again.</summary>

@@ -93,11 +93,13 @@ namespace UnityStandIn
             {
                 // The child named after a field may sit deeper, where the prefab file put it.
                 var named = new Dictionary<string, GameObject>();
+                var below = new List<Transform>();
                 var queue = new Queue<Transform>(c.gameObject.transform.children);
                 while (queue.Count > 0)
                 {
                     Transform t = queue.Dequeue();
                     named.TryAdd(t.name, t.gameObject);
+                    below.Add(t);
                     foreach (Transform k in t.children) queue.Enqueue(k);
                 }
                 var fields = GameFields(c.GetType()).ToList();
@@ -112,10 +114,10 @@ namespace UnityStandIn
                     if (ft != typeof(GameObject) && !CanAdd(ft)) continue;
                     if (!Object.IsNull(f.GetValue(c) as Object)) continue;
                     named.TryGetValue(f.Name, out GameObject child);
-                    // As in the editor, a field of a game component may point at a child of another name holding it
-                    // (one that no other field of that type is named after or already points at).
+                    // As in the editor, a field of a game component may point at a (deeper) child of another name holding
+                    // it (one that no other field of that type is named after or already points at).
                     if (child == null && ft.Assembly != Engine)
-                        foreach (Transform t in c.gameObject.transform.children)
+                        foreach (Transform t in below)
                             if (t.gameObject.Find(ft) != null && !taken.Contains((t.gameObject, ft)) && !fields.Exists(o => o.Name == t.name && o.FieldType == ft)) { child = t.gameObject; break; }
                     child ??= Child(c.gameObject, f.Name);
                     taken.Add((child, ft));
