@@ -66,7 +66,8 @@ namespace BrivaRix.Tests
 
             Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
             Assert.Contains("cross-promotion ad shown u1", AdsService.Calls);
-            Assert.True(Game.Shows("btnClose") && Game.Shows("btnDownload"));
+            // The ad player sits under the game's own UI root, beside its windows.
+            Assert.True(Game.Shows("UIRoot/AdPlayerController(Clone)/btnClose") && Game.Shows("btnDownload") && Game.Shows("UIRoot/View/StartUI"));
             Driver.Tap("Content/AdBoxItemUI(Clone)");
             Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
             Driver.Tap("btnDownload");

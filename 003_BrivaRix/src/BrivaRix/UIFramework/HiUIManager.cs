@@ -28,16 +28,16 @@ namespace BrivaRix.UIFramework
         private bool isBannerShow;
 
         /// <summary>
-        /// The canvas every window lives under, with one child per UIType layer.
+        /// The scene's canvas at RootUI/UI/UIRoot, which every window lives under, with one child per
+        /// UIType layer.
         /// </summary>
         public GameObject UIRoot { get; private set; }
 
         private void Awake()
         {
-            UIRoot = new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler));
+            UIRoot = GameObject.Find("RootUI/UI/UIRoot");
             // The screens are laid out for a 750 x 1334 reference.
             UIRoot.GetComponent<CanvasScaler>().referenceResolution = new Vector2(750, 1334);
-            DontDestroyOnLoad(UIRoot);
             foreach (UIType type in System.Enum.GetValues(typeof(UIType)))
             {
                 GameObject layer = new GameObject(type.ToString(), typeof(RectTransform));
