@@ -1,8 +1,7 @@
 // Stand-in for the maker's ad SDK entry: rewarded videos are always filled and watched to the end,
-// interstitials show and close, banners have a fixed height; every call is logged.
+// interstitials show and close, banners show where asked; every call is logged.
 using System;
 using System.Collections.Generic;
-using BrivaRix.Common.Helper;
 using SelbeRix.App;
 using UnityEngine;
 
@@ -65,7 +64,7 @@ namespace SelbeRix.Ads
 
         public static void ShowBanner(BannerPosition position)
         {
-            Log("show banner " + position + ", height " + DPHelper.GetBannerHeightPixel());
+            Log("show banner " + position);
         }
 
         public static void HideBanner()

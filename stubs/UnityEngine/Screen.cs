@@ -6,6 +6,9 @@ namespace UnityEngine
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
 
+        /// <summary>A density-3 (xxhdpi) screen.</summary>
+        public static float dpi => 480f;
+
         private static Rect? safe;
 
         /// <summary>The whole screen unless set.</summary>

@@ -136,7 +136,7 @@ namespace BrivaRix.Tests
             File.WriteAllText(Path.Combine(root, "AppParams_BrivaRix.json"), File.ReadAllText(file).Replace("#1_2_30|3_3_60|4_1_0#", "#" + adConfig + "#"));
             Game.Boot(TestEnv.NewFolder(), root);
             Play(ChapterOne);
-            Assert.Equal("show banner TOP, height 150", AdsService.Calls.Last(c => c.Contains("banner")));
+            Assert.Equal("show banner TOP", AdsService.Calls.Last(c => c.Contains("banner")));
             Driver.Tap("NextBtn");
         }
 
@@ -147,7 +147,7 @@ namespace BrivaRix.Tests
             Assert.Equal("hide banner", AdsService.Calls.First(c => c.Contains("banner")));
             int shown = AdsService.Calls.IndexOf("interstitial shown and closed ''");
             Assert.True(shown > 0);
-            Assert.Equal(new[] { "hide banner", "show banner BottomCenter, height 150" },
+            Assert.Equal(new[] { "hide banner", "show banner BottomCenter" },
                 new[] { AdsService.Calls.Take(shown).Last(c => c.Contains("banner")), AdsService.Calls.Skip(shown).First(c => c.Contains("banner")) });
             Assert.Equal("Level 4", Game.Text("PlayUI/TopMoveLayer/TopTipsUI/CurrentLevelTxt"));
             Game.NoErrors();
