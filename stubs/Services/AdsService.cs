@@ -15,16 +15,12 @@ namespace SelbeRix.Ads
         public static event Action OnHiCPPrepareAdsCompleted;
         public static event Action OnHiCPAdShowed;
 
-        /// <summary>Every call of this run, as logged (without the "ads: " prefix).</summary>
-        public static readonly List<string> Calls = new List<string>();
-
         /// <summary>A boot is a fresh process: the service forgets the last run's listeners.</summary>
         static AdsService()
         {
             UnityStandIn.Player.Booting += () =>
             {
                 hiCP = null;
-                Calls.Clear();
                 OnHiCPInitalize = null;
                 OnHiCPPrepareAdsCompleted = null;
                 OnHiCPAdShowed = null;
@@ -96,7 +92,6 @@ namespace SelbeRix.Ads
 
         private static void Log(string message)
         {
-            Calls.Add(message);
             Debug.Log("ads: " + message);
         }
     }

@@ -2,7 +2,6 @@
 // tiny HTTP/1.1 server on 127.0.0.1 serving a folder. A POST to /p answers the file p.json, a GET or
 // HEAD of /p the file p (a GET honours "Range: bytes=N-"); anything else is 404. Every request is logged.
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -17,9 +16,6 @@ namespace SelbeRix.Ads
     {
         private static TcpListener listener;
         private static string root;
-
-        /// <summary>Every request served, as "METHOD /path status" (a POST adds its body).</summary>
-        public static readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
 
         /// <summary>Serves the folder (started once, on an ephemeral port) and maps the game's hosts to it.</summary>
         public static int Start(string folder)
@@ -100,13 +96,11 @@ namespace SelbeRix.Ads
                     data = data.AsSpan((int)from).ToArray();
                 }
                 reply.Append("Content-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");
+                // Logged before the answer, so the log holds the request by the time the game has its answer.
+                Debug.Log("cp-server: " + method + " " + path + " " + status + (method == "POST" ? " " + Encoding.UTF8.GetString(body) : ""));
                 byte[] bytes = Encoding.ASCII.GetBytes(reply.ToString());
                 stream.Write(bytes, 0, bytes.Length);
                 if (method != "HEAD") stream.Write(data, 0, data.Length);
-
-                string entry = method + " " + path + " " + status + (method == "POST" ? " " + Encoding.UTF8.GetString(body) : "");
-                Requests.Enqueue(entry);
-                Debug.Log("cp-server: " + entry);
             }
         }
     }

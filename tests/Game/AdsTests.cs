@@ -49,8 +49,8 @@ namespace BrivaRix.Tests
         public void CrossPromotionFilesComeOnFirstLaunchAndTheAdBoxPlaysThemOnTheNext()
         {
             CPServer.Start(ServerFolder);
-            string data = Game.Boot();
-            Assert.Contains(CPServer.Requests, r => r.StartsWith("POST /v1/cp 200 {\"Aid\":\"BrivaRix\",\"Version\":1"));
+            string data = null;
+            Assert.Contains("cp-server: POST /v1/cp 200 {\"Aid\":\"BrivaRix\",\"Version\":1", Game.Logged(() => data = Game.Boot()));
             WaitForDownloads(data);
             Assert.True(File.Exists(Path.Combine(data, "hicp", "hicp", "hicp.txt")));
             Assert.False(Game.Shows("HiCPAdBoxItem/AdBoxItemUI(Clone)"));
@@ -64,12 +64,10 @@ namespace BrivaRix.Tests
             CPService.Instance.OnInstallClicked += id => seen.Add("install " + id);
             CPService.Instance.OnAdClosed += id => seen.Add("closed " + id);
 
-            Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
-            Assert.Contains("cross-promotion ad shown u1", AdsService.Calls);
+            Assert.Contains("ads: cross-promotion ad shown u1", Game.Logged(() => Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)")));
             // The ad player sits under the game's own UI root, beside its windows.
             Assert.True(Game.Shows("UIRoot/AdPlayerController(Clone)/btnClose") && Game.Shows("btnDownload") && Game.Shows("UIRoot/View/StartUI"));
-            Driver.Tap("Content/AdBoxItemUI(Clone)");
-            Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
+            Assert.Contains("ads: cross-promotion ad shown u2", Game.Logged(() => Driver.Tap("Content/AdBoxItemUI(Clone)")));
             Driver.Tap("btnDownload");
             Driver.Tap("btnClose");
             Assert.Equal(new[] { "install u2", "closed u2" }, seen);
@@ -94,9 +92,9 @@ namespace BrivaRix.Tests
             Driver.Tap("LevelBtn");
             Driver.Tap("MapBtn");
             Driver.Tap("HomeBtn");
-            Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)");
-            Assert.Contains("cross-promotion ad shown u2", AdsService.Calls);
-            Assert.DoesNotContain("cross-promotion ad shown u1", AdsService.Calls);
+            string log = Game.Logged(() => Driver.Tap("HiCPAdBoxItem/AdBoxItemUI(Clone)"));
+            Assert.Contains("ads: cross-promotion ad shown u2", log);
+            Assert.DoesNotContain("ads: cross-promotion ad shown u1", log);
             Assert.True(SpinWait.SpinUntil(() => FileCP.currentDownloading.Count == 0, 10000));
             Assert.False(File.Exists(icon) && File.ReadAllText(icon) == "x");
         }
@@ -128,27 +126,36 @@ namespace BrivaRix.Tests
             Game.NoErrors();
         }
 
-        /// <summary>Boots a new user on a config whose ad field is replaced, plays chapter 1 and taps Next.</summary>
-        static void EndChapterOne(string adConfig)
+        /// <summary>What the ads service was asked while the action ran, a call a line.</summary>
+        static List<string> Ads(Action action)
+            => Game.Logged(action).Split('\n').Where(l => l.StartsWith("ads: ")).Select(l => l.Substring(5).TrimEnd('\r')).ToList();
+
+        /// <summary>Boots a new user on a config whose ad field is replaced, plays chapter 1 and taps Next;
+        /// returns what the ads service was asked.</summary>
+        static List<string> EndChapterOne(string adConfig)
         {
             string root = TestEnv.NewFolder();
             string file = Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json");
             File.WriteAllText(Path.Combine(root, "AppParams_BrivaRix.json"), File.ReadAllText(file).Replace("#1_2_30|3_3_60|4_1_0#", "#" + adConfig + "#"));
-            Game.Boot(TestEnv.NewFolder(), root);
-            Play(ChapterOne);
-            Assert.Equal("show banner TOP", AdsService.Calls.Last(c => c.Contains("banner")));
-            Driver.Tap("NextBtn");
+            List<string> calls = Ads(() =>
+            {
+                Game.Boot(TestEnv.NewFolder(), root);
+                Play(ChapterOne);
+            });
+            Assert.Equal("show banner TOP", calls.Last(c => c.Contains("banner")));
+            calls.AddRange(Ads(() => Driver.Tap("NextBtn")));
+            return calls;
         }
 
         [Fact]
         public void BannerShowsFromLevelTwoAndTheChapterEndShowsAnInterstitialUnderIt()
         {
-            EndChapterOne("1_2_30|3_3_0|4_1_10");
-            Assert.Equal("hide banner", AdsService.Calls.First(c => c.Contains("banner")));
-            int shown = AdsService.Calls.IndexOf("interstitial shown and closed ''");
+            List<string> calls = EndChapterOne("1_2_30|3_3_0|4_1_10");
+            Assert.Equal("hide banner", calls.First(c => c.Contains("banner")));
+            int shown = calls.IndexOf("interstitial shown and closed ''");
             Assert.True(shown > 0);
             Assert.Equal(new[] { "hide banner", "show banner BottomCenter" },
-                new[] { AdsService.Calls.Take(shown).Last(c => c.Contains("banner")), AdsService.Calls.Skip(shown).First(c => c.Contains("banner")) });
+                new[] { calls.Take(shown).Last(c => c.Contains("banner")), calls.Skip(shown).First(c => c.Contains("banner")) });
             Assert.Equal("Level 4", Game.Text("PlayUI/TopMoveLayer/TopTipsUI/CurrentLevelTxt"));
             Game.NoErrors();
         }
@@ -156,8 +163,7 @@ namespace BrivaRix.Tests
         [Fact]
         public void InterstitialWaitsOutItsCooldownCountedFromLaunch()
         {
-            EndChapterOne("1_2_30|3_3_60|4_1_10");
-            Assert.DoesNotContain(AdsService.Calls, c => c.StartsWith("interstitial"));
+            Assert.DoesNotContain(EndChapterOne("1_2_30|3_3_60|4_1_10"), c => c.StartsWith("interstitial"));
             Game.NoErrors();
         }
 

@@ -5,7 +5,6 @@ using System.Text.Json;
 using BrivaRix.NorteFen;
 using BrivaRix.UIFramework;
 using SelbeRix.Analytics;
-using SelbeRix.Facebook;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
@@ -111,13 +110,15 @@ namespace BrivaRix.Tests
         /// <summary>Level 2 is TOP with T given: S and A fill it wrong, A is taken back and typed again.</summary>
         static void TwoWrongWords()
         {
-            Tap("LevelBtn", "KeyboardCell[3]/BackgroundImage", "KeyboardCell[4]/BackgroundImage", "NowLevelParent/402/BackgroundImage", "KeyboardCell[4]/BackgroundImage");
+            Tap("KeyboardCell[3]/BackgroundImage", "KeyboardCell[4]/BackgroundImage", "NowLevelParent/402/BackgroundImage", "KeyboardCell[4]/BackgroundImage");
+            Assert.Equal("A", Game.Text("NowLevelParent/402/InfoLabel"));
         }
 
         [Fact]
         public void TwoWrongWordsBringTheMiniWheelWhichOpensThePrizeWheel()
         {
             Boot(true, Max(2), Current(2));
+            Driver.Tap("LevelBtn");
             TwoWrongWords();
             Assert.True(Game.Shows("TurntableMiniUI/animationPoint/ShowTurntableBtn"));
 
@@ -136,10 +137,14 @@ namespace BrivaRix.Tests
         public void TheMiniWheelStaysAwayAfterTwoShowsOnALevelOrOnAnOlderLevel()
         {
             Boot(true, Max(2), Current(2), ("TurntableMiniCount", 2));
+            Driver.Tap("LevelBtn");
             TwoWrongWords();
             Assert.False(Game.Shows("ShowTurntableBtn"));
 
+            // Level 2 replayed from the map when level 3 is the newest.
             Boot(true, Max(3), Current(2));
+            Tap("LevelBtn", "MapBtn", "PackItem2/HasPassedBtn");
+            Assert.Equal("The highest point(3)", Game.Text("ThemeLabel"));
             TwoWrongWords();
             Assert.False(Game.Shows("ShowTurntableBtn"));
             Game.NoErrors();
@@ -217,9 +222,11 @@ namespace BrivaRix.Tests
             Assert.Contains(TrackService.Events, e => e.Contains("CompletedRegistration"));
 
             Tap("SettingsBtn", "FacebookBtn", "LogOutVerifyUIObj/YesButton");
-            Assert.False(FacebookService.IsLoggedIn());
-            Tap("FacebookBtn");
-            Assert.True(FacebookService.IsLoggedIn());
+            Assert.False(Game.Shows("FaceBookLoadingUI"));
+            // Logged out, the button connects again instead of asking to log out, and pays nothing more.
+            Assert.Contains("facebook: log in", Game.Logged(() => Tap("FacebookBtn")));
+            Assert.False(Game.Shows("SettingsUI"));
+            Assert.False(Game.Shows("LogOutVerifyUIObj"));
             Assert.Equal("500", Coins);
             Game.NoErrors();
         }

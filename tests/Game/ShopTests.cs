@@ -160,9 +160,11 @@ namespace BrivaRix.Tests
         public void NoSpecialOfferInChapterOne()
         {
             Returning(3);
+            Assert.Equal("Level 3", Game.Text("StartUI/LevelText"));
             Assert.False(Game.Shows("SpecialOfferUI/BuyBtn"));
             Assert.False(Game.Shows("RecommendBtn"));
             Assert.False(Game.Shows("BuyBoxBg"));
+            Game.NoErrors();
         }
 
         [Fact]

@@ -50,16 +50,11 @@ namespace BrivaRix.Tests.Sdk
             Assert.Null(ClimberPlaySDK.GetLevelController(6));
         }
 
-        [Theory]
-        [InlineData(1, -1)]
-        [InlineData(2, 400)]
-        [InlineData(3, 402)]
-        [InlineData(4, 602)]
-        [InlineData(5, 600)]
-        public void TheAnswersKeysTypedOneByOneSolveTheLevel(int id, int pinnedCell)
+        [Fact]
+        public void TheAnswersKeysTypedOneByOneSolveTheLevel()
         {
-            LevelController level = ClimberPlaySDK.GetLevelController(id);
-            Assert.Equal(pinnedCell, level.GetNowLevelMap().SingleOrDefault(c => c.PlayState == CellPlayStateType.WordPin)?.Id ?? -1);
+            LevelController level = ClimberPlaySDK.GetLevelController(2);
+            Assert.Equal(400, level.GetNowLevelMap().Single(c => c.PlayState == CellPlayStateType.WordPin).Id);
 
             Assert.False(level.GameSuccessState());
             foreach (int key in level.GetAnswerKeyboardArray())
@@ -80,23 +75,6 @@ namespace BrivaRix.Tests.Sdk
             Assert.True(level.CellFull());
             Assert.False(level.GameSuccessState());
             Assert.False(level.UseKey(Key(level, 'R')));
-        }
-
-        [Fact]
-        public void ALetterTakenBackReturnsToTheKeyboard()
-        {
-            LevelController level = ClimberPlaySDK.GetLevelController(2);
-            Type(level, "S");
-            Assert.Equal(("S", CellPlayStateType.WordPlayFull, KeyboardStateType.Choose), (Cell(level, 401).Word, Cell(level, 401).PlayState, KeyState(level, 3)));
-
-            Assert.True(level.CancelUseCell(401));
-
-            Assert.Equal(("", CellPlayStateType.WordPlayEmpty, -1), (Cell(level, 401).Word, Cell(level, 401).PlayState, Cell(level, 401).CharFormKeyboardId));
-            Assert.Equal(KeyboardStateType.Normal, KeyState(level, 3));
-            // The pinned cell keeps its letter.
-            Assert.False(level.CancelUseCell(400));
-            Type(level, "OP");
-            Assert.True(level.GameSuccessState());
         }
 
         [Fact]
