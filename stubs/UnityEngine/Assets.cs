@@ -1,7 +1,6 @@
 // Stand-in for Unity's asset types: textures, sprites, materials, fonts, audio and animation clips,
 // animation curves. A blank asset (no file behind it) is a plain instance with a name.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -103,16 +102,12 @@ namespace UnityEngine
             new Sprite { tex = texture, rect = rect, name = texture?.name };
     }
 
-    /// <summary>Keeps the shader values set on it.</summary>
+    /// <summary>Shader values go to the renderer, which is not rebuilt: nothing keeps them.</summary>
     public class Material : Object
     {
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-
-        public void SetFloat(string property, float value) => floats[property] = value;
-        public void SetTextureOffset(string property, Vector2 offset) => offsets[property] = offset;
-        public void SetTextureScale(string property, Vector2 scale) => scales[property] = scale;
+        public void SetFloat(string property, float value) { }
+        public void SetTextureOffset(string property, Vector2 offset) { }
+        public void SetTextureScale(string property, Vector2 scale) { }
     }
 
     public class Font : Object { }

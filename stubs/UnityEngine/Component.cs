@@ -13,7 +13,6 @@ namespace UnityEngine
         public Transform transform => owner.transform;
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(System.Type type) => owner.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();

@@ -80,19 +80,10 @@ namespace UnityStandIn
 
 namespace UnityEngine
 {
+    /// <summary>A form the game fills but never sends (it posts its JSON instead), so it keeps nothing.</summary>
     public class WWWForm
     {
-        private readonly StringBuilder fields = new StringBuilder();
-
-        public void AddField(string fieldName, string value)
-        {
-            if (fields.Length > 0) fields.Append('&');
-            fields.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-        }
-
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-
-        public byte[] data => Encoding.UTF8.GetBytes(fields.ToString());
+        public void AddField(string fieldName, string value) { }
     }
 
     /// <summary>A download that a coroutine waits on with `yield return www`.</summary>
@@ -105,12 +96,6 @@ namespace UnityEngine
         {
             this.url = url;
             task = UnityStandIn.WebHosts.Send("GET", url, null, null);
-        }
-
-        public WWW(string url, WWWForm form)
-        {
-            this.url = url;
-            task = UnityStandIn.WebHosts.Send("POST", url, form.data, "application/x-www-form-urlencoded");
         }
 
         public string url { get; }
@@ -185,9 +170,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, "POST") { uploadHandler = new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" } };
         }
 
-        public static UnityWebRequest Post(string uri, WWWForm form) =>
-            new UnityWebRequest(uri, "POST") { uploadHandler = new UploadHandlerRaw(form.data) { contentType = "application/x-www-form-urlencoded" } };
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             task = UnityStandIn.WebHosts.Send(method, url, uploadHandler?.data, uploadHandler?.contentType);
@@ -208,7 +190,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public long responseCode => isDone ? reply.Code : 0;
         public string error => isDone ? reply.Error : null;
         public bool isNetworkError => isDone && reply.NetworkError;
         public bool isHttpError => isDone && !reply.NetworkError && reply.Code >= 400;

@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(System.Type type) => World.FindObjectOfType(type);
 
-        public static T FindObjectOfType<T>() where T : Object => World.FindObjectOfType(typeof(T)) as T;
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null);
 

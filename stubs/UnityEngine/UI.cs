@@ -120,25 +120,12 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
-
         private string value = "";
 
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-
-        /// <summary>Setting a new value raises onValueChanged.</summary>
         public string text
         {
             get => value;
-            set
-            {
-                value ??= "";
-                if (this.value == value) return;
-                this.value = value;
-                onValueChanged.Invoke(value);
-            }
+            set => this.value = value ?? "";
         }
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1, 1, 1, 1);
         public static Color clear => new Color(0, 0, 0, 0);
@@ -44,25 +43,6 @@ namespace UnityEngine
         {
             angle %= 360f;
             return angle < 0 ? angle + 360f : angle;
-        }
-
-        /// <summary>Combines by adding the angles: exact for turns about one axis, as the UI makes.</summary>
-        public static Quaternion operator *(Quaternion a, Quaternion b) => Euler(a.euler + b.euler);
-
-        /// <summary>Rotates a point: about z, then x, then y, as Unity applies euler angles.</summary>
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            const float rad = (float)(System.Math.PI / 180.0);
-            v = Turn(v.x, v.y, q.euler.z * rad, (x, y) => new Vector3(x, y, v.z));
-            v = Turn(v.y, v.z, q.euler.x * rad, (y, z) => new Vector3(v.x, y, z));
-            v = Turn(v.z, v.x, q.euler.y * rad, (z, x) => new Vector3(x, v.y, z));
-            return v;
-        }
-
-        private static Vector3 Turn(float p, float q, float angle, System.Func<float, float, Vector3> make)
-        {
-            float c = (float)System.Math.Cos(angle), s = (float)System.Math.Sin(angle);
-            return make(p * c - q * s, p * s + q * c);
         }
 
         public static bool operator ==(Quaternion a, Quaternion b) => a.euler == b.euler;

@@ -151,15 +151,10 @@ namespace UnityStandIn
             Settle();
         }
 
-        /// <summary>Types into an input field (raises onValueChanged), then ends the edit.</summary>
+        /// <summary>Types into an input field.</summary>
         public static void Type(string path, string text)
         {
-            var field = (InputField)Resolve(path, "input").Target;
-            Safely(() =>
-            {
-                field.text = text;
-                field.onEndEdit.Invoke(field.text);
-            });
+            ((InputField)Resolve(path, "input").Target).text = text;
             Settle();
         }
 
