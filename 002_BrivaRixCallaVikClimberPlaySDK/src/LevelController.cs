@@ -139,6 +139,8 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         void SetNowLevelInfo(Data.LevelData levelConfig, Data.LevelData lastLevelConfig)
         {
             tempConfigData = levelConfig;
+            clued = true;
+            usedDiscard = false;
             ClimberPlay tempClimberPlay = new ClimberPlay();
             // (-1,-1) is the "no previous level" value passed to ClimberPlay.Init.
             Vector2Int tempVec = Vector2Int.one * -1;
@@ -527,8 +529,8 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         public bool HintDiscardLetters()
         {
             bool tempBool = nowPlayTool.HintDiscardLetter();
-            // The discard flag only latches on success, and nothing here clears it except
-            // SetSaveData.
+            // The discard flag only latches on success; Init for another level or SetSaveData
+            // clears it.
             if (tempBool)
             {
                 usedDiscard = true;

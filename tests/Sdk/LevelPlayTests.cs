@@ -111,6 +111,9 @@ namespace BrivaRix.Tests.Sdk
             Assert.True(level.GetDiscardState());
             Assert.False(level.UseKey(4));
             Assert.False(level.HintDiscardLetters());
+            // The next level, set up on the same controller, starts with its discard unused.
+            level.Init(2);
+            Assert.False(level.GetDiscardState());
         }
     }
 }
