@@ -106,6 +106,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         void SetWordCell(CellStateType targetState,Vector2Int pinPos)
         {
             wordCellArray.Clear();
+            pinCell = null;
 
             //单词长度 格子个数
             int num = answer.Length;
@@ -180,8 +181,8 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                         if (cellData.Pos.x == pinPos.x && cellData.Pos.y == pinPos.y)
                         {
                             cellData.PlayState = CellPlayStateType.WordPin;
-                            // pinCell is not reset when no cell matches, so a stale pin from an
-                            // earlier Init can stay in place.
+                            // pinCell is cleared before the cells are built, so no pin of an
+                            // earlier Init stays in place.
                             pinCell = cellData;
 
                             switch (tempLevelData.Direction)
