@@ -84,6 +84,8 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                             break;
                     }
 
+                    // No word in the pool joins the previous one: the map ends at that level.
+                    if (t == null) break;
                     allWord.Add(t);
                 }
                 else {
