@@ -178,6 +178,7 @@ namespace BrivaRix.Tests
             Game.Boot(data);
             Driver.Tap("DailyRewardSelectUI/CloseBtn");
             Assert.Equal("Level 5", Game.Text("StartUI/LevelText"));
+            Assert.Equal("Level 5", Game.Text("TopTipsUI(Clone)/CurrentLevelTxt"));
             Driver.Tap("LevelBtn");
             Key("S");
             Key("E");

@@ -277,6 +277,8 @@ namespace BrivaRix.NorteFen{
                     PlayerPrefs.SetInt ("MaxCurrentLevel", MaxLevelId);
                     PlayerPrefs.SetInt ("ComingSoon", 0);
                     PlayerPrefs.SetInt ("CurrentLevel", levelId);
+                } else {
+                    CurrentLevelId = levelId;
                 }
             }
         }
