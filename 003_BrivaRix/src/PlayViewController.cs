@@ -505,8 +505,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
 
     private void RefreshUI(HintResultData tempData)
     {
-        // When State is false nothing unlocks here; the play controller must still call back or
-        // input stays locked.
+        // When State is false nothing changes and input is unlocked at once.
         if (tempData.State)
         {
             RefreshUI();
@@ -516,6 +515,8 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
             //提示动画
             mapCtrl.ShowHintChooseAnim(tempData.chooseCard, () =>
             {
+                // Unlocks before PlayCompleted, so on a completed level its lock stays on.
+                LockTouce(false);
                 // The completion or wrong-word check waits until the hint animation ends.
                 if (tempData.MakeFinishAnim)
                 {
@@ -525,10 +526,11 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
                 {
                     ShowErrorWordAnim();
                 }
-                // Runs after PlayCompleted, so on a completed level this unlock clears the lock
-                // PlayCompleted took.
-                LockTouce(false);
             });
+        }
+        else
+        {
+            LockTouce(false);
         }
     }
 

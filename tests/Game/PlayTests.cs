@@ -213,6 +213,17 @@ namespace BrivaRix.Tests
         }
 
         [Fact]
+        public void AHintThatSolvesTheLevelKeepsThePlayScreenLockedBehindLevelComplete()
+        {
+            ToLevel(3);
+            Driver.Tap("HintBtn");
+            Driver.Tap("HintBtn");
+            Assert.Equal("Level 3 Complete!", Game.Text("JieSuan_01/Text"));
+            Driver.Tap("PlayUI/TopMoveLayer/TopTipsUI/SettingsBtn");
+            Assert.False(Game.Shows("SettingsUI"));
+        }
+
+        [Fact]
         public void ToolsUseStockFirstThenCoinsAndOpenTheShopWhenUnaffordable()
         {
             string data = ToLevel(2);
