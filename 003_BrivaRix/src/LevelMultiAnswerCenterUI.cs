@@ -157,7 +157,7 @@ public class LevelMultiAnswerCenterUI : MonoBehaviour
                 //当此行的weight后 超过最大宽度启用下行
                 width = 0;
 
-                index += 1;
+                index = list.Count;
 
                 if (list.Count > index)
                 {

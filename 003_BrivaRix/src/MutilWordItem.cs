@@ -22,9 +22,9 @@ public class MutilWordItem : MonoBehaviour
         {
             word.text = info;
             float Wwight = word.preferredWidth;
-            // Adds 50 to the current height, so calling Init again on a reused pooled item keeps
-            // growing it.
-            word. rectTransform.sizeDelta = new Vector2(Wwight + 20, word.rectTransform.sizeDelta.y+50);
+            // The height is the text's own plus 50, so calling Init again on a reused pooled item
+            // does not grow it.
+            word. rectTransform.sizeDelta = new Vector2(Wwight + 20, word.preferredHeight+50);
             if (bg!=null)
             {
                 float WordWihge ;
