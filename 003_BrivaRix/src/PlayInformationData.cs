@@ -79,20 +79,19 @@ public class PlayInformationData {
 	}
 
 	/// <summary>
-	/// Always returns false, even when data was loaded, so callers cannot use the result to tell
-	/// success apart.
+	/// Returns true when data was loaded.
 	/// </summary>
 	public bool SetSaveData(string saveData) {
 		bool result = false;
 		if(!string.IsNullOrEmpty(saveData)) {
-			// Null or empty input leaves every field unchanged; NowFailTimes is never copied from
-			// the saved data.
+			// Null or empty input leaves every field unchanged.
 			var tempData = JsonConvert.DeserializeObject<PlayInformationData> (saveData);
 			if(tempData != null) {
 				TryNumber		= tempData.TryNumber;
 				PlayTime		= tempData.PlayTime;
 				MaxComboTimes	= tempData.MaxComboTimes;
 				NowComboTimes	= tempData.NowComboTimes;
+				NowFailTimes	= tempData.NowFailTimes;
 				BeginTime		= tempData.BeginTime;
 
 				// The loaded lists replace the current ones, so references held elsewhere to the
@@ -101,6 +100,7 @@ public class PlayInformationData {
 				ExtraList		= tempData.ExtraList;
 
 				UseItemNumber	= tempData.UseItemNumber;
+				result = true;
 			}
 		}
 		return result;
