@@ -178,6 +178,7 @@ namespace BrivaRix.Tests
             Game.Boot(data);
             Driver.Tap("DailyRewardSelectUI/CloseBtn");
             Assert.Equal("Level 5", Game.Text("StartUI/LevelText"));
+            Assert.Equal("Level 5", Game.Text("TopTipsUI(Clone)/CurrentLevelTxt"));
             Driver.Tap("LevelBtn");
             Key("S");
             Key("E");
@@ -209,6 +210,17 @@ namespace BrivaRix.Tests
             Assert.Contains(TrackService.Events, e => e.StartsWith("LogItemUsed 3 1 0"));
             Assert.Equal(280, Coins);
             Game.NoErrors();
+        }
+
+        [Fact]
+        public void AHintThatSolvesTheLevelKeepsThePlayScreenLockedBehindLevelComplete()
+        {
+            ToLevel(3);
+            Driver.Tap("HintBtn");
+            Driver.Tap("HintBtn");
+            Assert.Equal("Level 3 Complete!", Game.Text("JieSuan_01/Text"));
+            Driver.Tap("PlayUI/TopMoveLayer/TopTipsUI/SettingsBtn");
+            Assert.False(Game.Shows("SettingsUI"));
         }
 
         [Fact]
