@@ -61,6 +61,17 @@ namespace BrivaRix.Tests
             }
         }
 
+        /// <summary>An extra Resources folder whose remote parameters are the shipped ones with that key set to value.</summary>
+        public static string ParamsWith(string key, string value)
+        {
+            string folder = TestEnv.NewFolder();
+            string file = System.IO.Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json");
+            var values = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(System.IO.File.ReadAllText(file));
+            values[key] = value;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "AppParams_BrivaRix.json"), System.Text.Json.JsonSerializer.Serialize(values));
+            return folder;
+        }
+
         /// <summary>The text shown at the element whose path ends with the given path.</summary>
         public static string Text(string path)
         {

@@ -24,6 +24,11 @@ namespace BrivaRix.Tests
             Driver.Tap("LevelBtn");
             Assert.Equal("T", Game.Text("NowLevelParent/400/InfoLabel"));
             Game.NoErrors();
+
+            // With no reminder texts among the remote parameters the game still starts, reminders included.
+            Assert.Contains("notify: init", Game.Logged(() => Game.Boot(Game.NewData(), Game.ParamsWith("BrivaRix_PushWordList", ""))));
+            Assert.Equal("Play", Game.Text("StartUI/LevelText"));
+            Game.NoErrors();
         }
     }
 }

@@ -81,9 +81,12 @@ namespace BrivaRix.NorteFen {
                     }
                 }
             } else {
-                // With no configured messages the list stays empty, and Random.Range(0, 0) returns
-                // 0, so the indexing below throws.
+                // With no configured messages the list stays empty, and the title and message stay
+                // empty.
                 Debug.LogError("请配置推送信息！");
+            }
+            if (pushMessageList.Count == 0) {
+                return;
             }
             PushMessage pushMessage = pushMessageList[UnityEngine.Random.Range(0, pushMessageList.Count)];
             notificationTitle = pushMessage.Title;
