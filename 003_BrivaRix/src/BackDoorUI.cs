@@ -39,8 +39,9 @@ public class BackDoorUI : MonoBehaviour
         });
         LoginBtn.onClick.AddListener(() =>
         {
-            // The input is lowercased and trimmed. The stored value is only lowercased.
-            if (PasswordInfd.text.ToLower().Trim().Equals(SelbeRix.Utils.DataStorage.GetString(AppService.CATEG_APPPARAMS, "bdcode", string.Empty).ToLower()))
+            // The input is lowercased and trimmed. The stored value is only lowercased. An empty
+            // input never matches.
+            if (PasswordInfd.text.Trim().Length > 0 && PasswordInfd.text.ToLower().Trim().Equals(SelbeRix.Utils.DataStorage.GetString(AppService.CATEG_APPPARAMS, "bdcode", string.Empty).ToLower()))
             {
                 LoginObj.SetActive(false);
                 GMObj.SetActive(true);

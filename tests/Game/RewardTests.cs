@@ -208,6 +208,13 @@ namespace BrivaRix.Tests
             Driver.Wait(1);
             Assert.Equal("300", Coins);
             Game.NoErrors();
+
+            // With no tester code stored, an empty password does not log in.
+            Game.Boot(Game.NewData(), Game.ParamsWith("bdcode", ""));
+            Driver.Tap("SettingsBtn");
+            for (int i = 0; i < 30; i++) Driver.Tap("BackDoorBtn");
+            Driver.Tap("LoginBtn");
+            Assert.False(Game.Shows("ExecuteBtn"));
         }
 
         [Fact]
