@@ -23,11 +23,16 @@ public class PackBg : MonoBehaviour
             // The pool is looked up twice; a null result keeps the old texture.
             Bg.texture = ResourceManager.TexturePool(bgResouseId).texture;
         }
+        // A second call destroys the earlier effect first, so a reused background shows only its
+        // own.
+        if (EffectObj != null)
+        {
+            Destroy(EffectObj);
+            EffectObj = null;
+        }
         if (ResourceManager.EffectPool(bgResouseId)!=null && !isLock)
         {
             GameObject EffectPerfabs = ResourceManager.EffectPool(bgResouseId);
-            // A second call makes a new effect without removing the earlier one, and EffectObj
-            // then points only to the newest.
             EffectObj = UnityEngine.Object.Instantiate(EffectPerfabs) as GameObject;
             EffectObj.transform.parent = this.transform;
             EffectObj.SetActive(false);

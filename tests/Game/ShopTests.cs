@@ -44,6 +44,28 @@ namespace BrivaRix.Tests
         }
 
         [Fact]
+        public void MapOpenedAgainKeepsOneEffectPerChapterBackground()
+        {
+            Returning(4);
+            Driver.Tap("SpecialOfferUI/CloseBtn");
+            Driver.Tap("LevelBtn");
+            for (int i = 0; i < 3; i++)
+            {
+                if (i > 0) Driver.Tap("PackItem4/HasPassedBtn");
+                Driver.Tap("MapBtn");
+                Driver.Wait(2);
+            }
+            // The backgrounds of the first opening came back from the pool for the third.
+            PackBg[] bgs = BrivaRix.UIFramework.HiUIManager.Instance.UIRoot.GetComponentsInChildren<PackBg>();
+            Assert.Equal(2, bgs.Length);
+            foreach (PackBg bg in bgs)
+            {
+                Assert.Equal(1, Enumerable.Range(0, bg.transform.childCount).Count(c => bg.transform.GetChild(c).name.EndsWith("(Clone)")));
+            }
+            Game.NoErrors();
+        }
+
+        [Fact]
         public void MapOfAClearedGameEndsWithComingSoon()
         {
             Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString())));
