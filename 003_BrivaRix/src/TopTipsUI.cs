@@ -297,6 +297,7 @@ public class TopTipsUI : MonoBehaviour
             CurrentLevelTxt.text = string.Format(ResourceManager.TextDataPool["StartUI_LevelText"].Value, levelId.ToString());
             // The background width follows the text, with 40 units of padding. For example, a
             // preferred width of 100 gives a width of 140.
+            if (LevelBgImg != null)
             LevelBgImg.rectTransform.sizeDelta = new Vector2(CurrentLevelTxt.preferredWidth + 40, LevelBgImg.rectTransform.sizeDelta.y);
         }
     }
@@ -376,9 +377,8 @@ public class TopTipsUI : MonoBehaviour
         }
 
         GoleCountTxt.text = GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde].ToString();
-        // The callback runs only when it has a target object, so a static method or a lambda that
-        // captures nothing is never called.
-        if (FinishCallback != null && FinishCallback.Target != null)
+        // The callback runs whenever one is given, a static method included.
+        if (FinishCallback != null)
         {
             FinishCallback();
         }
