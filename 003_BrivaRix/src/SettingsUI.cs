@@ -74,10 +74,10 @@ public class SettingsUI : UIWindowBase
     private GameObject ControlPosObj;
     private Vector3 startPostion = new Vector3(-700, 0, 0);
     /// <summary>
-    /// Ratio of a 1334-unit reference height to the screen's pixel height, taken once when the
-    /// object is created. On a 2668-pixel screen this is 0.5.
+    /// Ratio of a 1334-unit reference height to the screen's pixel height, read at each use. On a
+    /// 2668-pixel screen this is 0.5.
     /// </summary>
-    private float screenAdaptValue = 1334f / Screen.height;
+    private float screenAdaptValue => 1334f / Screen.height;
     private CanvasGroup canvasGroup;
 
 

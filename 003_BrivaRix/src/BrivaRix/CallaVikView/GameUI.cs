@@ -80,7 +80,7 @@ namespace BrivaRix.CallaVikView
         private float nowFreecoin = 0.0f;
 
         //屏幕适配参数
-        private float screenAdaptValue = 1334.0f / Screen.height;
+        private float screenAdaptValue => 1334.0f / Screen.height;
 
         //顶部提示
         private TopTipsUI topTipsUI;
