@@ -34,7 +34,7 @@ public class UVMoveAnimation : MonoBehaviour {
 	private void Init()
 	{
 		if (NeedFrame != -1) {
-			count = -1;
+			count = NeedFrame;
 		} else {
 			// For example, a 4 by 2 sheet gives 8 frames.
 			count = HorizontalNumber * VerticalNumber;	

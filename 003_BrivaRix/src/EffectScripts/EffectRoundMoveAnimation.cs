@@ -47,6 +47,7 @@ namespace EffectScripts
 		public void Close(){
 			AutoBegin = false;
 			CloseAll ();
+			NowMoveList.Clear ();
 			nowShowTime = 0f;
 		}
 
@@ -87,7 +88,7 @@ namespace EffectScripts
 				Transform target = NowMoveList [o];
 				// Adding Speed keeps the value positive after the cycle wraps below a delay. For
 				// example, Speed 2, delay 0.5 and time 0.3 give 1.8.
-				float nowTimeNormal = (nowShowTime - AllDelayTime [o] + Speed) % Speed;	//标准化时间
+				float nowTimeNormal = (nowShowTime - AllDelayTime [MoveObj.IndexOf (target)] + Speed) % Speed;	//标准化时间
 
 				for (int i = 0, max = PathPoint.Count; i < max; i++) {
 					if (nowTimeNormal > lineSpeed * i && nowTimeNormal <= lineSpeed * (i + 1)) {
