@@ -18,8 +18,8 @@ public class RestrictText : MonoBehaviour
     }
     private void SplitSTr()
     {
-        // Text of exactly MaxCount characters is still cut and shown with "..." on the end.
-        if (message.Length < MaxCount)
+        // Only text longer than MaxCount characters is cut and shown with "..." on the end.
+        if (message.Length <= MaxCount)
         {
             return;
         }

@@ -273,7 +273,7 @@ public class StartUI : UIWindowBase
             case BannerType.IAP:
                 Vector3 b = bottomObj.transform.localPosition;
                 b.y = 0f;
-                topObj.transform.localPosition = b;
+                bottomObj.transform.localPosition = b;
                 break;
             default:
                 break;
@@ -348,6 +348,12 @@ public class StartUI : UIWindowBase
                 return;
             }
             BuyBoxBg.gameObject.SetAct(true);
+            // A gift left from an earlier showing goes, with its click listener.
+            if (Gift)
+            {
+                Destroy(Gift);
+            }
+            BuyBoxBg.onClick.RemoveAllListeners();
             Gift = Instantiate(ResourceManager.EffectPool("StartUI_BuyBox_01")) as GameObject;
             Gift.GetComponent<ParticleLayerSet>().TargetLayer = MaxSortingOrder;
             Gift.GetComponent<ParticleLayerSet>().SetTargetLowLayer();

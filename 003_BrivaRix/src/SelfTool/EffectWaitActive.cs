@@ -47,7 +47,11 @@ namespace SelfTool{
 
 		void OnDisable()
 		{
-			// Clearing the flags lets every cell play again on the next enable.
+			// Clearing the flags lets every cell play again on the next enable, which starts the
+			// timer again.
+			if (nowIEnumerator != null) {
+				StopCoroutine (nowIEnumerator);
+			}
 			CleanPlayState ();
 		}
 
