@@ -23,14 +23,14 @@ namespace BrivaRix.Tests
 
         public void Dispose() => WebHosts.Ports.Clear();
 
-        /// <summary>Waits (real time) until every file the server holds is cached under data/hicp.</summary>
-        static void WaitForDownloads(string data)
+        /// <summary>Waits (real time) until every file the server holds is cached under data/hicp and no download runs.</summary>
+        static void WaitForDownloads(string data, string server = null)
         {
-            Assert.True(SpinWait.SpinUntil(() => FileCP.currentDownloading.Count == 0 && Directory.GetFiles(ServerFolder).All(f =>
+            Assert.True(SpinWait.SpinUntil(() => Directory.GetFiles(server ?? ServerFolder).All(f =>
             {
                 string cached = Path.Combine(data, "hicp", Path.GetFileName(f));
                 return File.Exists(cached) && File.ReadAllBytes(cached).SequenceEqual(File.ReadAllBytes(f));
-            }), 10000));
+            }) && FileCP.currentDownloading.Count == 0, 10000));
         }
 
         /// <summary>From the start screen, taps the keyboard keys of each level's answer, waiting for the next level.</summary>
@@ -97,6 +97,19 @@ namespace BrivaRix.Tests
             Assert.DoesNotContain("ads: cross-promotion ad shown u1", log);
             Assert.True(SpinWait.SpinUntil(() => FileCP.currentDownloading.Count == 0, 10000));
             Assert.False(File.Exists(icon) && File.ReadAllText(icon) == "x");
+        }
+
+        [Fact]
+        public void BeforeAnyCrossPromotionAdIsReadyThereAreNoBoxItemsAndNoAdPlays()
+        {
+            CPServer.Start(ServerFolder);
+            WaitForDownloads(Game.Boot());
+            // A first launch: the files came after the config, so no unit was ready then and none is prepared.
+            Assert.Empty(CPService.Instance.GetAdBoxItems());
+            AdPlayerController.Instance.PlayAd(new AdUnit { AdUnitId = "u1", AdResouces = new AdResouces { Video = "f29edb3051653f1df64b1952e362a412.mp4" } });
+            Driver.Wait(1);
+            Assert.False(Game.Shows("btnClose"));
+            Game.NoErrors();
         }
 
         [Fact]

@@ -81,8 +81,7 @@ namespace SelbeRix.Ads.CP {
 		private void PrepareVideo(AdUnit adunit, Action action = null)
 		{
 			string path = CPUtil.GetFilePath(adunit.AdResouces.Video);
-			// Units whose video file is absent get no player, so PlayAd for them fails on the
-			// videoDic lookup.
+			// Units whose video file is absent get no player, so PlayAd ignores them.
 			if (!File.Exists(path))
 			{
 				return;
@@ -146,6 +145,11 @@ namespace SelbeRix.Ads.CP {
 
 		public void PlayAd(AdUnit adUnit, bool isOpenAdPlayer = true)
 		{
+			// A unit whose player has not finished preparing, or has no video file, is not played.
+			if (!videoDic.ContainsKey(adUnit.AdResouces.Video))
+			{
+				return;
+			}
 			// Reports a click before the video starts, including when called from a strip tile.
 			MonoSingleton<CPService>.Instance.OnAdClickedExcute(adUnit.AdUnitId);
 			ShowDownloadBtn(false);

@@ -11,7 +11,7 @@ namespace SelbeRix.Ads.CP
         private const string ServerAPI = "https://cp-api.example/v1/cp";
 
         private HiCP hiCP;
-        private List<AdUnit> readyList;
+        private List<AdUnit> readyList = new List<AdUnit>();
         public event Action OnInitalize;
         public event Action OnAdsPrepareCompleted;
 
