@@ -36,8 +36,11 @@ public class FileController : Singleton<FileController> {
                 // starts from byte 0.
                 long lStartPos = fs.Length;
                 long lDownLength = GetWebFileLength(downloadUrl);
-                // GetWebFileLength returns 0 on failure, so this branch is skipped and an empty
-                // file is left at savePath.
+                // GetWebFileLength returns -1 on failure, which fails the download.
+                if (lDownLength < 0)
+                {
+                    throw new WebException("No length for " + downloadUrl);
+                }
                 if (lStartPos < lDownLength)
                 {
                     fs.Seek(lStartPos, SeekOrigin.Begin);
@@ -82,9 +85,11 @@ public class FileController : Singleton<FileController> {
                 fs.Dispose();
             }
         }
-        catch (WebException e)
+        catch (Exception e)
         {
             Debug.Log("DownLoadFileByWebRequest ========================" + e.Message);
+            // A failed download leaves no empty or truncated file behind.
+            Delete(savePath);
         }
     }
     /// <summary>
@@ -270,7 +275,7 @@ public class FileController : Singleton<FileController> {
     }
 
     /// <summary>
-    /// Sends a HEAD request so only the length is fetched; any exception returns 0.
+    /// Sends a HEAD request so only the length is fetched; any exception returns -1.
     /// </summary>
     private long GetWebFileLength(string url)
     {
@@ -285,7 +290,7 @@ public class FileController : Singleton<FileController> {
         catch (Exception ec)
         {
             Debug.LogError("ec--->" + url + "   " + ec);
-            return 0;
+            return -1;
         }
     }
 }

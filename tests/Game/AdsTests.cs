@@ -113,6 +113,22 @@ namespace BrivaRix.Tests
         }
 
         [Fact]
+        public void AFileTheServerCannotSendLeavesNoFileInTheCache()
+        {
+            string server = TestEnv.NewFolder();
+            Directory.CreateDirectory(Path.Combine(server, "v1"));
+            File.Copy(Path.Combine(ServerFolder, "v1", "cp.json"), Path.Combine(server, "v1", "cp.json"));
+            foreach (string file in Directory.GetFiles(ServerFolder).Where(f => !f.EndsWith("3e319962b233436683d869832765feb5.mp4")))
+            {
+                File.Copy(file, Path.Combine(server, Path.GetFileName(file)));
+            }
+            CPServer.Start(server);
+            string data = Game.Boot();
+            WaitForDownloads(data, server);
+            Assert.False(File.Exists(Path.Combine(data, "hicp", "3e319962b233436683d869832765feb5.mp4")));
+        }
+
+        [Fact]
         public void FiveRemindersAt19hAndTheSettingsSwitchTurnsThemOffAndOn()
         {
             string data = Game.Boot();

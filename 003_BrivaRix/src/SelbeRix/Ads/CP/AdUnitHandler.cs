@@ -53,7 +53,7 @@ namespace SelbeRix.Ads.CP
 
         private void OnLoaded()
         {
-            IsReady = true;
+            IsReady = CheckAdUnit(AdUnit);
         }
 
         private bool CheckAdUnit(AdUnit adUnit)
