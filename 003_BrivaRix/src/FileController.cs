@@ -50,7 +50,7 @@ public class FileController : Singleton<FileController> {
                     webRequest.ReadWriteTimeout = 600000;
                     webRequest.Timeout = 100000;
                     webRequest.AddRange((int)lStartPos);
-                    Stream stream = webRequest.GetResponse().GetResponseStream();
+                    using Stream stream = webRequest.GetResponse().GetResponseStream();
                     byte[] btContent = new byte[1024];
 
 
@@ -203,11 +203,11 @@ public class FileController : Singleton<FileController> {
         DirectoryInfo fileDirectory = new DirectoryInfo(Application.persistentDataPath);
         List<DirectoryInfo> directoryInfos = new List<DirectoryInfo>();
         GetSubDirectorieInfos(fileDirectory, ref directoryInfos);
-        for (int i = 0; i < directoryInfos.Count; i++)
+        for (int i = 1; i < directoryInfos.Count; i++)
         {
 
             // Folders are listed parent first, so a parent that only becomes empty when its child
-            // is removed survives this pass.
+            // is removed survives this pass; the data folder itself, listed first, is kept.
             if (directoryInfos[i].GetFileSystemInfos().Length <= 0)
             {
                 Directory.Delete(directoryInfos[i].FullName);
@@ -283,7 +283,7 @@ public class FileController : Singleton<FileController> {
         {
             System.Net.HttpWebRequest request = System.Net.WebRequest.Create(url) as System.Net.HttpWebRequest;
             request.Method = "HEAD";
-            System.Net.HttpWebResponse real = request.GetResponse() as System.Net.HttpWebResponse;
+            using System.Net.HttpWebResponse real = request.GetResponse() as System.Net.HttpWebResponse;
             Debug.Log("ContentLength--->" + url + "   " + real.ContentLength);
             return real.ContentLength;
         }
