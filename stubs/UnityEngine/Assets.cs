@@ -88,6 +88,9 @@ namespace UnityEngine
         }
 
         public RenderTextureFormat format { get; set; }
+
+        /// <summary>Frees the GPU memory, which the stand-in does not hold.</summary>
+        public void Release() { }
     }
 
     public class Sprite : Object

@@ -52,9 +52,8 @@ namespace SelbeRix.Ads.CP {
 			{
 				for (int i = 0; i < videoPool.Count; i++)
 				{
-					// Matching uses Contains on the url, so a video name that is a substring of
-					// another name counts as a match.
-					if (!adUnitList.Exists(o => videoPool[i].url.Contains(o.AdResouces.Video)))
+					// A player matches a unit when its url is the unit's video file path.
+					if (!adUnitList.Exists(o => videoPool[i].url == CPUtil.GetFilePath(o.AdResouces.Video)))
 					{
 						videoPool[i].gameObject.SetActive(false);
 					}
@@ -62,7 +61,7 @@ namespace SelbeRix.Ads.CP {
 			}
 			for (int i = 0; i < adUnitList.Count; i++)
 			{
-				if (!videoPool.Exists(o => o.url.Contains(adUnitList[i].AdResouces.Video)))
+				if (!videoPool.Exists(o => o.url == CPUtil.GetFilePath(adUnitList[i].AdResouces.Video)))
 				{
 					PrepareVideo(adUnitList[i], action);
 				}
@@ -107,6 +106,10 @@ namespace SelbeRix.Ads.CP {
 			RenderTexture tex = new RenderTexture(1024, 1624, 0);
 			video.renderMode = VideoRenderMode.RenderTexture;
 			tex.format = RenderTextureFormat.Default;
+			if (video.targetTexture != null)
+			{
+				video.targetTexture.Release();
+			}
 			video.targetTexture = tex;
 			video.source = VideoSource.Url;
 			video.url = path;
@@ -116,8 +119,9 @@ namespace SelbeRix.Ads.CP {
 			video.controlledAudioTrackCount = 1;
 			video.SetTargetAudioSource(0, player.GetComponent<AudioSource>());
 			video.Prepare();
-			// The handler is added after Prepare and again on each reuse of a pooled player, so a
-			// reused player can raise the callback more than once.
+			// The handler is added after Prepare; it is removed first, so a reused pooled player
+			// raises the callback once.
+			video.prepareCompleted -= PrepareVedioComplete;
 			video.prepareCompleted += PrepareVedioComplete;
 		}
 
