@@ -10,6 +10,7 @@ namespace SelbeRix.Ads.CP
 		private RawImage image;
 		private Transform content;
 		private List<AdUnit> excludeCurrentAdUnitList = new List<AdUnit>();
+		private Coroutine creatAdBoxItemsCoroutine;
 
 		/// <summary>
 		/// Shows every unit except the current one; with none left the whole strip is hidden.
@@ -41,7 +42,13 @@ namespace SelbeRix.Ads.CP
 				{
 					gameObject.SetActive(true);
 				}
-				StartCoroutine(CreatAdBoxItems(excludeCurrentAdUnitList, borderTexture));
+				// A tile-building run still loading icons is stopped first: the new run rebuilds
+				// every tile from the refilled list.
+				if (creatAdBoxItemsCoroutine != null)
+				{
+					StopCoroutine(creatAdBoxItemsCoroutine);
+				}
+				creatAdBoxItemsCoroutine = StartCoroutine(CreatAdBoxItems(excludeCurrentAdUnitList, borderTexture));
 			}
 
 			
