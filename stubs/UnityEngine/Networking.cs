@@ -87,7 +87,7 @@ namespace UnityEngine
     }
 
     /// <summary>A download that a coroutine waits on with `yield return www`.</summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly Task<UnityStandIn.WebHosts.Reply> task;
         private Texture2D tex;
@@ -110,6 +110,9 @@ namespace UnityEngine
 
         /// <summary>The downloaded image, sized from its header.</summary>
         public Texture2D texture => tex ??= Texture2D.FromImageBytes(Reply?.Data, Path.GetFileNameWithoutExtension(url));
+
+        /// <summary>Frees the native request, which the stand-in does not hold.</summary>
+        public void Dispose() { }
     }
 }
 
@@ -144,7 +147,7 @@ namespace UnityEngine.Networking
         public override bool keepWaiting => !isDone;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private Task<UnityStandIn.WebHosts.Reply> task;
         private UnityStandIn.WebHosts.Reply reply;
@@ -193,5 +196,8 @@ namespace UnityEngine.Networking
         public string error => isDone ? reply.Error : null;
         public bool isNetworkError => isDone && reply.NetworkError;
         public bool isHttpError => isDone && !reply.NetworkError && reply.Code >= 400;
+
+        /// <summary>Frees the native request and its handlers, which the stand-in does not hold.</summary>
+        public void Dispose() { }
     }
 }

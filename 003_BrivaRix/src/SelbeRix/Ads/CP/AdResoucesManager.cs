@@ -9,8 +9,8 @@ namespace SelbeRix.Ads.CP {
 		static Dictionary<string, object> hiCPAdResoucesPool = new Dictionary<string, object>();
 
 		/// <summary>
-		/// Results are cached by full file URL for the process lifetime; a cache hit calls back
-		/// synchronously without yielding.
+		/// Results loaded without error are cached by full file URL for the process lifetime; a
+		/// cache hit calls back synchronously without yielding.
 		/// </summary>
 		public static IEnumerator Load(string path, System.Action<object> callback = null)
 		{
@@ -21,15 +21,15 @@ namespace SelbeRix.Ads.CP {
 			}
 			else
 			{
-				WWW www = new WWW(path);
+				using WWW www = new WWW(path);
 				yield return www;
 				if (www.isDone)
 				{
-					if (!hiCPAdResoucesPool.ContainsKey(path))
+					if (string.IsNullOrEmpty(www.error) && !hiCPAdResoucesPool.ContainsKey(path))
 					{
 						hiCPAdResoucesPool.Add(path,www.texture);
 					}
-					callback?.Invoke(hiCPAdResoucesPool[path]);
+					callback?.Invoke(hiCPAdResoucesPool.ContainsKey(path) ? hiCPAdResoucesPool[path] : www.texture);
 				}
 			}
 			
@@ -41,7 +41,7 @@ namespace SelbeRix.Ads.CP {
 		public static IEnumerator LoadText(string path, System.Action<string> callback = null)
 		{
 			path = "file:///" + path;
-			WWW www = new WWW(path);
+			using WWW www = new WWW(path);
 			yield return www;
 			if (www.isDone && string.IsNullOrEmpty(www.error))
 			{

@@ -16,7 +16,7 @@ namespace SelbeRix.Ads.CP
             WWWForm form = new WWWForm();
             form.AddField("input", paramjson);
 
-            UnityWebRequest request = UnityWebRequest.Post(url, paramjson);
+            using UnityWebRequest request = UnityWebRequest.Post(url, paramjson);
             byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(paramjson);
             UploadHandlerRaw upHandler = new UploadHandlerRaw(bodyRaw);
             upHandler.contentType = "application/json";
@@ -36,7 +36,7 @@ namespace SelbeRix.Ads.CP
 
         public static IEnumerator Get(string url, Action action = null)
         {
-            UnityWebRequest request = UnityWebRequest.Get(url);
+            using UnityWebRequest request = UnityWebRequest.Get(url);
             yield return request.SendWebRequest();
 
             // HTTP error statuses still invoke the callback; only network errors suppress it.
