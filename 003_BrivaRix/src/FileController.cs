@@ -36,8 +36,11 @@ public class FileController : Singleton<FileController> {
                 // starts from byte 0.
                 long lStartPos = fs.Length;
                 long lDownLength = GetWebFileLength(downloadUrl);
-                // GetWebFileLength returns 0 on failure, so this branch is skipped and an empty
-                // file is left at savePath.
+                // GetWebFileLength returns -1 on failure, which fails the download.
+                if (lDownLength < 0)
+                {
+                    throw new WebException("No length for " + downloadUrl);
+                }
                 if (lStartPos < lDownLength)
                 {
                     fs.Seek(lStartPos, SeekOrigin.Begin);
@@ -47,7 +50,7 @@ public class FileController : Singleton<FileController> {
                     webRequest.ReadWriteTimeout = 600000;
                     webRequest.Timeout = 100000;
                     webRequest.AddRange((int)lStartPos);
-                    Stream stream = webRequest.GetResponse().GetResponseStream();
+                    using Stream stream = webRequest.GetResponse().GetResponseStream();
                     byte[] btContent = new byte[1024];
 
 
@@ -82,9 +85,11 @@ public class FileController : Singleton<FileController> {
                 fs.Dispose();
             }
         }
-        catch (WebException e)
+        catch (Exception e)
         {
             Debug.Log("DownLoadFileByWebRequest ========================" + e.Message);
+            // A failed download leaves no empty or truncated file behind.
+            Delete(savePath);
         }
     }
     /// <summary>
@@ -198,11 +203,11 @@ public class FileController : Singleton<FileController> {
         DirectoryInfo fileDirectory = new DirectoryInfo(Application.persistentDataPath);
         List<DirectoryInfo> directoryInfos = new List<DirectoryInfo>();
         GetSubDirectorieInfos(fileDirectory, ref directoryInfos);
-        for (int i = 0; i < directoryInfos.Count; i++)
+        for (int i = 1; i < directoryInfos.Count; i++)
         {
 
             // Folders are listed parent first, so a parent that only becomes empty when its child
-            // is removed survives this pass.
+            // is removed survives this pass; the data folder itself, listed first, is kept.
             if (directoryInfos[i].GetFileSystemInfos().Length <= 0)
             {
                 Directory.Delete(directoryInfos[i].FullName);
@@ -270,7 +275,7 @@ public class FileController : Singleton<FileController> {
     }
 
     /// <summary>
-    /// Sends a HEAD request so only the length is fetched; any exception returns 0.
+    /// Sends a HEAD request so only the length is fetched; any exception returns -1.
     /// </summary>
     private long GetWebFileLength(string url)
     {
@@ -278,14 +283,14 @@ public class FileController : Singleton<FileController> {
         {
             System.Net.HttpWebRequest request = System.Net.WebRequest.Create(url) as System.Net.HttpWebRequest;
             request.Method = "HEAD";
-            System.Net.HttpWebResponse real = request.GetResponse() as System.Net.HttpWebResponse;
+            using System.Net.HttpWebResponse real = request.GetResponse() as System.Net.HttpWebResponse;
             Debug.Log("ContentLength--->" + url + "   " + real.ContentLength);
             return real.ContentLength;
         }
         catch (Exception ec)
         {
             Debug.LogError("ec--->" + url + "   " + ec);
-            return 0;
+            return -1;
         }
     }
 }
