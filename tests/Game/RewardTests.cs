@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -64,6 +65,33 @@ namespace BrivaRix.Tests
             Game.Boot(data);
             Assert.False(Game.Shows("DailyRewardSelectUI"));
             Game.NoErrors();
+        }
+
+        /// <summary>The box is claimed with one region setting and the game started again with another,
+        /// whose calendar and date order differ.</summary>
+        [Fact]
+        public void TheDailyBoxStaysClaimedAfterTheRegionSettingChanges()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                string data = Boot(Max(4), Current(4));
+                Driver.Tap("RewardToggleList[1]");
+                Driver.Wait(3);
+                Driver.Tap("normalPoint/OkBtn");
+                Driver.Wait(2);
+                Driver.Quit();
+
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                Game.Boot(data);
+                Assert.False(Game.Shows("DailyRewardSelectUI"));
+                Game.NoErrors();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

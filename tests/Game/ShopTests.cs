@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.IO;
 using BrivaRix.Common.Enum;
 using BrivaRix.NorteFen.View;
@@ -18,7 +19,7 @@ namespace BrivaRix.Tests
         /// <summary>A returning player whose newest level is maxLevel, with today's daily box taken.</summary>
         private static string Returning(int maxLevel, params string[] bought)
         {
-            var prefs = new List<(string, object)> { ("MaxCurrentLevel", maxLevel), ("CurrentLevel", maxLevel - 1), ("DailyLastDT", DateTime.UtcNow.ToString()) };
+            var prefs = new List<(string, object)> { ("MaxCurrentLevel", maxLevel), ("CurrentLevel", maxLevel - 1), ("DailyLastDT", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)) };
             prefs.AddRange(bought.Select(key => (key, (object)1)));
             string data = Game.NewData(prefs.ToArray());
             Game.Boot(data);
@@ -46,7 +47,7 @@ namespace BrivaRix.Tests
         [Fact]
         public void MapOfAClearedGameEndsWithComingSoon()
         {
-            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString())));
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture))));
             Driver.Tap("LevelBtn");
             Driver.Tap("MapBtn");
             Assert.Equal("6", Game.Text("PackItem6/LevelNumText"));

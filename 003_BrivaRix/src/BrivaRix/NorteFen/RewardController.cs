@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BrivaRix.Common.Enum;
 using BrivaRix.Common.Interface;
 using BrivaRix.MiniGame;
@@ -33,9 +34,11 @@ namespace BrivaRix.NorteFen {
         }
 
         internal List<Dictionary<ItemIDType, int>> GetDailyReward() {
-            // A reward is due when none was ever taken or at least 24 hours have passed since the
-            // last, measured in UTC; null means not yet.
-            if (lastDailyRewardDay == string.Empty || DateTime.Compare(DateTime.Parse(lastDailyRewardDay), DateTime.UtcNow.AddDays(-1)) <= 0) {
+            // A reward is due when none was ever taken, the stored time cannot be read in the
+            // culture-independent form, or at least 24 hours have passed since the last, measured
+            // in UTC; null means not yet.
+            DateTime lastDay;
+            if (lastDailyRewardDay == string.Empty || !DateTime.TryParse(lastDailyRewardDay, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastDay) || DateTime.Compare(lastDay, DateTime.UtcNow.AddDays(-1)) <= 0) {
                 List<Dictionary<ItemIDType, int>> dailyReward = new List<Dictionary<ItemIDType, int>>();
 
                 for (int i = 0; i < REWARD_PACKAGE_COUNT; i++) {
@@ -52,7 +55,7 @@ namespace BrivaRix.NorteFen {
         internal void OpenRewardPackage(Dictionary<ItemIDType, int> dailyPackage, GTAGoldGetType getType) {
             // Saving the time before adding items means that opening any one package starts the
             // next 24-hour wait.
-            lastDailyRewardDay = DateTime.UtcNow.ToString();
+            lastDailyRewardDay = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
             PlayerPrefs.SetString("DailyLastDT", lastDailyRewardDay);
             if (dailyPackage != null && dailyPackage.Count > 0) {
                 foreach (var item in dailyPackage) {
