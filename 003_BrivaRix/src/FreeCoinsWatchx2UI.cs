@@ -164,8 +164,10 @@ public class FreeCoinsWatchx2UI : MonoBehaviour
             Dictionary<ItemIDType, int> rewardDic = new Dictionary<ItemIDType, int>();
             rewardDic.Add(data.ItenType, rewardNumber);
 
-            // Non-gold rewards are granted without calling Closed, so the panel stays open.
+            // Non-gold rewards are granted and close the panel at once; gold closes after the
+            // coin flight.
             MonoSingleton<GameViewController>.Instance.SendRewardVideoReward(rewardDic);
+            Closed();
         }
     }
     

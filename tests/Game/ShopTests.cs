@@ -128,6 +128,25 @@ namespace BrivaRix.Tests
             Game.NoErrors();
         }
 
+        /// <summary>The remote parameters offer the hint slice doubled: closing its panel gives the one hint and closes the window.</summary>
+        [Fact]
+        public void ADoubledHintPrizeClosesItsWindow()
+        {
+            string parameters = TestEnv.NewFolder();
+            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
+            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("#2_3|5_2#", "#2_3|5_2|4_2#"));
+            Game.Boot(Game.NewData(), parameters);
+            Driver.Tap("LevelBtn");
+            GameViewController.Instance.Show("FreeCoinsFromTurntableUI", GameViewController.Instance.GetFreeCoinsFromTurntableUIData(4));
+            Driver.Wait(0.5f);
+            Assert.Equal("+1", Game.Text("Watchx2UI/RewardNumberLabel"));
+            Driver.Tap("Watchx2UI/CloseBtn");
+            Driver.Wait(1);
+            Assert.False(Game.Shows("FreeCoinsFromTurntableUI"));
+            Assert.Contains("LogItemGot TOOL_MAGNIFIER 1", string.Join("\n", TrackService.Events));
+            Game.NoErrors();
+        }
+
         [Fact]
         public void SpecialOfferPopsUpFromChapterTwoAndLeavesOnceBought()
         {
