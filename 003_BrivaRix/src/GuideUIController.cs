@@ -175,7 +175,8 @@ public class GuideUIController : UIWindowBase
         if (parentCanvas != null)
         {
             // With a CanvasScaler present, the search restarts from 0, so the result is the
-            // highest child sortingOrder, or 0 if every child is below 0.
+            // highest sortingOrder of the other canvases, not this window's own three, or 0 if
+            // every one is below 0.
             result = 0;
             Canvas[] childCanvasList = parentCanvas.transform.GetComponentsInChildren<Canvas>();
             for (int i = 0, max = childCanvasList.Length; i < max; i++)
@@ -183,7 +184,7 @@ public class GuideUIController : UIWindowBase
                 Canvas item = childCanvasList[i];
                 if (item != null)
                 {
-                    if (item.gameObject != null)
+                    if (item.gameObject != null && item != SelfCanvas && item != InfoCanvas && item != HandCanvas)
                     {
                         if (result < item.sortingOrder)
                         {
@@ -395,7 +396,7 @@ public class GuideUIController : UIWindowBase
                     
                 }
             }
-            else if (guideInfo.HandTargetCellId != -1)
+            else if (guideInfo.HandTargetCellId != -1 && GetHandTarget() != null)
             {
                 if (!Hand.gameObject.activeSelf)
                 {
@@ -463,9 +464,10 @@ public class GuideUIController : UIWindowBase
 
     void PlayDragAnimation()
     {
-        if (moveLayerItem.Count > 0)
+        if (moveLayerItem != null && moveLayerItem.Count > 1)
         {
-            // The drag runs from the first moved item's position to the second's.
+            // The drag runs from the first moved item's position to the second's, so it needs
+            // both.
             Hand.rectTransform.anchoredPosition = moveLayerItem[0].SelfRectTransform.anchoredPosition;
             Transform tempTran = Singleton<PlayViewEffectController>.Instance.AddParticle(Hand.rectTransform, "Guide_Drag_Effect_01");
             if(tempTran != null)
@@ -514,7 +516,7 @@ public class GuideUIController : UIWindowBase
     void DirectionHand()
     {
         Hand.rectTransform.pivot = new Vector2(0.5f, 0.5f);
-        // This returns null when no moved item's GuideId matches HandTargetCellId.
+        // ShowHand calls this only when a moved item's GuideId matches HandTargetCellId.
         RectTransform temp = GetHandTarget().SelfRectTransform;
         Vector3[] v = new Vector3[4];
         temp.GetWorldCorners(v);
@@ -541,7 +543,7 @@ public class GuideUIController : UIWindowBase
     GuideCellController GetHandTarget()
     {
         GuideCellController result = null;
-        for (int i = 0, max = moveLayerItem.Count; i < max; i++)
+        for (int i = 0, max = moveLayerItem != null ? moveLayerItem.Count : 0; i < max; i++)
         {
             if (moveLayerItem[i].GuideId == guideInfo.HandTargetCellId)
             {

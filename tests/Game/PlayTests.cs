@@ -279,6 +279,21 @@ namespace BrivaRix.Tests
             Game.NoErrors();
         }
 
+        /// <summary>A returning player with no tutorial saved replays level 1: the pointing step has no arrow target.</summary>
+        [Fact]
+        public void ATutorialReplayedFromTheMapShowsItsStepsWithoutAnArrow()
+        {
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 3), ("CurrentLevel", 2)));
+            Driver.Tap("LevelBtn");
+            Driver.Tap("MapBtn");
+            Driver.Tap("PackItem1/HasPassedBtn");
+            Driver.Tap("HideButton");
+            Assert.Equal("Tap the letter the arrow points at.", Game.Text("TalkInfoLabel"));
+            Game.NoErrors();
+            Key("T");
+            Assert.False(Game.Shows("TalkInfoLabel"));
+        }
+
         [Fact]
         public void LosingFocusSavesTheBoardAndTheNextLaunchRestoresIt()
         {
