@@ -192,6 +192,11 @@ public class LevelCompleteUI : UIWindowBase
     private GameObject goldCoinEffect;
 
     /// <summary>
+    /// The coin effect under the reward box.
+    /// </summary>
+    private GameObject coinObj;
+
+    /// <summary>
     /// The move bo x last position.
     /// </summary>
     private Vector3 MoveBoXLastPosition;
@@ -578,7 +583,7 @@ public class LevelCompleteUI : UIWindowBase
 
         // The pooled coin effect is parented under RewardBox and reset to identity so it sits at
         // the box origin whatever transform it had when recycled.
-        var coinObj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool("LevelCompletedUI_CurrencyAward"));
+        coinObj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool("LevelCompletedUI_CurrencyAward"));
         coinObj.transform.parent = RewardBox.transform;
         coinObj.transform.localPosition = Vector3.zero;
         coinObj.transform.localRotation = Quaternion.identity;
@@ -737,6 +742,10 @@ public class LevelCompleteUI : UIWindowBase
         if (goldCoinEffect != null)
         {
             GameObjectPoolManager.Recycle(goldCoinEffect, true);
+        }
+        if (coinObj != null)
+        {
+            GameObjectPoolManager.Recycle(coinObj, true);
         }
     }
 
@@ -1013,9 +1022,9 @@ public class LevelCompleteUI : UIWindowBase
         GoldObj.SetActive(true);
         RefreshGlod();
         int tempRewardNum = 0;
-        // In flat-bonus mode the fixed RVAddNumber is paid whether or not a video was watched, and
-        // the level reward itself is not added here.
-        if (currentUIData.RVAddTimes == 1)
+        // After a completed video in flat-bonus mode the fixed RVAddNumber is paid, and the level
+        // reward itself is not added here; "no thanks" pays the level reward in either mode.
+        if (currentUIData.RVAddTimes == 1 && !needInsertAD)
         {
             tempRewardNum = currentUIData.RVAddNumber;
             RewarCoinObjNum.text = "+" + tempRewardNum.ToString();

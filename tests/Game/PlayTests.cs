@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using BrivaRix.UIFramework;
@@ -187,6 +188,27 @@ namespace BrivaRix.Tests
             Driver.Tap("NextBtn");
             Assert.True(Game.Shows("ComingSoonUI/BtnOk"));
             Assert.Equal(610, Coins);
+            Game.NoErrors();
+        }
+
+        /// <summary>With a video multiplier of 1 the chapter end offers a flat bonus (of 0 coins here).</summary>
+        [Fact]
+        public void NoThanksToAFlatVideoBonusPaysTheLevelReward()
+        {
+            string parameters = TestEnv.NewFolder();
+            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
+            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("|1_3|", "|1_1|"));
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5)), parameters);
+            Driver.Tap("DailyRewardSelectUI/CloseBtn");
+            Driver.Tap("LevelBtn");
+            Key("S");
+            Key("E");
+            Driver.Wait(2);
+            Assert.Equal("+110", Game.Text("RewarCoinObjNum"));
+            Driver.Tap("RVNextBtn");
+            Driver.Wait(6);
+            Assert.Equal(310, Coins);
+            Assert.DoesNotContain(TrackService.Events, e => e.StartsWith("LogItemGot CURRENCY_COIN") && e.EndsWith(" 3"));
             Game.NoErrors();
         }
 
