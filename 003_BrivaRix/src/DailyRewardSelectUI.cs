@@ -322,9 +322,9 @@ public class DailyRewardSelectUI : UIWindowBase
         // The second box is not moved and skips the 1-second wait.
         if (dailyRewardType!= DailyRewardType.TwoType)
         {
-            // A world position (transform.position) is passed as a local target. The move takes
-            // 0.5 s, and the wait is 1 s so the box can settle.
-            currentObj.transform.DOLocalMove(CenterEffectPos.transform.position, 0.5f);
+            // The box moves to the centre mark's world position. The move takes 0.5 s, and the
+            // wait is 1 s so the box can settle.
+            currentObj.transform.DOMove(CenterEffectPos.transform.position, 0.5f);
             yield return new WaitForSeconds(1f);
         }
         switch (dailyRewardType)
@@ -358,9 +358,10 @@ public class DailyRewardSelectUI : UIWindowBase
             default:
                 break;
         }
-        // Every box must contain a Coin entry, otherwise the lookup throws and the rest of the
-        // sequence never shows.
-        GoldText.text = "+" + dailyRewardSelectUIData.DailyRewardList[(int)CurrentDailyRewardType][ItemIDType.Coin].ToString();
+        // A box with no Coin entry shows +0; the claim buttons still follow.
+        int coins;
+        dailyRewardSelectUIData.DailyRewardList[(int)CurrentDailyRewardType].TryGetValue(ItemIDType.Coin, out coins);
+        GoldText.text = "+" + coins.ToString();
         yield return new WaitForSeconds(1f);
         GoldText.gameObject.SetActive(true);
         DescribeText.text = ResourceManager.TextDataPool["DailyRewardSelectUI_PcikGofts"].Value;
