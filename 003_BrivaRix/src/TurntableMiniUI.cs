@@ -389,7 +389,7 @@ public class TurntableMiniUI : MonoBehaviour
     {
         // Full speed until the turn timer passes zero, then the slow-down below. Speed uses
         // showTurnSpeed, not turnSpeed.
-        if (turnAnimationTimer > 0)
+        if (turnAnimationTimer >= 0)
         {
             turnAnimationTimer -= Time.deltaTime;
             turntableBG.rotation = Quaternion.Euler(new Vector3(0, 0, turntableBG.transform.eulerAngles.z + 1 * showTurnSpeed * Time.deltaTime));
