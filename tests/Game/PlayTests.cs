@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using BrivaRix.UIFramework;
@@ -191,6 +192,27 @@ namespace BrivaRix.Tests
             Game.NoErrors();
         }
 
+        /// <summary>With a video multiplier of 1 the chapter end offers a flat bonus (of 0 coins here).</summary>
+        [Fact]
+        public void NoThanksToAFlatVideoBonusPaysTheLevelReward()
+        {
+            string parameters = TestEnv.NewFolder();
+            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
+            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("|1_3|", "|1_1|"));
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5)), parameters);
+            Driver.Tap("DailyRewardSelectUI/CloseBtn");
+            Driver.Tap("LevelBtn");
+            Key("S");
+            Key("E");
+            Driver.Wait(2);
+            Assert.Equal("+110", Game.Text("RewarCoinObjNum"));
+            Driver.Tap("RVNextBtn");
+            Driver.Wait(6);
+            Assert.Equal(310, Coins);
+            Assert.DoesNotContain(TrackService.Events, e => e.StartsWith("LogItemGot CURRENCY_COIN") && e.EndsWith(" 3"));
+            Game.NoErrors();
+        }
+
         [Fact]
         public void HintPinsALetterCleanClearsTypedLettersAndDiscardHidesDecoys()
         {
@@ -289,6 +311,21 @@ namespace BrivaRix.Tests
             Assert.Contains("LogCompleteTutorial", TrackService.Events);
             Assert.Equal("Level 2", Game.Text("CurrentLevelTxt"));
             Game.NoErrors();
+        }
+
+        /// <summary>A returning player with no tutorial saved replays level 1: the pointing step has no arrow target.</summary>
+        [Fact]
+        public void ATutorialReplayedFromTheMapShowsItsStepsWithoutAnArrow()
+        {
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 3), ("CurrentLevel", 2)));
+            Driver.Tap("LevelBtn");
+            Driver.Tap("MapBtn");
+            Driver.Tap("PackItem1/HasPassedBtn");
+            Driver.Tap("HideButton");
+            Assert.Equal("Tap the letter the arrow points at.", Game.Text("TalkInfoLabel"));
+            Game.NoErrors();
+            Key("T");
+            Assert.False(Game.Shows("TalkInfoLabel"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.IO;
 using BrivaRix.Common.Enum;
 using BrivaRix.NorteFen.View;
@@ -18,7 +19,7 @@ namespace BrivaRix.Tests
         /// <summary>A returning player whose newest level is maxLevel, with today's daily box taken.</summary>
         private static string Returning(int maxLevel, params string[] bought)
         {
-            var prefs = new List<(string, object)> { ("MaxCurrentLevel", maxLevel), ("CurrentLevel", maxLevel - 1), ("DailyLastDT", DateTime.UtcNow.ToString()) };
+            var prefs = new List<(string, object)> { ("MaxCurrentLevel", maxLevel), ("CurrentLevel", maxLevel - 1), ("DailyLastDT", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture)) };
             prefs.AddRange(bought.Select(key => (key, (object)1)));
             string data = Game.NewData(prefs.ToArray());
             Game.Boot(data);
@@ -68,7 +69,7 @@ namespace BrivaRix.Tests
         [Fact]
         public void MapOfAClearedGameEndsWithComingSoon()
         {
-            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString())));
+            Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5), ("GameClearance", 1), ("DailyLastDT", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture))));
             Driver.Tap("LevelBtn");
             Driver.Tap("MapBtn");
             Assert.Equal("6", Game.Text("PackItem6/LevelNumText"));
@@ -146,6 +147,25 @@ namespace BrivaRix.Tests
             Driver.Tap(button);
             Driver.Wait(3);
             Assert.Equal(coins, GameViewController.Instance.GetItemDB()[ItemIDType.Gold]);
+            Game.NoErrors();
+        }
+
+        /// <summary>The remote parameters offer the hint slice doubled: closing its panel gives the one hint and closes the window.</summary>
+        [Fact]
+        public void ADoubledHintPrizeClosesItsWindow()
+        {
+            string parameters = TestEnv.NewFolder();
+            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
+            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("#2_3|5_2#", "#2_3|5_2|4_2#"));
+            Game.Boot(Game.NewData(), parameters);
+            Driver.Tap("LevelBtn");
+            GameViewController.Instance.Show("FreeCoinsFromTurntableUI", GameViewController.Instance.GetFreeCoinsFromTurntableUIData(4));
+            Driver.Wait(0.5f);
+            Assert.Equal("+1", Game.Text("Watchx2UI/RewardNumberLabel"));
+            Driver.Tap("Watchx2UI/CloseBtn");
+            Driver.Wait(1);
+            Assert.False(Game.Shows("FreeCoinsFromTurntableUI"));
+            Assert.Contains("LogItemGot TOOL_MAGNIFIER 1", string.Join("\n", TrackService.Events));
             Game.NoErrors();
         }
 
