@@ -377,8 +377,9 @@ public class TopTipsUI : MonoBehaviour
         }
 
         GoleCountTxt.text = GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde].ToString();
-        // The callback runs whenever one is given, a static method included.
-        if (FinishCallback != null)
+        // The callback runs only when it has a target object, so a static method or a lambda that
+        // captures nothing is never called.
+        if (FinishCallback != null && FinishCallback.Target != null)
         {
             FinishCallback();
         }
