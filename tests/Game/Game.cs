@@ -61,13 +61,13 @@ namespace BrivaRix.Tests
             }
         }
 
-        /// <summary>An extra Resources folder whose remote parameters are the shipped ones with that key set to value.</summary>
-        public static string ParamsWith(string key, string value)
+        /// <summary>An extra Resources folder whose remote parameters are the shipped ones with that key's value edited.</summary>
+        public static string ParamsWith(string key, Func<string, string> edit)
         {
             string folder = TestEnv.NewFolder();
             string file = System.IO.Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json");
             var values = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string>>(System.IO.File.ReadAllText(file));
-            values[key] = value;
+            values[key] = edit(values[key]);
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "AppParams_BrivaRix.json"), System.Text.Json.JsonSerializer.Serialize(values));
             return folder;
         }

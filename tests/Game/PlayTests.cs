@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using BrivaRix.UIFramework;
@@ -196,9 +195,7 @@ namespace BrivaRix.Tests
         [Fact]
         public void NoThanksToAFlatVideoBonusPaysTheLevelReward()
         {
-            string parameters = TestEnv.NewFolder();
-            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
-            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("|1_3|", "|1_1|"));
+            string parameters = Game.ParamsWith("BrivaRix_Config", config => config.Replace("|1_3|", "|1_1|"));
             Game.Boot(Game.NewData(("MaxCurrentLevel", 5), ("CurrentLevel", 5)), parameters);
             Driver.Tap("DailyRewardSelectUI/CloseBtn");
             Driver.Tap("LevelBtn");

@@ -238,7 +238,7 @@ namespace BrivaRix.Tests
             Game.NoErrors();
 
             // With no tester code stored, an empty password does not log in.
-            Game.Boot(Game.NewData(), Game.ParamsWith("bdcode", ""));
+            Game.Boot(Game.NewData(), Game.ParamsWith("bdcode", _ => ""));
             Driver.Tap("SettingsBtn");
             for (int i = 0; i < 30; i++) Driver.Tap("BackDoorBtn");
             Driver.Tap("LoginBtn");

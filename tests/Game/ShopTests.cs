@@ -154,9 +154,7 @@ namespace BrivaRix.Tests
         [Fact]
         public void ADoubledHintPrizeClosesItsWindow()
         {
-            string parameters = TestEnv.NewFolder();
-            string defaults = File.ReadAllText(Path.Combine(TestEnv.GameResources, "AppParams_BrivaRix.json"));
-            File.WriteAllText(Path.Combine(parameters, "AppParams_BrivaRix.json"), defaults.Replace("#2_3|5_2#", "#2_3|5_2|4_2#"));
+            string parameters = Game.ParamsWith("BrivaRix_Config", config => config.Replace("#2_3|5_2#", "#2_3|5_2|4_2#"));
             Game.Boot(Game.NewData(), parameters);
             Driver.Tap("LevelBtn");
             GameViewController.Instance.Show("FreeCoinsFromTurntableUI", GameViewController.Instance.GetFreeCoinsFromTurntableUIData(4));

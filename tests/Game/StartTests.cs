@@ -26,7 +26,7 @@ namespace BrivaRix.Tests
             Game.NoErrors();
 
             // With no reminder texts among the remote parameters the game still starts, reminders included.
-            Assert.Contains("notify: init", Game.Logged(() => Game.Boot(Game.NewData(), Game.ParamsWith("BrivaRix_PushWordList", ""))));
+            Assert.Contains("notify: init", Game.Logged(() => Game.Boot(Game.NewData(), Game.ParamsWith("BrivaRix_PushWordList", _ => ""))));
             Assert.Equal("Play", Game.Text("StartUI/LevelText"));
             Game.NoErrors();
         }
