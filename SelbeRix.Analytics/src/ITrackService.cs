@@ -27,7 +27,7 @@ namespace SelbeRix.Analytics
 			restart	= 2,
 			homePlay = 3,
 			homeFail = 4,
-			LevelEndType2 = 5
+			complete = 5
 	}
 	
 	/// <summary>

@@ -223,7 +223,7 @@ namespace BrivaRix.NorteFen{
         public void LevelCompleted(int levelId) {
             try {
                 this.LevelCompleteTime = DateTime.Now;
-                GTAController.GTALevelOutEvent (LevelEndType.LevelEndType2, (this.LevelCompleteTime - this.LevelStartTime).TotalSeconds.ToString ());
+                GTAController.GTALevelOutEvent (LevelEndType.complete, (this.LevelCompleteTime - this.LevelStartTime).TotalSeconds.ToString ());
             } catch {
 
             }
