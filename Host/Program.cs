@@ -15,7 +15,7 @@ string data = args.Length == 2 && args[0] == "--data" ? args[1] : Path.Combine(r
 Directory.CreateDirectory(data);
 
 CPServer.Start(Path.Combine(root, "stubs", "Services", "CPServer"));
-Driver.Boot(new[] { Path.Combine(root, "003_BrivaRix", "Resources") }, data, typeof(GameLauncher));
+Driver.Boot(new[] { Path.Combine(root, "BrivaRix", "Resources") }, data, typeof(GameLauncher));
 Console.Write(Driver.Screen());
 string line;
 while ((line = Console.ReadLine()) != null)

@@ -20,7 +20,7 @@ namespace BrivaRix.Tests
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(TempRoot, true);
         }
 
-        public static string GameResources => Path.Combine(RepoRoot, "003_BrivaRix", "Resources");
+        public static string GameResources => Path.Combine(RepoRoot, "BrivaRix", "Resources");
 
         /// <summary>Searches extraRoots first, then the game's Resources; returns the new data folder.</summary>
         public static string Use(params string[] extraRoots)
