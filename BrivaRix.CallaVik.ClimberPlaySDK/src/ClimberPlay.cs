@@ -109,11 +109,9 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             pinCell = null;
 
             //单词长度 格子个数
-            int num = answer.Length;
-
             // One cell per answer letter, so an empty answer gives no cells. GameFinish then
             // compares two empty strings and returns true.
-            for (int i = 0,max = num; i < max; i++)
+            for (int i = 0,max = answer.Length; i < max; i++)
             {
                 WordCellData cellData = new WordCellData();
 
@@ -689,7 +687,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
 
             List<KeyboardData> choosed = new List<KeyboardData>();
             List<KeyboardData> normal = new List<KeyboardData>();
-            List<KeyboardData> disCardArray = new List<KeyboardData>();
+            List<KeyboardData> pinned = new List<KeyboardData>();
 
             for(int i = 0 ,max = keyboardArray.Count; i < max; i++)
             {
@@ -705,7 +703,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                             choosed.Add(keyboardData);
                             break;
                         case KeyboardStateType.PinCell:
-                            disCardArray.Add(keyboardData);
+                            pinned.Add(keyboardData);
                             break;
                         case KeyboardStateType.Discard:
                             break;
@@ -715,7 +713,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
 
             // Runs only when more live keys remain than the answer has letters. Otherwise nothing
             // is left to discard and the method returns false.
-            if(disCardArray.Count + choosed.Count + normal.Count > answer.Length)
+            if(pinned.Count + choosed.Count + normal.Count > answer.Length)
             {
                 // This takes one key out of the candidates for each answer letter: pinned keys
                 // first, then chosen, then normal. Whatever is left over in choosed and normal is
@@ -725,10 +723,10 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                     char ch = answer[i];
                     string key = ch.ToString();
 
-                    KeyboardData keyboardData = disCardArray.Find(x=>x.Word == key);
+                    KeyboardData keyboardData = pinned.Find(x=>x.Word == key);
                     if (keyboardData != null)
                     {
-                        disCardArray.Remove(keyboardData);
+                        pinned.Remove(keyboardData);
                         continue;
                     }
 
@@ -786,7 +784,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
 
             List<KeyboardData> choosed = new List<KeyboardData>();
             List<KeyboardData> normal = new List<KeyboardData>();
-            List<KeyboardData> disCardArray = new List<KeyboardData>();
+            List<KeyboardData> pinned = new List<KeyboardData>();
 
             for (int i = 0, max = keyboardArray.Count; i < max; i++)
             {
@@ -802,7 +800,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                             choosed.Add(keyboardData);
                             break;
                         case KeyboardStateType.PinCell:
-                            disCardArray.Add(keyboardData);
+                            pinned.Add(keyboardData);
                             break;
                         case KeyboardStateType.Discard:
                             break;
@@ -810,17 +808,17 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                 }
             }
 
-            if (disCardArray.Count + choosed.Count + normal.Count > answer.Length)
+            if (pinned.Count + choosed.Count + normal.Count > answer.Length)
             {
                 for (int i = 0, max = answer.Length; i < max; i++)
                 {
                     char ch = answer[i];
                     string key = ch.ToString();
 
-                    KeyboardData keyboardData = disCardArray.Find(x => x.Word == key);
+                    KeyboardData keyboardData = pinned.Find(x => x.Word == key);
                     if (keyboardData != null)
                     {
-                        disCardArray.Remove(keyboardData);
+                        pinned.Remove(keyboardData);
                         continue;
                     }
 
@@ -904,7 +902,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         /// <param name="cardId"></param>
         public void CleanLastWords(int cardId)
         {
-            List<int> cleanCardId = new List<int>();
+            List<int> cleanKeyboardId = new List<int>();
 
             // cardId is a cell Id, not a key id. The cell's array position is changed into an
             // answer index, and every later answer index is then cleared.
@@ -922,7 +920,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
 
                     // The key ids are collected first and then reset in a second pass over the
                     // keyboard.
-                    cleanCardId.Add(wordCellData.CharFormKeyboardId);
+                    cleanKeyboardId.Add(wordCellData.CharFormKeyboardId);
                     wordCellData.CharFormKeyboardId = -1;
                 }
             }
@@ -931,7 +929,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             for (int i = 0, max = keyboardArray.Count; i < max; i++)
             {
                 KeyboardData keyboardData = keyboardArray[i];
-                if (keyboardData != null && cleanCardId.Contains( keyboardData.Id))
+                if (keyboardData != null && cleanKeyboardId.Contains( keyboardData.Id))
                 {
                     keyboardData.State = KeyboardStateType.Normal;
                 }
