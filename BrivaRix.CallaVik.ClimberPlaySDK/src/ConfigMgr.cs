@@ -140,8 +140,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             var enumerator = wordLibrary.GetEnumerator();
             while (enumerator.MoveNext())
             {
-                var temp = enumerator.Current;
-                if (temp.Value != null)
+                if (enumerator.Current.Value != null)
                 {
                     if (!allWord.Contains(enumerator.Current.Value.Word))
                     {
@@ -367,11 +366,8 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             // The settings are built once and shared by every later Init call.
             if (tempJsonSerializerSettings == null)
             {
-                // This local shadows the static field. The static is assigned through the class
-                // name on the next line.
-                JsonSerializerSettings tempJsonSerializerSettings = new JsonSerializerSettings();
+                tempJsonSerializerSettings = new JsonSerializerSettings();
                 tempJsonSerializerSettings.TypeNameHandling = TypeNameHandling.Auto;
-                ConfigMgr.tempJsonSerializerSettings = tempJsonSerializerSettings;
             }
         }
         #endregion
