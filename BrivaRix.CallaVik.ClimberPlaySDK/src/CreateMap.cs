@@ -23,7 +23,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             for (int i = 0; i < 100; i++) {
                 var model = new LevelConfigData();
                 model.LevelId = i + 1;
-                var t = string.Empty;
+                var word = string.Empty;
                 // Level 1 has no predecessor, so it starts at the origin with the first seed word.
                 // Every later level is placed relative to the level before it.
                 if (library.ContainsKey(model.LevelId - 1)) {
@@ -31,73 +31,72 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                     // This is the index of the previous word's last letter. For "LIGHT" it is 4.
                     var offset = last.Answer.Length - 1;
                     switch (last.Direction) {
-                        case 0:
+                        case (int)WordDirection.ToTop:
                             model.BeginPosX = last.BeginPosX;
-                            // A positive X gives direction 2 and the word's last letter is
-                            // matched. Zero or negative X gives direction 3 and its first letter
-                            // is matched.
+                            // A positive X gives ToLeft and the word's last letter is matched.
+                            // Zero or negative X gives ToRight and its first letter is matched.
                             if (model.BeginPosX > 0) {
-                                model.Direction = 2;
-                                t = allWordCopy.Find(x =>
+                                model.Direction = (int)WordDirection.ToLeft;
+                                word = allWordCopy.Find(x =>
                                     x[x.Length - 1] == last.Answer[0]);
                             }
                             else {
-                                model.Direction = 3;
-                                t = allWordCopy.Find(x =>
+                                model.Direction = (int)WordDirection.ToRight;
+                                word = allWordCopy.Find(x =>
                                     x[0] == last.Answer[0]);
                             }
 
-                            // Direction 0 moves Y up by offset and direction 1 moves it down. From
+                            // ToTop moves Y up by offset and ToBottom moves it down. From
                             // Y=0 after "LIGHT", the next word starts at Y=4.
                             model.BeginPosY = last.BeginPosY + offset;
                             break;
-                        case 1:
+                        case (int)WordDirection.ToBottom:
                             model.BeginPosX = last.BeginPosX;
                             if (model.BeginPosX > 0) {
-                                model.Direction = 2;
-                                t = allWordCopy.Find(x =>
+                                model.Direction = (int)WordDirection.ToLeft;
+                                word = allWordCopy.Find(x =>
                                     x[x.Length - 1] == last.Answer[offset]);
                             }
                             else {
-                                model.Direction = 3;
-                                t = allWordCopy.Find(x =>
+                                model.Direction = (int)WordDirection.ToRight;
+                                word = allWordCopy.Find(x =>
                                     x[0] == last.Answer[offset]);
                             }
 
                             model.BeginPosY = last.BeginPosY - offset;
                             break;
-                        case 2:
-                            model.Direction = 0;
+                        case (int)WordDirection.ToLeft:
+                            model.Direction = (int)WordDirection.ToTop;
                             model.BeginPosY = last.BeginPosY;
                             // The column moves left by offset. For example, X=10 after a
                             // five-letter word gives X=6.
                             model.BeginPosX = last.BeginPosX - offset;
-                            t = allWordCopy.Find(x =>
+                            word = allWordCopy.Find(x =>
                                 x[x.Length - 1] == last.Answer[0]);
                             break;
-                        case 3:
-                            model.Direction = 0;
+                        case (int)WordDirection.ToRight:
+                            model.Direction = (int)WordDirection.ToTop;
                             model.BeginPosY = last.BeginPosY;
                             model.BeginPosX = last.BeginPosX + offset;
-                            t = allWordCopy.Find(x =>
+                            word = allWordCopy.Find(x =>
                                 x[x.Length - 1] == last.Answer[offset]);
                             break;
                     }
 
                     // No word in the pool joins the previous one: the map ends at that level.
-                    if (t == null) break;
-                    allWord.Add(t);
+                    if (word == null) break;
+                    allWord.Add(word);
                 }
                 else {
-                    model.Direction = 0;
+                    model.Direction = (int)WordDirection.ToTop;
                     model.BeginPosX = 0;
                     model.BeginPosY = 0;
-                    t = allWord[0];
+                    word = allWord[0];
                 }
 
-                model.ThemeInfo = t;
-                model.InitTheme = t;
-                model.Answer = t;
+                model.ThemeInfo = word;
+                model.InitTheme = word;
+                model.Answer = word;
                 model.KeyboardLen = 12;
                 // Add throws on a duplicate key, so the earlier Clear is what lets Config run more
                 // than once.

@@ -2,7 +2,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK.Data
 {
     /// <summary>
     /// 单词方向: the way a word runs from BeginPos. The numbers are the config's "Direction" field
-    /// (CreateMap: 0 y up, 1 y down, 2 x left, 3 x right).
+    /// (0 y up, 1 y down, 2 x left, 3 x right).
     /// </summary>
     public enum WordDirection
     {
