@@ -11,12 +11,5 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         WordPlayFull = 1,
         /// <summary>A pinned or hinted letter; it stays.</summary>
         WordPin = 2,
-
-        Blank = WordPlayEmpty,
-        UnPlay = WordPlayEmpty,
-        Normal = WordPlayFull,
-        Locked = WordPlayFull,
-        UserInput = WordPin,
-        Full = WordPin,
     }
 }

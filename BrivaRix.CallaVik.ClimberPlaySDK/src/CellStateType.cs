@@ -1,7 +1,7 @@
 namespace BrivaRix.CallaVik.ClimberPlaySDK
 {
     /// <summary>
-    /// 格子类型: which level a cell belongs to. The view names the same three states otherwise.
+    /// 格子类型: which level a cell belongs to.
     /// </summary>
     public enum CellStateType
     {
@@ -11,10 +11,5 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         WordPlaying = 1,
         /// <summary>An earlier level: its letters shown.</summary>
         WordFinish = 2,
-
-        Blank = WordUnPlay,
-        HasValue = WordPlaying,
-        NowLevel = WordPlaying,
-        GotValue = WordFinish,
     }
 }

@@ -13,13 +13,5 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
         PinCell = 2,
         /// <summary>Taken off the keyboard as a decoy.</summary>
         Discard = 3,
-
-        Nun = Normal,
-        Default = Normal,
-        Using = Choose,
-        UseLock = Choose,
-        ErrorWord = PinCell,
-        Disable = PinCell,
-        Finished = Discard,
     }
 }

@@ -94,18 +94,18 @@ public class CardCellController : MonoBehaviour
         bool needAnim = false;
         // Animate only when a value cell turns from unplayed to playable, or when a normal cell's
         // word changes; a cell becoming Full is never animated.
-        if (tempData != null && tempData.State == CellStateType.HasValue)
+        if (tempData != null && tempData.State == CellStateType.WordPlaying)
         {
-            if (tempData.PlayState == CellPlayStateType.UnPlay && data.PlayState != CellPlayStateType.UnPlay)
+            if (tempData.PlayState == CellPlayStateType.WordPlayEmpty && data.PlayState != CellPlayStateType.WordPlayEmpty)
             {
                 needAnim = true;
             }
             
-            if(!needAnim && data.PlayState == CellPlayStateType.Normal && !string.IsNullOrEmpty(data.Word) && !tempData.Word.Equals(data.Word)) {
+            if(!needAnim && data.PlayState == CellPlayStateType.WordPlayFull && !string.IsNullOrEmpty(data.Word) && !tempData.Word.Equals(data.Word)) {
                 needAnim = true;
             }
 
-			if (data.PlayState == CellPlayStateType.Full)
+			if (data.PlayState == CellPlayStateType.WordPin)
 			{
 				needAnim = false;
 			}
@@ -132,17 +132,17 @@ public class CardCellController : MonoBehaviour
     {
         switch (tempData.State)
         {
-            case CellStateType.HasValue:
+            case CellStateType.WordPlaying:
                 {
                     ResetUI(needAnim);
                 }
                 break;
-            case CellStateType.Blank:
+            case CellStateType.WordUnPlay:
                 {
                     ShowUnPlayState();
                 }
                 break;
-            case CellStateType.GotValue:
+            case CellStateType.WordFinish:
                 {
                     ShowFinishedState();
                 }
@@ -396,8 +396,8 @@ public class CardCellController : MonoBehaviour
         {
             // Only normal cells that hold a value respond to clicks; unplayed and finished cells
             // ignore them.
-            if (tempData.State == CellStateType.HasValue 
-				&& tempData.PlayState == CellPlayStateType.Normal)
+            if (tempData.State == CellStateType.WordPlaying 
+				&& tempData.PlayState == CellPlayStateType.WordPlayFull)
             {
 				// 设置Click光效
 				if(ClickEffect != null) {

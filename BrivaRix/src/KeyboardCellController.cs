@@ -91,7 +91,7 @@ public class KeyboardCellController : MonoBehaviour
         {
             // Only a Using to Nun change plays the label scale animation; the first refresh, with
             // no earlier data, never animates.
-            needAnim = (tempData.State == KeyboardStateType.Using && data.State == KeyboardStateType.Nun);
+            needAnim = (tempData.State == KeyboardStateType.Choose && data.State == KeyboardStateType.Normal);
         }
         // The earlier state is read above before it is replaced here.
         tempData = data;
@@ -166,16 +166,16 @@ public class KeyboardCellController : MonoBehaviour
     {
         switch (tempData.State)
         {
-            case KeyboardStateType.Nun:
+            case KeyboardStateType.Normal:
                 ResetUI(needAnim);
                 break;
-            case KeyboardStateType.Using:
+            case KeyboardStateType.Choose:
                 ShowChooseState();
                 break;
-            case KeyboardStateType.Finished:
+            case KeyboardStateType.Discard:
                 ShowDiscardState();
                 break;
-            case KeyboardStateType.ErrorWord:
+            case KeyboardStateType.PinCell:
                 ShowChooseState();
                 break;
             default:

@@ -837,7 +837,7 @@ public class PlayController : IPlayController
         for (int i = 0; i < length; i++)
         {
             //从无到有
-            if (newMap[i].PlayState == CellPlayStateType.UserInput && oldMap[i].PlayState == CellPlayStateType.Blank)
+            if (newMap[i].PlayState == CellPlayStateType.WordPin && oldMap[i].PlayState == CellPlayStateType.WordPlayEmpty)
             {
 
                 resultData.chooseCard = newMap[i].Id;
@@ -845,7 +845,7 @@ public class PlayController : IPlayController
 
             }
             //状态相同 值不同
-            if (newMap[i].PlayState == CellPlayStateType.UserInput && oldMap[i].PlayState == CellPlayStateType.Locked)
+            if (newMap[i].PlayState == CellPlayStateType.WordPin && oldMap[i].PlayState == CellPlayStateType.WordPlayFull)
             {
                 if (newMap[i].Word != oldMap[i].Word)
                 {
@@ -863,18 +863,18 @@ public class PlayController : IPlayController
         for (int i = 0; i < length; i++)
         {
             //从无到有
-            if (newMap[i].PlayState == CellPlayStateType.UserInput && oldMap[i].PlayState == CellPlayStateType.Blank)
+            if (newMap[i].PlayState == CellPlayStateType.WordPin && oldMap[i].PlayState == CellPlayStateType.WordPlayEmpty)
             {
                 Debug.Log("chooseCard");
                 resultData.chooseCard = newMap[i].Id;
             }
             //状态相同 值不同
-            else if(newMap[i].PlayState == CellPlayStateType.UserInput && oldMap[i].PlayState == CellPlayStateType.Locked && newMap[i].Word != oldMap[i].Word)
+            else if(newMap[i].PlayState == CellPlayStateType.WordPin && oldMap[i].PlayState == CellPlayStateType.WordPlayFull && newMap[i].Word != oldMap[i].Word)
             {
                 Debug.Log("chooseCard");
                 resultData.chooseCard = newMap[i].Id;
             }
-            else if(newMap[i].PlayState == CellPlayStateType.Blank && oldMap[i].PlayState == CellPlayStateType.Locked)
+            else if(newMap[i].PlayState == CellPlayStateType.WordPlayEmpty && oldMap[i].PlayState == CellPlayStateType.WordPlayFull)
             {
                 Debug.Log("rebackCard");
                 resultData.rebackCard = newMap[i].Id;
@@ -887,12 +887,12 @@ public class PlayController : IPlayController
         int length = Mathf.Min(oldKeyboardMap.Count, newKeyboardMap.Count);
         for (int i = 0; i < length; i++)
         {
-            if(newKeyboardMap[i].State == KeyboardStateType.Default && oldKeyboardMap[i].State == KeyboardStateType.UseLock)
+            if(newKeyboardMap[i].State == KeyboardStateType.Normal && oldKeyboardMap[i].State == KeyboardStateType.Choose)
             {
                 Debug.Log("rebackKeyboard");
                 resultData.rebackKeyboard = newKeyboardMap[i].Id;
             }
-            else if(newKeyboardMap[i].State == KeyboardStateType.Disable && oldKeyboardMap[i].State == KeyboardStateType.Default)
+            else if(newKeyboardMap[i].State == KeyboardStateType.PinCell && oldKeyboardMap[i].State == KeyboardStateType.Normal)
             {
                 Debug.Log("chooseKeyboard");
                 resultData.chooseKeyboard = newKeyboardMap[i].Id;

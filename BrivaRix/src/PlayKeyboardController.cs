@@ -92,7 +92,7 @@ public class PlayKeyboardController : MonoBehaviour
     {
         // Only a key in the Nun state reports taps, so keys that are in use, finished or in error
         // ignore them.
-        if (tempData != null && tempData.State == KeyboardStateType.Nun)
+        if (tempData != null && tempData.State == KeyboardStateType.Normal)
         {
             if (clickCallback != null && clickCallback.Target != null)
             {

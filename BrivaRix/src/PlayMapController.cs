@@ -135,7 +135,7 @@ public class PlayMapController : MonoBehaviour
             {
                 // NowLevel cards go under NowLevelParent and all others under RoundLevelParent, so
                 // the two sets can be ordered apart.
-                if (temp.State == CellStateType.NowLevel)
+                if (temp.State == CellStateType.WordPlaying)
                 {
                     go.transform.SetParent(NowLevelParent);
                 }
@@ -275,7 +275,7 @@ public class PlayMapController : MonoBehaviour
         int writCount = 0;
         for (int i = 0, length = animList.Count; i < length; i++)
         {
-            if (animList[i] != null && animList[i].tempData.PlayState != CellPlayStateType.Full)
+            if (animList[i] != null && animList[i].tempData.PlayState != CellPlayStateType.WordPin)
             {
                 writCount++;
                 animList[i].ShowBeginAnim(writCount * 0.08f);
@@ -498,7 +498,7 @@ public class PlayMapController : MonoBehaviour
     public void OnClickCard(WordCellData tempData)
     {
         // Only current-level cards in the Normal state report taps.
-        if (tempData != null && tempData.State == CellStateType.NowLevel && tempData.PlayState == CellPlayStateType.Normal)
+        if (tempData != null && tempData.State == CellStateType.WordPlaying && tempData.PlayState == CellPlayStateType.WordPlayFull)
         {
             if (clickCallback != null && clickCallback.Target != null)
             {
