@@ -116,7 +116,7 @@ public class DailyRewardSelectUI : UIWindowBase
                             // video still allows another try or a plain claim.
                             hasGetGift = true;
                         }
-                    },RewardVideoViewType.ExtraReward);
+                    },RewardVideoViewType.RVDaily);
                 }
             });
         }

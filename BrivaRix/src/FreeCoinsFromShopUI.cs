@@ -91,7 +91,7 @@ public class FreeCoinsFromShopUI : UIWindowBase
                          // 添加按键音效
                         MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                         
-                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.FreeCoinsFromShop);
+                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.RVShop);
                     }
                 });
         }

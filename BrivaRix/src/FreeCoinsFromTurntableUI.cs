@@ -124,11 +124,11 @@ public class FreeCoinsFromTurntableUI : UIWindowBase
         {
             switch (data.RewardType)
             {
-                case TurntableAwardType.GemOrMoney:
+                case TurntableAwardType.Gold:
                     BuyUI.SetActive(true);
                     BuyCtrl.InitUI(data,TryClose);
                     break;
-                case TurntableAwardType.Turntable:
+                case TurntableAwardType.Item:
                     // Any AddTimes other than 1 offers the multiplied ad reward; exactly 1 gives a
                     // plain collect panel.
                     if (data.AddTimes != 1)
@@ -142,7 +142,7 @@ public class FreeCoinsFromTurntableUI : UIWindowBase
                         GetCtrl.InitUI(data,TryClose);   
                     }
                     break;
-                case TurntableAwardType.Video:
+                case TurntableAwardType.RV:
                     WatchUI.SetActive(true);
                     WatchCtrl.InitUI(data,TryClose);
                     break;

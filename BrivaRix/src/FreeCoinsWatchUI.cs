@@ -86,7 +86,7 @@ public class FreeCoinsWatchUI : MonoBehaviour
                         // 添加按键音效
                         MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                         
-                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.FreeCoinsFromTurntable);
+                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.RVTruntable);
                     }
                 });
         }

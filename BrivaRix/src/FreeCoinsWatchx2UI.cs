@@ -89,7 +89,7 @@ public class FreeCoinsWatchx2UI : MonoBehaviour
                         
                         // Result is handled in RVCallback; the lock is released after 2s either
                         // way.
-                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.FreeCoinsFromTurntable);
+                        MonoSingleton<GameViewController>.Instance.PlayRewardVideo(RVCallback,RewardVideoViewType.RVTruntable);
                     }
                 });
         }

@@ -556,7 +556,7 @@ public class LevelCompleteUI : UIWindowBase
 
                     MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
                     MonoSingleton<GameViewController>.Instance.PlayLevelCompleteRewardVideo(uiData.LevelId,
-                          MonoSingleton<GameViewController>.Instance.MaxRewardLevelId, RVCallback, RewardVideoViewType.Win);
+                          MonoSingleton<GameViewController>.Instance.MaxRewardLevelId, RVCallback, RewardVideoViewType.RVLevelEnd);
                 }
             });
         }

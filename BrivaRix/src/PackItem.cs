@@ -25,14 +25,14 @@ public class PackItem : MonoBehaviour
             HasPassedBtn.onClick.AddListener(() =>
              {
                  MonoSingleton<AudioManager>.Instance.PlayAudio("s_click");
-                 // Only Difficult items start a game; Common and Medium taps just play the click.
+                 // Only Level items start a game; Pack and Chapter taps just play the click.
                  switch (degreeType)
                  {
-                     case LevelDataDegreeType.Common:
+                     case LevelDataDegreeType.Pack:
                          break;
-                     case LevelDataDegreeType.Medium:
+                     case LevelDataDegreeType.Chapter:
                          break;
-                     case LevelDataDegreeType.Difficult:
+                     case LevelDataDegreeType.Level:
                          GameViewController.Instance.PlayGame(this.Id);
                          break;
                      default:

@@ -72,7 +72,7 @@ public class RVTipUI : UIWindowBase
                 // again.
                 CloseWindow();
             }
-        },RewardVideoViewType.CollectGold);
+        },RewardVideoViewType.RVPlay);
 
     }
 

@@ -263,7 +263,7 @@ public class StartUI : UIWindowBase
         Debug.Log("bannerHeight:" + bannerHeight);
         switch (bannerType)
         {
-            case BannerType.HiAD:
+            case BannerType.Top:
                 Vector3 p = topObj.transform.localPosition;
                 // This moves the top bar down by the banner height, so a banner height of 100
                 // gives y = -100.

@@ -168,10 +168,10 @@ namespace BrivaRix.CallaVikView
             {
                 switch (bannerType)
                 {
-                    case BannerType.BOTTOM:
+                    case BannerType.Bottom:
                         posType = BannerAdPosType.Bottom;
                         break;
-                    case BannerType.TOP:
+                    case BannerType.Top:
                         posType = BannerAdPosType.Top;
                         break;
                     default:

@@ -264,7 +264,7 @@ namespace BrivaRix.NorteFen {
                     TurntableItemData tempData = TurntableItemDataList[i] as TurntableItemData;
 
                     if (tempData != null) {
-                        if (tempData.TurntableAwardType == TurntableAwardType.IAP
+                        if (tempData.TurntableAwardType == TurntableAwardType.Gold
                             || tempData.TurntableAwardType == TurntableAwardType.Cheats) {
 
                             if (openLibrary.ContainsKey(tempData.ItemIDType)

@@ -599,7 +599,7 @@ namespace BrivaRix.NorteFen.View
                     data.IapKey = turntableList[i].ExtraInfo;
                     // For shop-type rewards, ExtraInfo is used as an IAP key. The gold comes from
                     // that IAP's var_name and replaces AwardCount.
-                    if (turntableList[i].TurntableAwardType == TurntableAwardType.Shop)
+                    if (turntableList[i].TurntableAwardType == TurntableAwardType.Gold)
                     {
                         var varInfo = GetIAPInfo(data.IapKey);
                         if (varInfo != null)
