@@ -964,8 +964,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
                 saveData.PinId = this.pinCell.Id;
             }
 
-            string result = JsonConvert.SerializeObject(saveData, tempJsonSerializerSettings);
-            return result;
+            return JsonConvert.SerializeObject(saveData, tempJsonSerializerSettings);
         }
 
         /// <summary>

@@ -583,8 +583,7 @@ namespace BrivaRix.CallaVik.ClimberPlaySDK
             SaveDataInfo tempSaveDataInfo = JsonConvert.DeserializeObject<SaveDataInfo>(data);
             this.clued = tempSaveDataInfo.Clued;
             this.usedDiscard = tempSaveDataInfo.usedDiscard;
-            bool tempBool=  nowPlayTool.SetSaveData(tempSaveDataInfo.SaveData);
-            return tempBool;
+            return nowPlayTool.SetSaveData(tempSaveDataInfo.SaveData);
         }
         #endregion
 
