@@ -51,17 +51,17 @@ public sealed class AppParamsController
             ExtraFullNumber = strlist[9];
             RateConfig = strlist[10];
             // Fields 11 to 14 are optional and default to an empty string.
-            RVConfig = SetValue(strlist, 11);
-            RVTruntableConfig = SetValue(strlist, 12);
-            RVPartEnableConfig = SetValue(strlist, 13);
-            RVItemEnableConfig = SetValue(strlist, 14);
+            RVConfig = GetValue(strlist, 11);
+            RVTruntableConfig = GetValue(strlist, 12);
+            RVPartEnableConfig = GetValue(strlist, 13);
+            RVItemEnableConfig = GetValue(strlist, 14);
         }
     }
 
     /// <summary>
     /// Returns the field at index, or an empty string when the array is too short.
     /// </summary>
-    private string SetValue(string[] param,int index)
+    private string GetValue(string[] param,int index)
     {
         string value = string.Empty;
         if (param.Length>index)
@@ -73,8 +73,7 @@ public sealed class AppParamsController
 
     internal string GetGDPRPrivacyUrl()
     {
-         string gdpr_privacy_url = DataStorage.GetString(AppService.CATEG_APPPARAMS, "gdpr_privacy_url", string.Empty);
-        return gdpr_privacy_url;
+        return DataStorage.GetString(AppService.CATEG_APPPARAMS, "gdpr_privacy_url", string.Empty);
     }
 
     /// <summary>
@@ -150,13 +149,13 @@ public sealed class AppParamsController
             for (int i = 0; i < adConfigStr.Length; i++)
             {
                 string[] temp = adConfigStr[i].Split('_');
-                GameAdConfig itemConfig = new GameAdConfig()
+                GameAdConfig adConfig = new GameAdConfig()
                 {
                     AdsType = (AdsType)int.Parse(temp[0].ToString()),
                     StartLevelId = int.Parse(temp[1].ToString()),
                     Cd = int.Parse(temp[2].ToString())
                 };
-                tempList.Add(itemConfig);
+                tempList.Add(adConfig);
             }
             return tempList;
         }

@@ -65,9 +65,9 @@ namespace BrivaRix.NorteFen{
                     // Cost is unit price times count, e.g. 50 per item times 3 gives 150 coins. A
                     // large product can overflow int.
                     var cost = ItemCostDB[itemType] * count;
-                    var hasCoins = ItemCount (Common.Enum.ItemIDType.CURRENCY_COIN);
+                    var coinCount = ItemCount (Common.Enum.ItemIDType.CURRENCY_COIN);
 
-                    if (hasCoins >= cost) {
+                    if (coinCount >= cost) {
                         // Deducts coins before granting the item. The balance check above
                         // guarantees UseItem succeeds here.
                         this.UseItem (Common.Enum.ItemIDType.CURRENCY_COIN, cost);

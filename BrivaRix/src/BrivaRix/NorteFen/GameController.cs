@@ -77,8 +77,7 @@ namespace BrivaRix.NorteFen{
             // The level count from game data overrides the default of 300.
             MAX_LEVEL_ID = gameDataController.LevelList.Count;
 
-            int rv_ad_cd = this.GetAdConfig (AdsType.Reward).Cd;
-            RV_AD_CD = rv_ad_cd;
+            RV_AD_CD = this.GetAdConfig (AdsType.Reward).Cd;
             STATIC_AD_CD = this.GetAdConfig (AdsType.Insert).Cd;
             B_AD_CD = this.GetAdConfig (AdsType.Banner).Cd;
 
@@ -404,12 +403,12 @@ namespace BrivaRix.NorteFen{
         public void ShowLevelCompleteRewardVideo (int levelID, int maxRewardLevelID, Action<RewardVideoStatus> callback, RewardVideoViewType viewName) {
             // The play time is only recorded on a completed reward. Every status is still passed
             // on to the caller.
-            adsController.ShowRewardVideo ((RewardVideoStatus RewardVideoStatus) => {
-                if (RewardVideoStatus == RewardVideoStatus.OnAdRewarded) {
+            adsController.ShowRewardVideo ((RewardVideoStatus status) => {
+                if (status == RewardVideoStatus.OnAdRewarded) {
                     this.rewardVideoController.RecordRVPlayTime (levelID);
                 }
                 if (callback != null) {
-                    callback (RewardVideoStatus);
+                    callback (status);
                 }
             }, viewName);
         }
@@ -430,12 +429,12 @@ namespace BrivaRix.NorteFen{
             return this.adsController.IsRewardVideoAvailable;
         }
 
-        public bool IsCanPlayLevelCompleteRewardVideo (int maxRewardLevelID) {
-            return this.rewardVideoController.IsCanPlayLevelCompleteRewardVideo (maxRewardLevelID, MaxLevelId);
+        public bool IsCanPlayLevelCompleteRewardVideo (int nowLevelId) {
+            return this.rewardVideoController.IsCanPlayLevelCompleteRewardVideo (nowLevelId, MaxLevelId);
         }
 
-        public bool IsCanPlayLastLevelCompleteRewardVideo (int maxRewardLevelID) {
-            return this.rewardVideoController.IsCanPlayLastLevelCompleteRewardVideo (maxRewardLevelID, MaxLevelId);
+        public bool IsCanPlayLastLevelCompleteRewardVideo (int nowLevelId) {
+            return this.rewardVideoController.IsCanPlayLastLevelCompleteRewardVideo (nowLevelId, MaxLevelId);
         }
 
         public bool IsBannerShow {

@@ -126,8 +126,8 @@ namespace BrivaRix.NorteFen {
         }
 
         /// <summary>
-        /// Checks items 1 to 3 in order for an unbought one-time product, then falls back to item
-        /// 0; returns null when none qualifies.
+        /// Checks items 1 to 3 in order for an unbought one-time product; item 0 is checked only
+        /// when the list has five or more items; returns null when none qualifies.
         /// </summary>
         public IAPInfoResource GetOnceIAPRecommend()
         {
@@ -139,8 +139,7 @@ namespace BrivaRix.NorteFen {
                     {
                         if (int.Parse(IAPItems[i].var_name.Split('_')[3]) > 0)
                         {
-                            bool result = CheckOnceIAPSaved(IAPItems[i].iap_key);
-                            if (!result)
+                            if (!CheckOnceIAPSaved(IAPItems[i].iap_key))
                             {
                                 return IAPItems[i];
                             }
@@ -150,8 +149,7 @@ namespace BrivaRix.NorteFen {
                     {
                         if (int.Parse(IAPItems[0].var_name.Split('_')[3]) > 0)
                         {
-                            bool result = CheckOnceIAPSaved(IAPItems[0].iap_key);
-                            if (!result)
+                            if (!CheckOnceIAPSaved(IAPItems[0].iap_key))
                             {
                                 return IAPItems[0];
                             }

@@ -101,10 +101,10 @@ namespace BrivaRix.NorteFen {
             for (int i = 0, length = tempItemArray.Length; i < length; i++) {
                 string[] itemData = tempItemArray[i].Split('_');
 
-                string type = SetValue(itemData, 0);
+                string type = GetValue(itemData, 0);
                 // A missing value gives an empty string, which Convert.ToInt32 rejects by
                 // throwing.
-                int param = System.Convert.ToInt32(SetValue(itemData, 1));
+                int param = System.Convert.ToInt32(GetValue(itemData, 1));
 
                 switch (type) {
                     case "0":
@@ -142,8 +142,8 @@ namespace BrivaRix.NorteFen {
 
                 // Entries not in "id_times" form are skipped; a repeated id throws on Add.
                 if (itemData.Length == 2) {
-                    int itemID = System.Convert.ToInt32(SetValue(itemData, 0));
-                    int addTimes = System.Convert.ToInt32(SetValue(itemData, 1));
+                    int itemID = System.Convert.ToInt32(GetValue(itemData, 0));
+                    int addTimes = System.Convert.ToInt32(GetValue(itemData, 1));
 
                     TurntableCanAddTimesItemIds.Add(itemID, addTimes);
                 }
@@ -161,12 +161,12 @@ namespace BrivaRix.NorteFen {
             for (int i = 0, length = tempItemArray.Length; i < length; i++) {
                 string[] partData = tempItemArray[i].Split('_');
 
-                RVPartType itemID = (RVPartType)System.Convert.ToInt32(SetValue(partData, 0));
-                int isOpen = System.Convert.ToInt32(SetValue(partData, 1));
+                RVPartType partType = (RVPartType)System.Convert.ToInt32(GetValue(partData, 0));
+                int isOpen = System.Convert.ToInt32(GetValue(partData, 1));
 
                 // When a part id is repeated, the first entry wins.
-                if (PartRVOpenState.ContainsKey(itemID) == false) {
-                    PartRVOpenState.Add(itemID, isOpen == 1 ? true : false);
+                if (PartRVOpenState.ContainsKey(partType) == false) {
+                    PartRVOpenState.Add(partType, isOpen == 1 ? true : false);
                 }
         
             }
@@ -183,8 +183,8 @@ namespace BrivaRix.NorteFen {
             for (int i = 0, length = tempItemArray.Length; i < length; i++) {
                 string[] partData = tempItemArray[i].Split('_');
 
-                ItemIDType itemID = (ItemIDType)System.Convert.ToInt32(SetValue(partData, 0));
-                int isOpen = System.Convert.ToInt32(SetValue(partData, 1));
+                ItemIDType itemID = (ItemIDType)System.Convert.ToInt32(GetValue(partData, 0));
+                int isOpen = System.Convert.ToInt32(GetValue(partData, 1));
 
                 if (ItemRVOpenState.ContainsKey(itemID) == false) {
                     ItemRVOpenState.Add(itemID, isOpen == 1 ? true : false);
@@ -216,7 +216,7 @@ namespace BrivaRix.NorteFen {
             PlayerPrefs.SetInt("TurntableMiniCount", curLevelShowTurntableCount);
         }
 
-        private string SetValue(string[] param, int index) {
+        private string GetValue(string[] param, int index) {
             string returnValue = string.Empty;
             if (param.Length > index) {
                 returnValue = param[index];
@@ -229,7 +229,7 @@ namespace BrivaRix.NorteFen {
                 return TurntableCanAddTimesItemIds[id];
             }
 
-            // Items with no configured entry get one extra spin.
+            // A wheel entry with no configured value gets a multiplier of 1.
             return 1;
         }
 
@@ -261,7 +261,7 @@ namespace BrivaRix.NorteFen {
 
             if (openLibrary != null) {
                 for (int i = 0, lenght = TurntableItemDataList.Count; i < lenght; i++) {
-                    TurntableItemData tempData = TurntableItemDataList[i] as TurntableItemData;
+                    TurntableItemData tempData = TurntableItemDataList[i];
 
                     if (tempData != null) {
                         if (tempData.TurntableAwardType == TurntableAwardType.Gold
@@ -301,8 +301,7 @@ namespace BrivaRix.NorteFen {
             List<TurntableItemData> TurntableList = new List<TurntableItemData>();
             TextAsset textAsset = Resources.Load<TextAsset>(path);
             if (textAsset != null) {
-                string TurntableDescribeTitle = textAsset.text.Replace("\r\n", "\n");
-                string[] allTurntableInfo = TurntableDescribeTitle.Split('\n');
+                string[] allTurntableInfo = textAsset.text.Replace("\r\n", "\n").Split('\n');
                 // Row 0 is the header row; each data row needs nine columns, or it throws.
                 for (int i = 1; i < allTurntableInfo.Length; i++) {
                     if (!string.IsNullOrEmpty(allTurntableInfo[i].Trim())) {

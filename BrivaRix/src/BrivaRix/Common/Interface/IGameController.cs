@@ -80,8 +80,8 @@ namespace BrivaRix.Common.Interface
         void ShowInterstitial(Action<InterstitialStatus> callback);
         bool IsRewardVideoAvailable();
         void ShowRewardVideo(Action<RewardVideoStatus> callback, RewardVideoViewType viewName);
-        bool IsCanPlayLevelCompleteRewardVideo(int maxRewardLevelID);
-        bool IsCanPlayLastLevelCompleteRewardVideo(int maxRewardLevelID);
+        bool IsCanPlayLevelCompleteRewardVideo(int nowLevelId);
+        bool IsCanPlayLastLevelCompleteRewardVideo(int nowLevelId);
         void ShowLevelCompleteRewardVideo(int levelID, int maxRewardLevelID, Action<RewardVideoStatus> callback, RewardVideoViewType viewName);
         bool IsHiCPAdReady { get; }
         void UpdateHiCPAd();
