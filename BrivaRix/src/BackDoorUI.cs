@@ -62,10 +62,10 @@ public class BackDoorUI : MonoBehaviour
                 switch (command.Command)
                 {
                     case "addcoin":
-                        int num = 0;
-                        // If parsing fails, num stays 0.
-                        int.TryParse(command.InputValue, out num);
-                        MonoSingleton<GameViewController>.Instance.BD_AddItem(ItemIDType.GoldCoin, num);
+                        int coinCount = 0;
+                        // If parsing fails, coinCount stays 0.
+                        int.TryParse(command.InputValue, out coinCount);
+                        MonoSingleton<GameViewController>.Instance.BD_AddItem(ItemIDType.GoldCoin, coinCount);
                         break;
                     case "gotolevel":
 

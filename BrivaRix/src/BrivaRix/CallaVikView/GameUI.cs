@@ -76,8 +76,8 @@ namespace BrivaRix.CallaVikView
         private float nowHintTime = 0.0f;
 
         private bool makeFreeCoinAnimLock;
-        private float maxFreeCoin = 5.0f;
-        private float nowFreecoin = 0.0f;
+        private float maxFreeCoinTime = 5.0f;
+        private float nowFreeCoinTime = 0.0f;
 
         //屏幕适配参数
         private float screenAdaptValue => 1334.0f / Screen.height;
@@ -129,10 +129,10 @@ namespace BrivaRix.CallaVikView
             {
                 // Rechecks the free-coin offer every 5 seconds from UIInit or UIDataChanged until
                 // Closed.
-                nowFreecoin += Time.deltaTime;
-                if (nowFreecoin > maxFreeCoin)
+                nowFreeCoinTime += Time.deltaTime;
+                if (nowFreeCoinTime > maxFreeCoinTime)
                 {
-                    nowFreecoin = 0;
+                    nowFreeCoinTime = 0;
                     SetFreeShow();
                 }
             }
@@ -357,7 +357,6 @@ namespace BrivaRix.CallaVikView
                     MiddleLayer.anchoredPosition = new Vector2(0, (-TopSafeArea + bottomBarProtectHeight) * 0.5f);
                     break;
                 case BannerAdPosType.Top:
-                    int fix = height + TopSafeArea;
                     TopLayer.anchoredPosition = new Vector2(0, -height);
                     BottomLayer.anchoredPosition = new Vector2(0, bottomBarProtectHeight);
                     MiddleLayer.anchoredPosition = new Vector2(0, (-height - TopSafeArea + bottomBarProtectHeight) * 0.5f);
@@ -377,21 +376,21 @@ namespace BrivaRix.CallaVikView
         {
             if (Singleton<PlayViewImageController>.Instance.ContainsKey(BgResourcesId))
             {
-                Sprite hintBgImg = Singleton<PlayViewImageController>.Instance.GetImage(BgResourcesId);
+                Sprite bgSprite = Singleton<PlayViewImageController>.Instance.GetImage(BgResourcesId);
 
-                if (hintBgImg != null)
+                if (bgSprite != null)
                 {
                     // A sprite with the same name returns early, so repeated data changes do not
                     // recycle and re-spawn the background particles.
                     if (BgImage.sprite != null)
                     {
-                        if (BgImage.sprite.name == hintBgImg.name)
+                        if (BgImage.sprite.name == bgSprite.name)
                         {
                             return;
                         }
                     }
 
-                    BgImage.sprite = hintBgImg;
+                    BgImage.sprite = bgSprite;
 
                     // Walk the children from the end, since recycling may detach a child and shift
                     // the indices of the ones after it.

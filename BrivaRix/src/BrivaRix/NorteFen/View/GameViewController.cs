@@ -95,8 +95,7 @@ namespace BrivaRix.NorteFen.View
             }
             else
             {
-                Dictionary<ItemIDType, int> packReward = gameController.GetFacebookLoginReward();
-                data.FBConnectReward = packReward[ItemIDType.ITEM_GOLD];
+                data.FBConnectReward = gameController.GetFacebookLoginReward()[ItemIDType.ITEM_GOLD];
                 data.CurrentLevelId = gameController.MaxLevelId;
                 data.Gold = gameController.ItemDB[ItemIDType.ITEM_GOLD];
                 data.IsFBLogin = gameController.IsFacebookLoggedIn;
@@ -158,8 +157,8 @@ namespace BrivaRix.NorteFen.View
                 {
                     data.PackId = GetChapter(showLevelId - 1).ChapterInfo.SubjectId;
                     data.PackLevelCount = GetChapter(showLevelId - 1).LevelDataList.Count;
-                    // One-based position inside the chapter. For example, a level SubjectId of 34
-                    // in a chapter whose first level is 31 gives 34 - 31 + 1 = 4.
+                    // One-based position inside the chapter. For example, a level SubjectId of
+                    // 300034 in a chapter whose first level is 300031 gives 300034 - 300031 + 1 = 4.
                     data.PackLevelProgress = GetLevel(showLevelId - 1).SubjectId - GetChapter(showLevelId - 1).MinLevel.SubjectId + 1;
                     // Reward fields are filled only for a level not yet rewarded. Otherwise
                     // Reward, RVAddTimes and RVAddNumber keep their defaults.
@@ -242,11 +241,10 @@ namespace BrivaRix.NorteFen.View
         {
             // The int overload of Range excludes its upper bound, so RewardNum is between 50 and
             // 79.
-            DailyRewardGetUIData data = new DailyRewardGetUIData()
+            return new DailyRewardGetUIData()
             {
                 RewardNum = UnityEngine.Random.Range(50, 80)
             };
-            return data;
         }
 
         /// <summary>
@@ -447,20 +445,20 @@ namespace BrivaRix.NorteFen.View
             List<ShopItemData> list = new List<ShopItemData>();
             for (int i = 0; i < gameController.IAPItems.Count; i++)
             {
-                var removeAD = gameController.ItemCount(ItemIDType.ITEM_REMOVE_AD) > 0;
+                var ownsRemoveAd = gameController.ItemCount(ItemIDType.ITEM_REMOVE_AD) > 0;
                 // On the Apple channel an item counts as remove-ads only when its flag is set and
                 // its gold field is 0 or less. On other channels the flag alone decides.
-                var one_Removead = AppService.DistChannels == DistChannels.Apple ?
+                var isRemoveAdItem = AppService.DistChannels == DistChannels.Apple ?
                     Convert.ToBoolean(gameController.IAPItems[i].is_removeads) && !(Convert.ToInt32(gameController.IAPItems[i].var_name.Split('_')[1]) > 0) :
                     Convert.ToBoolean(gameController.IAPItems[i].is_removeads);
                 // Once remove-ads is owned, pure remove-ads items (gold 0 or less) are left out of
                 // the shop.
-                if (removeAD && one_Removead && Convert.ToInt32(gameController.IAPItems[i].var_name.Split('_')[1]) <= 0)
+                if (ownsRemoveAd && isRemoveAdItem && Convert.ToInt32(gameController.IAPItems[i].var_name.Split('_')[1]) <= 0)
                 {
                     continue;
                 }
                 // The remove-ads badge is shown only while remove-ads is not yet owned.
-                var removeAds = one_Removead && !removeAD;
+                var removeAds = isRemoveAdItem && !ownsRemoveAd;
 
                 var varNames = gameController.IAPItems[i].var_name.Split('_');
                 if (varNames.Length > 6 && varNames[6] == "0")
@@ -597,7 +595,7 @@ namespace BrivaRix.NorteFen.View
                     data.ItenType = turntableList[i].ItemIDType;
                     data.RewardType = turntableList[i].TurntableAwardType;
                     data.IapKey = turntableList[i].ExtraInfo;
-                    // For shop-type rewards, ExtraInfo is used as an IAP key. The gold comes from
+                    // For Gold-type rewards, ExtraInfo is used as an IAP key. The gold comes from
                     // that IAP's var_name and replaces AwardCount.
                     if (turntableList[i].TurntableAwardType == TurntableAwardType.Gold)
                     {
@@ -716,7 +714,7 @@ namespace BrivaRix.NorteFen.View
         {
             LevelData levelData = gameController.GetLevel(gameController.MaxLevelId);
             Chapter chapter = gameController.GetChapter(levelData);
-            // Shown only when the chapter SubjectId modulo 100000 is above 1, for example 100002
+            // Shown only when the chapter SubjectId modulo 100000 is above 1, for example 200002
             // gives 2, and a one-time IAP recommend exists. A null level or chapter throws.
             if (chapter.ChapterInfo.SubjectId % 100000 > 1 && gameController.GetOnceIAPRecommend() != null)
             {
@@ -1308,7 +1306,7 @@ namespace BrivaRix.NorteFen.View
         /// 按照名字显示带数据的ＵＩ
         /// </summary>
         /// <param name="uiName"></param>
-        /// <param name="Data"></param>
+        /// <param name="uiData"></param>
         public void Show(string uiName, IUIData uiData)
         {
             WindowData windowData = GetWindowData(uiName);
@@ -1646,8 +1644,7 @@ namespace BrivaRix.NorteFen.View
                 {
                     if (successAction != null)
                     {
-                        var ShopItemDatas = GetAllShopItemDatas();
-                        var data = ShopItemDatas.Find(t => t.IapKey == iapKey);
+                        var data = GetAllShopItemDatas().Find(t => t.IapKey == iapKey);
                         if (data != null && data.Gold > 0)
                         {
                             // Expects TopTipsUI.Instance to exist when a gold item's purchase
@@ -1725,12 +1722,12 @@ namespace BrivaRix.NorteFen.View
         /// <summary>
         /// 设置安全区域
         /// </summary>
-        /// <param name="objs">运用到的UI</param>
+        /// <param name="Objs">运用到的UI</param>
         public void UISafeArea(params Transform[] Objs)
         {
             // Safe-area bottom inset scaled to the 1334 reference height. With a bottom banner
             // showing, the raw inset is used instead.
-            var skv = screenAdaptValue * Screen.safeArea.yMin;
+            var safeAreaOffset = screenAdaptValue * Screen.safeArea.yMin;
             if (gameController.IsBannerShow)
             {
                 switch (gameController.BannerType)
@@ -1738,7 +1735,7 @@ namespace BrivaRix.NorteFen.View
                     case SelbeRix.Ads.BannerPosition.TOP:
                         break;
                     case SelbeRix.Ads.BannerPosition.BOTTOM:
-                        skv = Screen.safeArea.yMin;
+                        safeAreaOffset = Screen.safeArea.yMin;
                         break;
                     default:
                         break;
@@ -1748,7 +1745,7 @@ namespace BrivaRix.NorteFen.View
             {
                 // Subtracts from the current position, so calling this twice on the same transform
                 // moves it twice.
-                Objs[i].localPosition -= new Vector3(0, skv, 0);
+                Objs[i].localPosition -= new Vector3(0, safeAreaOffset, 0);
             }
         }
         #endregion

@@ -25,7 +25,8 @@ namespace BrivaRix.NorteFen.View
             {
                 AudioManager.Instance.PlayAudio("s_click");
                 GameViewController.Instance.GotoRate();
-                // No source names a rating; the social-engagement reward is the nearest.
+                // GTAGoldGetType has no rating member; the rating coins are booked as
+                // FBLiked_AddCoin.
                 GameViewController.Instance.AddGlod(goldFlyStartPoint, TopTipsUI.Instance.GoldTransform,
                     GTAGoldGetType.FBLiked_AddCoin, data.RewardGoldNum);
                 GameViewController.Instance.Close("RateUI");
