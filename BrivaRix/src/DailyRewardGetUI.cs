@@ -21,9 +21,8 @@ public class DailyRewardGetUI : UIWindowBase
     private void Start()
     {
         // The collect effect is created at endPosition once, when the window starts.
-        GameObject go = MonoSingleton<GameViewController>.Instance.CreateEffectObject(endPosition,
-            "Currency_Collected_01");
-        go.SetActive(true);
+        MonoSingleton<GameViewController>.Instance.CreateEffectObject(endPosition,
+            "Currency_Collected_01").SetActive(true);
         if (CloseBtn != null)
         {
             CloseBtn.onClick.AddListener(() =>
@@ -85,11 +84,11 @@ public class DailyRewardGetUI : UIWindowBase
 
     public override void UIDataChanged(IUIData data)
     {
-        DailyRewardGetUIData d = (DailyRewardGetUIData) data;
+        DailyRewardGetUIData uiData = (DailyRewardGetUIData) data;
         // Same rule as UIInit: a reward of 0 keeps the current text.
-        if (d.RewardNum != 0)
+        if (uiData.RewardNum != 0)
         {
-            AwardNumText.text = d.RewardNum.ToString();
+            AwardNumText.text = uiData.RewardNum.ToString();
         }
     }
 }

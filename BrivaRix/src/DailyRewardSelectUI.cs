@@ -87,15 +87,15 @@ public class DailyRewardSelectUI : UIWindowBase
                         //完成广告播放
                         if (rewardVideoStatus == RewardVideoStatus.Completed && !hasGetGift)
                         {
-                            Dictionary<ItemIDType, int> itemIdList = new Dictionary<ItemIDType, int>();
+                            Dictionary<ItemIDType, int> rewardDic = new Dictionary<ItemIDType, int>();
                             // Every item in the chosen box is multiplied by
                             // GetOpenBoxEndRvTimesUp; with a factor of 2 and a 50-coin box, 100
                             // coins are granted.
                             foreach (var item in dailyRewardSelectUIData.DailyRewardList[(int)CurrentDailyRewardType])
                             {
-                                itemIdList.Add(item.Key, item.Value * MonoSingleton<GameViewController>.Instance.GetOpenBoxEndRvTimesUp);
+                                rewardDic.Add(item.Key, item.Value * MonoSingleton<GameViewController>.Instance.GetOpenBoxEndRvTimesUp);
                             }
-                            MonoSingleton<GameViewController>.Instance.OpenRewardPackage(itemIdList, GTAGoldGetType.DailyReward_Watch);
+                            MonoSingleton<GameViewController>.Instance.OpenRewardPackage(rewardDic, GTAGoldGetType.DailyReward_Watch);
                             if (dailyRewardSelectUIData.DailyRewardList[(int)CurrentDailyRewardType].ContainsKey(ItemIDType.Coin))
                             {
                                 // The coin flight and the follow-up offer run only when the box
@@ -190,11 +190,11 @@ public class DailyRewardSelectUI : UIWindowBase
                 timeupText.text = string.Format(text.Value, MonoSingleton<GameViewController>.Instance.GetOpenBoxEndRvTimesUp);
             }
             refreshRVtimer = REFRESH_RV_CD;
-            bool check = MonoSingleton<GameViewController>.Instance.IsCanPlayRewardVideo();
+            bool canPlayRV = MonoSingleton<GameViewController>.Instance.IsCanPlayRewardVideo();
 
-            clickEffect.enabled = check;
-            rvEnble.SetActive(check);
-            rvDisble.SetActive(!check);
+            clickEffect.enabled = canPlayRV;
+            rvEnble.SetActive(canPlayRV);
+            rvDisble.SetActive(!canPlayRV);
         }
     }
 
@@ -233,7 +233,7 @@ public class DailyRewardSelectUI : UIWindowBase
 
     /// <summary>
     /// Puts the chosen box back where it started and returns all six effects to the pool. This runs
-    /// only if a box was picked during this showing.
+    /// only once a box has been picked.
     /// </summary>
     public override void Closed()
     {

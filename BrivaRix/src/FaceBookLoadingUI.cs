@@ -82,8 +82,7 @@ public class FaceBookLoadingUI : UIWindowBase
 
     public override void UIInit(IUIData UIData)
     {
-        FaceBookLoadingUIData temp = (FaceBookLoadingUIData)UIData;
-        currentUiData = temp;
+        currentUiData = (FaceBookLoadingUIData)UIData;
         LoadingObj.SetActive(false);
         LoadingStopUIObj.SetActive(false);
         LogOutVerifyUIObj.SetActive(false);

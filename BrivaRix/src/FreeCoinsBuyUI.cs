@@ -73,18 +73,17 @@ public class FreeCoinsBuyUI : MonoBehaviour
             }
 
             DiscountLabel.text = freeCoinsFromTurntableUIData.DiscountInfo;
-            RewardNumberLabel.text = SetRVLabelInfo("FreeCoinsBuyUI_AddNumber", data.RewardNumber);
+            RewardNumberLabel.text = GetRVLabelInfo("FreeCoinsBuyUI_AddNumber", data.RewardNumber);
             // The starting balance is captured here so RefleshCoin counts up from it, for example
             // 120 up to 170 over 0.5 s.
-            nowCoinNumber = (int)MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Coin];
+            nowCoinNumber = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Coin];
             CoinText.text = nowCoinNumber.ToString();
             TopGoldObj.SetActive(false);
         }
 
         void Closed()
         {
-            // Skips a callback whose target object has been destroyed; static or null-target
-            // delegates are also skipped.
+            // Skips a null callback and one with no target object (a static method).
             if (CloseCallback != null && CloseCallback.Target != null)
             {
                 CloseCallback();
@@ -143,14 +142,14 @@ public class FreeCoinsBuyUI : MonoBehaviour
 
         void RefleshCoin()
         {
-            int coinNumber = (int)MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Coin];
+            int coinNumber = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Coin];
             DOVirtual.Float(nowCoinNumber, coinNumber, 0.5f, (float x) =>
             {
                 CoinText.text = ((int)x).ToString();
             });
         }
 
-        string SetRVLabelInfo(string key, int number)
+        string GetRVLabelInfo(string key, int number)
         {
             if (!ResourceManager.TextDataPool.ContainsKey(key))
             {

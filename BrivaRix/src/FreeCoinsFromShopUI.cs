@@ -106,7 +106,7 @@ public class FreeCoinsFromShopUI : UIWindowBase
 
         // Label stays empty when the text key is missing; the template's {0} receives
         // RewardNumber.
-        RewardNumberLabel.text = SetRVLabelInfo("FreeCoinsFromShopUI_GoldCount", this.data.RewardNumber);
+        RewardNumberLabel.text = GetRVLabelInfo("FreeCoinsFromShopUI_GoldCount", this.data.RewardNumber);
         CoinText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Gold].ToString();
         // Hidden until a gold reward starts, so the top counter only shows during the coin flight.
         TopGoldObj.SetActive(false);
@@ -247,7 +247,7 @@ public class FreeCoinsFromShopUI : UIWindowBase
         });
     }
 
-    private string SetRVLabelInfo(string key,int number)
+    private string GetRVLabelInfo(string key,int number)
     {
         if (!ResourceManager.TextDataPool.ContainsKey(key)) return string.Empty;
         return string.Format(ResourceManager.TextDataPool[key].Value, number.ToString());

@@ -106,7 +106,7 @@ public class FreeCoinsGetUI : MonoBehaviour
             RewardIcon.SetNativeSize();
         }
 
-        RewardNumberLabel.text = SetRVLabelInfo("FreeCoinsGetUI_AddNumber", data.RewardNumber);
+        RewardNumberLabel.text = GetRVLabelInfo("FreeCoinsGetUI_AddNumber", data.RewardNumber);
         CoinText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Gold].ToString();
         TopGoldObj.SetActive(false);
     }
@@ -180,7 +180,7 @@ public class FreeCoinsGetUI : MonoBehaviour
         });
     }
     
-    private string SetRVLabelInfo(string key,int number)
+    private string GetRVLabelInfo(string key,int number)
     {
         if (!ResourceManager.TextDataPool.ContainsKey(key)) return string.Empty;
         return string.Format(ResourceManager.TextDataPool[key].Value, number.ToString());

@@ -105,7 +105,7 @@ public class FreeCoinsWatchUI : MonoBehaviour
             RewardIcon.SetNativeSize();
         }
 
-        RewardNumberLabel.text = SetRVLabelInfo("FreeCoinsWatchUI_AddNumber", data.RewardNumber);
+        RewardNumberLabel.text = GetRVLabelInfo("FreeCoinsWatchUI_AddNumber", data.RewardNumber);
         CoinText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Gold].ToString();
         TopGoldObj.SetActive(false);
     }
@@ -194,7 +194,7 @@ public class FreeCoinsWatchUI : MonoBehaviour
         });
     }
 
-    private string SetRVLabelInfo(string key,int number)
+    private string GetRVLabelInfo(string key,int number)
     {
         if (!ResourceManager.TextDataPool.ContainsKey(key)) return string.Empty;
         return string.Format(ResourceManager.TextDataPool[key].Value, number.ToString());

@@ -108,9 +108,9 @@ public class FreeCoinsWatchx2UI : MonoBehaviour
             RewardIcon.SetNativeSize();
         }
 
-        RewardNumberLabel.text = SetRVLabelInfo("FreeCoinsWatchx2UI_AddNumber", data.RewardNumber);
+        RewardNumberLabel.text = GetRVLabelInfo("FreeCoinsWatchx2UI_AddNumber", data.RewardNumber);
         // The same label helper fills in the multiplier; it stays empty if the key is missing.
-        WatchX2TimesInfoLabel.text = SetRVLabelInfo("FreeCoinsWatchx2UI_AddTimes", data.AddTimes);
+        WatchX2TimesInfoLabel.text = GetRVLabelInfo("FreeCoinsWatchx2UI_AddTimes", data.AddTimes);
         
         CoinText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Gold].ToString();
         TopGoldObj.SetActive(false);
@@ -202,7 +202,7 @@ public class FreeCoinsWatchx2UI : MonoBehaviour
         });
     }
 
-    private string SetRVLabelInfo(string key,int number)
+    private string GetRVLabelInfo(string key,int number)
     {
         if (!ResourceManager.TextDataPool.ContainsKey(key)) return string.Empty;
         return string.Format(ResourceManager.TextDataPool[key].Value, number.ToString());

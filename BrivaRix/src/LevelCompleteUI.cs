@@ -601,13 +601,13 @@ public class LevelCompleteUI : UIWindowBase
         // selects the multiplier mode, e.g. RVAddTimes 3 with Reward 20 shows 60 and "x3".
         if (uiData.RVAddTimes != 1)
         {
-            RVAddNumberLabel.text = SetRVLabelInfo("LevelCompleteUI_RVAddTimesText", uiData.RVAddTimes * uiData.Reward);
-            RVTitleLabel.text = SetRVLabelInfo("LevelCompleteUI_RVInfoText", "x" + uiData.RVAddTimes.ToString());
+            RVAddNumberLabel.text = GetRVLabelInfo("LevelCompleteUI_RVAddTimesText", uiData.RVAddTimes * uiData.Reward);
+            RVTitleLabel.text = GetRVLabelInfo("LevelCompleteUI_RVInfoText", "x" + uiData.RVAddTimes.ToString());
         }
         else
         {
-            RVAddNumberLabel.text = SetRVLabelInfo("LevelCompleteUI_RVNumberText", uiData.RVAddNumber);
-            RVTitleLabel.text = SetRVLabelInfo("LevelCompleteUI_RVInfoText", uiData.RVAddNumber);
+            RVAddNumberLabel.text = GetRVLabelInfo("LevelCompleteUI_RVNumberText", uiData.RVAddNumber);
+            RVTitleLabel.text = GetRVLabelInfo("LevelCompleteUI_RVInfoText", uiData.RVAddNumber);
         }
         // The rating prompt is due when the previous level is the configured rate level and
         // "Rated" is still 0; on that screen the video button is suppressed so only the plain next
@@ -629,7 +629,7 @@ public class LevelCompleteUI : UIWindowBase
         {
             // PackLevelCount of 0 would give a division by zero here; the float division yields
             // NaN or infinity rather than throwing.
-            FrontBarImage.fillAmount = ((float)(uiData.PackLevelProgress - 1) / (float)uiData.PackLevelCount);
+            FrontBarImage.fillAmount = ((float)(uiData.PackLevelProgress - 1) / uiData.PackLevelCount);
             BarText.text = string.Format("{0}/{1}", uiData.PackLevelProgress - 1, uiData.PackLevelCount);
         }
 
@@ -654,7 +654,7 @@ public class LevelCompleteUI : UIWindowBase
         topEffect.GetComponent<ParticleLayerSet>().TargetLayer = MaxSortingOrder;
         topEffect.GetComponent<ParticleLayerSet>().SetTargetLowLayer();
 
-        var text = topEffect.transform.Find(levelCompleteTextPath).GetComponent<Text>();
+        var titleText = topEffect.transform.Find(levelCompleteTextPath).GetComponent<Text>();
         if (ResourceManager.TextDataPool.ContainsKey("LevelCompleteUI_Text"))
         {
             TextData tempData = ResourceManager.TextDataPool["LevelCompleteUI_Text"];
@@ -663,14 +663,14 @@ public class LevelCompleteUI : UIWindowBase
                 Font tempFont = tempData.TextFont;
                 if (tempFont != null)
                 {
-                    text.font = tempFont;
+                    titleText.font = tempFont;
                 }
-                text.color = tempData.FontColor;
+                titleText.color = tempData.FontColor;
             }
         }
         // The font size is forced after the text data is applied, so the configured font and
         // colour can change but the size cannot.
-        text.fontSize = 40;
+        titleText.fontSize = 40;
 
         // Once "ComingSoon" is set the title shows LevelId itself, otherwise LevelId - 1; LevelId
         // here appears to already point one past the completed level.
@@ -679,11 +679,11 @@ public class LevelCompleteUI : UIWindowBase
             // This indexes the text pool without a ContainsKey check, so a missing
             // "LevelCompleteUI_Text" entry throws here even though the font block above tolerates
             // it.
-            text.text = string.Format(ResourceManager.TextDataPool["LevelCompleteUI_Text"].Value, currentUIData.LevelId);
+            titleText.text = string.Format(ResourceManager.TextDataPool["LevelCompleteUI_Text"].Value, currentUIData.LevelId);
         }
         else
         {
-            text.text = string.Format(ResourceManager.TextDataPool["LevelCompleteUI_Text"].Value, currentUIData.LevelId - 1);
+            titleText.text = string.Format(ResourceManager.TextDataPool["LevelCompleteUI_Text"].Value, currentUIData.LevelId - 1);
         }
 
         topEffect.SetActive(true);
@@ -790,7 +790,8 @@ public class LevelCompleteUI : UIWindowBase
         obj.transform.localScale = new Vector3(startObjScale, startObjScale, startObjScale);
         obj.transform.DOScale(1f, objScaleDuration);
         obj.GetComponent<CanvasGroup>().alpha = startObjFade;
-        Tweener tweener1 = obj.GetComponent<CanvasGroup>().DOFade(1, objFadeDuration).OnComplete(delegate
+        // Only the fade tween is returned, so killing it leaves the scale tween running.
+        return obj.GetComponent<CanvasGroup>().DOFade(1, objFadeDuration).OnComplete(delegate
         {
             // If a rewarded video started while this fade ran, the element is set back to its
             // start alpha; RVCallback restores alpha 1 afterwards.
@@ -799,9 +800,6 @@ public class LevelCompleteUI : UIWindowBase
                 obj.GetComponent<CanvasGroup>().alpha = startObjFade;
             }
         });
-
-        // Only the fade tween is returned, so killing it leaves the scale tween running.
-        return tweener1;
     }
     /// <summary>
     /// Shows the animation.
@@ -837,7 +835,7 @@ public class LevelCompleteUI : UIWindowBase
             // progress step happen.
             ProcessBarObj.GetComponent<CanvasGroup>().DOFade(1, ProcessBarObjFadeDuration).OnComplete(delegate
             {
-                FrontBarImage.DOFillAmount((float)currentUIData.PackLevelProgress / (float)currentUIData.PackLevelCount, 0.5f).SetEase(Ease.Linear);
+                FrontBarImage.DOFillAmount((float)currentUIData.PackLevelProgress / currentUIData.PackLevelCount, 0.5f).SetEase(Ease.Linear);
                 BarText.text = string.Format("{0}/{1}", currentUIData.PackLevelProgress, currentUIData.PackLevelCount);
             });
             // A finished pack hides the bar and slides the reward box to the centre; the two waits
@@ -969,8 +967,8 @@ public class LevelCompleteUI : UIWindowBase
             // Each step lerps from the value currently shown, so the counter eases toward the
             // total over ten steps of 0.025 seconds; the final line sets the exact value that
             // integer truncation may miss.
-            int dd = (int)Mathf.Lerp(int.Parse(GoldText.text), (MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Golds]), ani);
-            GoldText.text = dd.ToString();
+            int shownGold = (int)Mathf.Lerp(int.Parse(GoldText.text), (MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Golds]), ani);
+            GoldText.text = shownGold.ToString();
         }
         GoldText.text = MonoSingleton<GameViewController>.Instance.GetItemDB()[ItemIDType.Golds].ToString();
     }
@@ -1082,7 +1080,7 @@ public class LevelCompleteUI : UIWindowBase
     /// <returns>The RV label info.</returns>
     /// <param name="key">Key.</param>
     /// <param name="number">Number.</param>
-    private string SetRVLabelInfo(string key, int number)
+    private string GetRVLabelInfo(string key, int number)
     {
         // A missing text key yields an empty label instead of throwing.
         if (!ResourceManager.TextDataPool.ContainsKey(key))
@@ -1098,7 +1096,7 @@ public class LevelCompleteUI : UIWindowBase
     /// <returns>The RV label info.</returns>
     /// <param name="key">Key.</param>
     /// <param name="number">Number.</param>
-    private string SetRVLabelInfo(string key, string number)
+    private string GetRVLabelInfo(string key, string number)
     {
         if (!ResourceManager.TextDataPool.ContainsKey(key))
         {

@@ -2,8 +2,9 @@ using BrivaRix.NorteFen.View;
 using UnityEngine;
 
 /// <summary>
-/// Restores earlier purchases half a second after being enabled and reports the outcome through the
-/// three callbacks, which must be assigned before the object becomes active.
+/// Restores earlier purchases half a second after being enabled and reports the outcome through
+/// SuccessAction or FailAction, which must be assigned before the object becomes active;
+/// NothingAction is never called.
 /// </summary>
 public class Loading : MonoBehaviour
 {
@@ -14,10 +15,10 @@ public class Loading : MonoBehaviour
 
     void OnEnable()
     {
-        StartCoroutine(CloseUI());
+        StartCoroutine(RestoreAfterDelay());
     }
 
-    System.Collections.IEnumerator CloseUI()
+    System.Collections.IEnumerator RestoreAfterDelay()
     {
         // The restore request only starts after this half-second delay.
         yield return new WaitForSeconds(0.5f);

@@ -52,27 +52,27 @@ public class LuckUI : UIWindowBase
     #region public
     public override void UIInit(IUIData data)
     {
-        LuckUIData buyTipsUIData = (LuckUIData)data;
-        if (buyTipsUIData == null)
+        LuckUIData luckUIData = (LuckUIData)data;
+        if (luckUIData == null)
         {
             Debug.LogError(" LuckUIData is Null");
             return;
         }
-        if (buyTipsUIData.AwardNum != 0)
+        if (luckUIData.AwardNum != 0)
         {
-            AwardNumText.text = buyTipsUIData.AwardNum.ToString();
-            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", buyTipsUIData.AwardNum);
+            AwardNumText.text = luckUIData.AwardNum.ToString();
+            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", luckUIData.AwardNum);
         }
-        currentUIData = buyTipsUIData;
+        currentUIData = luckUIData;
     }
 
     public override void UIDataChanged(IUIData data)
     {
-        LuckUIData buyTipsUIData = (LuckUIData)data;
-        if (buyTipsUIData.AwardNum != 0)
+        LuckUIData luckUIData = (LuckUIData)data;
+        if (luckUIData.AwardNum != 0)
         {
-            AwardNumText.text = buyTipsUIData.AwardNum.ToString();
-            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", buyTipsUIData.AwardNum);
+            AwardNumText.text = luckUIData.AwardNum.ToString();
+            DexcribeText.text = string.Format("Here are {0} coins!\nEnjoy your play!", luckUIData.AwardNum);
         }
     }
     #endregion

@@ -42,8 +42,7 @@ public class RVTipUI : UIWindowBase
         {
             TextData textData = ResourceManager.TextDataPool["RVTipUI_WatchVideoContent"];
             // The "{0}" placeholder in the localized template receives the reward count.
-            string text_1 = string.Format(textData.Value, RVTipUIData.GetRewardAdRewardCount);
-            text.text = text_1;
+            text.text = string.Format(textData.Value, RVTipUIData.GetRewardAdRewardCount);
         }
     }
 

@@ -69,7 +69,7 @@ public class WaitUI : UIWindowBase
             LoadingFailedObj.SetActive(true);
             LoadingSuccessObj.SetActive(false);
         };
-        // Loading never invokes this callback in its shown code.
+        // Loading never invokes this callback.
         loading.NothingAction = () =>
         {
             GameViewController.Instance.Close("WaitUI");

@@ -1,5 +1,5 @@
 /// <summary>
-/// Kind of a waiting window; the code sets none yet.
+/// Kind of a waiting window; it has no members.
 /// </summary>
 public enum WaitUIType
 {
