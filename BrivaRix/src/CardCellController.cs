@@ -92,8 +92,9 @@ public class CardCellController : MonoBehaviour
     public void RefreshUI(WordCellData data)
     {
         bool needAnim = false;
-        // Animate only when a value cell turns from unplayed to playable, or when a normal cell's
-        // word changes; a cell becoming Full is never animated.
+        // Animate only when an empty cell (WordPlayEmpty) of the level in play gets a letter, or
+        // when a typed letter (WordPlayFull) changes; a cell becoming pinned (WordPin) is never
+        // animated.
         if (tempData != null && tempData.State == CellStateType.WordPlaying)
         {
             if (tempData.PlayState == CellPlayStateType.WordPlayEmpty && data.PlayState != CellPlayStateType.WordPlayEmpty)
@@ -257,8 +258,8 @@ public class CardCellController : MonoBehaviour
         selfRecttransform.SetAsLastSibling();
         cardScaleTween = selfRecttransform.DOScale(1.2f, 0.5f).SetEase(LabelScaleAnimCurve).OnComplete(() =>
         {
-            // The callback is skipped when its Target is null, which also drops static methods and
-            // lambdas that capture nothing.
+            // The callback is skipped when its Target is null, which also drops delegates to static
+            // methods.
             if (callback != null && callback.Target != null) {
                 callback();
             }
@@ -394,8 +395,8 @@ public class CardCellController : MonoBehaviour
     {
         if (tempData != null)
         {
-            // Only normal cells that hold a value respond to clicks; unplayed and finished cells
-            // ignore them.
+            // Only typed letters (WordPlayFull) of the level in play respond to clicks; empty, pinned,
+            // unplayed and finished cells ignore them.
             if (tempData.State == CellStateType.WordPlaying 
 				&& tempData.PlayState == CellPlayStateType.WordPlayFull)
             {

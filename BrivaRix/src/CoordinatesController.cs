@@ -176,7 +176,7 @@ public class CoordinatesController : MonoBehaviour
     {
         // Fraction of the chapter climbed, 0 at the bottom and 1 at the top; equal bounds make
         // this divide by zero.
-        return (float)(nowYPos - tempBeginPos) / (float)(tempEndPos - tempBeginPos);
+        return (float)(nowYPos - tempBeginPos) / (tempEndPos - tempBeginPos);
     }
 
     private Vector2 GetNowPos(float yValue)

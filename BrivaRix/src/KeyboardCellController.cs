@@ -89,7 +89,7 @@ public class KeyboardCellController : MonoBehaviour
         bool needAnim = false;
         if (tempData != null)
         {
-            // Only a Using to Nun change plays the label scale animation; the first refresh, with
+            // Only a Choose to Normal change plays the label scale animation; the first refresh, with
             // no earlier data, never animates.
             needAnim = (tempData.State == KeyboardStateType.Choose && data.State == KeyboardStateType.Normal);
         }
@@ -116,29 +116,29 @@ public class KeyboardCellController : MonoBehaviour
         }
     }
 
-    public void SetPositionUnSame(int cardCount)
+    public void SetPositionUnSame(int keyCount)
     {
         if (tempData != null)
         {
             // Up to six keys go in one centred row. Seven or more split into two rows, and the
             // second row takes the odd key: 7 keys give 3 on top and 4 below. Ids are taken to run
-            // from zero to cardCount minus one.
-            if (cardCount < 7)
+            // from zero to keyCount minus one.
+            if (keyCount < 7)
             {
-                int lineIndex = tempData.Id % cardCount;
+                int lineIndex = tempData.Id % keyCount;
 
                 // A single row sits half a row lower, so it takes the centre of the two-row
                 // layout.
                 selfRecttransform.anchoredPosition = new Vector2(
-                    (0.5f - cardCount * 0.5f + lineIndex) * (cellW + wLen),
+                    (0.5f - keyCount * 0.5f + lineIndex) * (cellW + wLen),
                     -0.5f * (cellH + hLen)
                 );
             }
             else
             {
-                int firstRow = Mathf.FloorToInt(cardCount / 2f);
+                int firstRow = Mathf.FloorToInt(keyCount / 2f);
                 // The second row is the larger row when the count is odd.
-                int SecondRow = cardCount - firstRow;
+                int SecondRow = keyCount - firstRow;
                 if (tempData.Id < firstRow)
                 {
                     int lineIndex = tempData.Id;
@@ -257,8 +257,7 @@ public class KeyboardCellController : MonoBehaviour
 			ClickEffect.PlayOnce();
 		}
 		
-        // A delegate whose Target is gone is skipped, so a disposed owner is not called. A static
-        // method has a null Target and is skipped as well.
+        // A delegate with a null Target, that is a static method, is skipped.
         if (clickCallback != null && clickCallback.Target != null)
         {
             clickCallback(tempData);
@@ -268,7 +267,7 @@ public class KeyboardCellController : MonoBehaviour
     public void Recycle()
     {
         // The normal look comes back before the key goes to the pool, so a reused key never starts
-        // hidden from a Finished state.
+        // hidden from a Discard state.
         ShowNormalState();
 
         InfoLabel.text = string.Empty;

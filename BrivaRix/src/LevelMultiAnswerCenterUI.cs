@@ -135,21 +135,21 @@ public class LevelMultiAnswerCenterUI : MonoBehaviour
     /// </summary>
     private List<List<MutilWordItem>> CreatRowList(List<MutilWordItem> mutilItemList)
     {
-        List<List<MutilWordItem>> list = new List<List<MutilWordItem>>();
-        int index = 0;
+        List<List<MutilWordItem>> rowList = new List<List<MutilWordItem>>();
+        int rowIndex = 0;
         float width = 0;
         for (int i = 0; i < mutilItemList.Count; i++)
         {
             if (mutilItemList[i].WordItemWidth + width <= this.maxWidth)
             {
-                if (list.Count > index)
+                if (rowList.Count > rowIndex)
                 {
-                    list[index].Add(mutilItemList[i]);
+                    rowList[rowIndex].Add(mutilItemList[i]);
                 }
                 else
                 {
-                    list.Add(new List<MutilWordItem>());
-                    list[index].Add(mutilItemList[i]);
+                    rowList.Add(new List<MutilWordItem>());
+                    rowList[rowIndex].Add(mutilItemList[i]);
                 }
             }
             else
@@ -157,22 +157,22 @@ public class LevelMultiAnswerCenterUI : MonoBehaviour
                 //当此行的weight后 超过最大宽度启用下行
                 width = 0;
 
-                index = list.Count;
+                rowIndex = rowList.Count;
 
-                if (list.Count > index)
+                if (rowList.Count > rowIndex)
                 {
-                    list[index].Add(mutilItemList[i]);
+                    rowList[rowIndex].Add(mutilItemList[i]);
                 }
                 else
                 {
-                    list.Add(new List<MutilWordItem>());
-                    list[index].Add(mutilItemList[i]);
+                    rowList.Add(new List<MutilWordItem>());
+                    rowList[rowIndex].Add(mutilItemList[i]);
                 }
             }
 
             width += mutilItemList[i].WordItemWidth;
         }
-        return list;
+        return rowList;
     }
 
     #endregion

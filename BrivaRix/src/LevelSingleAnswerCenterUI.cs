@@ -66,14 +66,14 @@ public class LevelSingleAnswerCenterUI : MonoBehaviour
 
             for (int i = 0; i < answer.Length; i++)
             {
-                GameObject offsetObj = Object.Instantiate(WordItem) as GameObject;
-                GameObject iTemoEffObj = MonoSingleton<GameViewController>.Instance.CreateEffectObject(offsetObj.transform, "LevelCompletedUI_BlockIsAnswer");
+                GameObject letterObj = Object.Instantiate(WordItem);
+                GameObject iTemoEffObj = MonoSingleton<GameViewController>.Instance.CreateEffectObject(letterObj.transform, "LevelCompletedUI_BlockIsAnswer");
 
                 iTemoEffObj.SetActive(true);
-                offsetObj.transform.parent = WordRoot;
-                offsetObj.transform.localPosition = Vector3.zero;
-                offsetObj.transform.localRotation = Quaternion.identity;
-                offsetObj.transform.Find("Word").GetComponent<Text>().text = answer[i].ToString();
+                letterObj.transform.parent = WordRoot;
+                letterObj.transform.localPosition = Vector3.zero;
+                letterObj.transform.localRotation = Quaternion.identity;
+                letterObj.transform.Find("Word").GetComponent<Text>().text = answer[i].ToString();
 
                 // Scale and cell size shrink together as the answer gets longer so the row fits;
                 // each cell is 112 x 120 times the scale. Other lengths keep the prefab scale and
@@ -81,19 +81,19 @@ public class LevelSingleAnswerCenterUI : MonoBehaviour
                 switch (answer.Length)
                 {
                     case 3:
-                        offsetObj.transform.localScale = Vector3.one * 1;
+                        letterObj.transform.localScale = Vector3.one * 1;
                         GridLayoutGroup.cellSize = new Vector2(112f, 120);
                         break;
                     case 4:
-                        offsetObj.transform.localScale = Vector3.one * 0.95f;
+                        letterObj.transform.localScale = Vector3.one * 0.95f;
                         GridLayoutGroup.cellSize = new Vector2(106.4f, 114);
                         break;
                     case 5:
-                        offsetObj.transform.localScale = Vector3.one * 0.78f;
+                        letterObj.transform.localScale = Vector3.one * 0.78f;
                         GridLayoutGroup.cellSize = new Vector2(87.36f, 93.6f);
                         break;
                     case 6:
-                        offsetObj.transform.localScale = Vector3.one * 0.65f;
+                        letterObj.transform.localScale = Vector3.one * 0.65f;
                         GridLayoutGroup.cellSize = new Vector2(72.799995f, 78);
                         break;
             }

@@ -5,9 +5,10 @@ public class ParticleLayerSet : MonoBehaviour {
 	public int TargetLayer;
 
 	/// <summary>
-	/// Run from the context menu; inactive children are included. Only particle systems that also
-	/// carry ParticleBaseInfo change. For example, TargetLayer 100 with BaseLayer 2 gives order
-	/// 102.
+	/// Run from the context menu and at run time (PlayViewEffectController.SetLayer, StartUI,
+	/// LevelCompleteUI, DailyRewardSelectUI); inactive children are included. Only particle systems
+	/// that also carry ParticleBaseInfo change. For example, TargetLayer 100 with BaseLayer 2 gives
+	/// order 102.
 	/// </summary>
 	[ContextMenu("设置为指定最低层级值")]
 	public void SetTargetLowLayer()

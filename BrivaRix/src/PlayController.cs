@@ -129,23 +129,24 @@ public class PlayController : IPlayController
 
     public bool IsHasOpretion(int levelID)
     {
-        bool isTarget = false;
+        bool hasOperation = false;
         
         // Levels below the frontier always count as operated and levels above it never do. On the
-        // frontier level, it counts once any key has been tried or any item used in this session.
+        // frontier level, it counts once any key has been tried or any item used on it, counts
+        // restored from save data included.
         if(levelID < maxLevelId)
         {
-            isTarget = true;
+            hasOperation = true;
         }
         else if(levelID > maxLevelId)
         {
-            isTarget = false;
+            hasOperation = false;
         }
         else if(playInfoHistory != null)
         {
-            isTarget = playInfoHistory.TryNumber > 0 || playInfoHistory.UseItemNumber > 0;
+            hasOperation = playInfoHistory.TryNumber > 0 || playInfoHistory.UseItemNumber > 0;
         }
-        return isTarget;
+        return hasOperation;
     }
 
     #region 启动
@@ -382,34 +383,29 @@ public class PlayController : IPlayController
     //获取当前关卡地图配置信息
     public LevelData GetMapConfigNowLevelData()
     {
-        LevelData targetLevelConfig = gameControllerFroPlay.GetLevel(CurrentLevelId);
-        return targetLevelConfig;
+        return gameControllerFroPlay.GetLevel(CurrentLevelId);
     }
     //获取关卡地图配置信息
     public LevelData GetMapConfigNowLevelData(int targetLevel)
     {
-        LevelData targetLevelConfig = gameControllerFroPlay.GetLevel(targetLevel);
-        return targetLevelConfig;
+        return gameControllerFroPlay.GetLevel(targetLevel);
     }
     //获取当前章节信息
     public Chapter GetMapConfigNowChapterData()
     {
         LevelData targetLevelConfig = gameControllerFroPlay.GetLevel(CurrentLevelId);
-        Chapter targetChapter = gameControllerFroPlay.GetChapter(targetLevelConfig);
-        return targetChapter;
+        return gameControllerFroPlay.GetChapter(targetLevelConfig);
     }
     //获取目标关卡的章节信息
     public Chapter GetMapConfigNowChapterData(int targetLevel)
     {
         LevelData targetLevelConfig = gameControllerFroPlay.GetLevel(targetLevel);
-        Chapter targetChapter = gameControllerFroPlay.GetChapter(targetLevelConfig);
-        return targetChapter;
+        return gameControllerFroPlay.GetChapter(targetLevelConfig);
     }
     //获取目标关卡的章节信息
     public Chapter GetMapConfigNowChapterData(LevelData targetLevelConfig)
     {
-        Chapter targetChapter = gameControllerFroPlay.GetChapter(targetLevelConfig);
-        return targetChapter;
+        return gameControllerFroPlay.GetChapter(targetLevelConfig);
     }
     //领取通关奖励
     public void CollectLevelReward()
@@ -574,12 +570,12 @@ public class PlayController : IPlayController
         }
 
 
-        int index = 0;
+        int id = 0;
         for (int i = 0, length = tempSubjectIdArray.Count; i < length; i++)
         {
-            index = tempSubjectIdArray[i];
+            id = tempSubjectIdArray[i];
             //通关这一关给奖励的关卡
-            if (index == tempLevel.SubjectId)
+            if (id == tempLevel.SubjectId)
             {
                 for (int j = 0, jlength = tempLevel.RewardItemList.Count; j < jlength; j++)
                 {
@@ -589,22 +585,22 @@ public class PlayController : IPlayController
                     }
                 }
                 //章节通关
-                if(index == tempChapter.MaxLevel.SubjectId)
+                if(id == tempChapter.MaxLevel.SubjectId)
                 {
                     resultData.RewardCoinNumber = 0;
                 }
             }
             // Stars are kept only for the current level and the levels after it, so rewards
             // already passed drop off the map.
-            if (index >= tempLevel.SubjectId)
+            if (id >= tempLevel.SubjectId)
             {
-                index = SubjectIdToLevelId(index);
-                if (!resultData.RewardLevelIdArray.Contains(index))
+                id = SubjectIdToLevelId(id);
+                if (!resultData.RewardLevelIdArray.Contains(id))
                 {
-                    resultData.RewardLevelIdArray.Add(index);
+                    resultData.RewardLevelIdArray.Add(id);
                 }
 
-                resultData.RewardLevelPos = Tool_Array.ArrayAdd(resultData.RewardLevelPos, levelController.GetTargetLevelPosArray(index));
+                resultData.RewardLevelPos = Tool_Array.ArrayAdd(resultData.RewardLevelPos, levelController.GetTargetLevelPosArray(id));
             }
         }
         #endregion
@@ -612,7 +608,7 @@ public class PlayController : IPlayController
         if (lastChapter != null)
         {
             // Map y coordinates are scaled by TempMoveValue (2), so a centre y of 150 becomes a
-            // scroll position of 300.
+            // gauge height of 300.
             resultData.LastChapterBeginPos = LevelController.GetMapCenter(SubjectIdToLevelId(lastChapter.MinLevel.SubjectId)).y * TempMoveValue;
             resultData.LastChapterEndPos = LevelController.GetMapCenter(SubjectIdToLevelId(lastChapter.MaxLevel.SubjectId)).y * TempMoveValue;
         }
@@ -720,10 +716,8 @@ public class PlayController : IPlayController
     //获取当前游戏状态
     public GameStateType GetGameState()
     {
-        GameStateType state = GameStateType.None;
         // Only reports Finsih or None.
-        state = (GetLevelData().GameSuccessState() == true) ? GameStateType.Finsih : GameStateType.None;
-        return state;
+        return (GetLevelData().GameSuccessState() == true) ? GameStateType.Finsih : GameStateType.None;
     }
 
     #endregion
@@ -734,8 +728,7 @@ public class PlayController : IPlayController
     #region 操作UI
     public string GetAnswer(int index)
     {
-        string ret = GetLevelData().GetAnswer();
-        return ret;
+        return GetLevelData().GetAnswer();
     }
     #endregion
 
@@ -911,8 +904,7 @@ public class PlayController : IPlayController
             playViewController.LockTouce(false);
             return;
         }
-        bool isState = CanUseItem(ItemIDType.Discard);
-        if (isState)
+        if (CanUseItem(ItemIDType.Discard))
         {
             playInfoHistory.UseItemNumber++;
             DiscardResultData resultData = new DiscardResultData();
@@ -949,8 +941,7 @@ public class PlayController : IPlayController
             playViewController.LockTouce(false);
             return;
         }
-        bool isState = CanUseItem(ItemIDType.Discard);
-        if (isState)
+        if (CanUseItem(ItemIDType.Discard))
         {
             playInfoHistory.UseItemNumber++;
             DiscardResultData resultData = new DiscardResultData();
@@ -1009,12 +1000,12 @@ public class PlayController : IPlayController
     /// </summary>
     private bool CanUseItem(ItemIDType type)
     {
-        bool flag = gameControllerFroPlay.ItemCount(type) > 0;
-        if(!flag)
+        bool canUse = gameControllerFroPlay.ItemCount(type) > 0;
+        if(!canUse)
         {
-            flag = Coin >= gameControllerFroPlay.ItemCost(type);
+            canUse = Coin >= gameControllerFroPlay.ItemCost(type);
         }
-        return flag;
+        return canUse;
     }
 
     private void TryUseItem(ItemIDType type)
@@ -1113,8 +1104,7 @@ public class PlayController : IPlayController
             saveData.FinishData = playInfoHistory.GetSaveData();
         }
 
-        string jsonString = JsonConvert.SerializeObject(saveData, tempJsonSerializerSettings);
-        return jsonString;
+        return JsonConvert.SerializeObject(saveData, tempJsonSerializerSettings);
     }
 
     private void SetSaveData(string info)

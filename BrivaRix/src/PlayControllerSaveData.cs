@@ -1,5 +1,6 @@
 /// <summary>
-/// Saved play state kept as four strings, each holding its own serialized section.
+/// Saved play state kept as strings, each holding its own serialized section; ExtraInfo is
+/// never written.
 /// </summary>
 public class PlayControllerSaveData
 {

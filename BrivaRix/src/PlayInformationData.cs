@@ -74,8 +74,7 @@ public class PlayInformationData {
 	public string GetSaveData() {
 		// TypeNameHandling.Auto only writes type names where a declared type differs from the
 		// runtime one; the settings field itself is private and not serialized.
-		string tempString = JsonConvert.SerializeObject (this, tempJsonSerializerSettings);
-		return tempString;
+		return JsonConvert.SerializeObject (this, tempJsonSerializerSettings);
 	}
 
 	/// <summary>

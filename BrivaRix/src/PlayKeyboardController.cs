@@ -90,7 +90,7 @@ public class PlayKeyboardController : MonoBehaviour
 
     public void OnClickKeyboard(KeyboardData tempData)
     {
-        // Only a key in the Nun state reports taps, so keys that are in use, finished or in error
+        // Only a key in the Normal state reports taps, so keys that are chosen, pinned or discarded
         // ignore them.
         if (tempData != null && tempData.State == KeyboardStateType.Normal)
         {

@@ -133,8 +133,8 @@ public class PlayMapController : MonoBehaviour
             GameObject go = GameObjectPoolManager.GetObj("UIPrefabs/Item/CardCell");
             if (go != null)
             {
-                // NowLevel cards go under NowLevelParent and all others under RoundLevelParent, so
-                // the two sets can be ordered apart.
+                // WordPlaying cards go under NowLevelParent and all others under RoundLevelParent,
+                // so the two sets can be ordered apart.
                 if (temp.State == CellStateType.WordPlaying)
                 {
                     go.transform.SetParent(NowLevelParent);
@@ -271,7 +271,7 @@ public class PlayMapController : MonoBehaviour
     {
         List<CardCellController> animList = GetAnimList();
 
-        // Full cards are skipped, so the delay steps by 0.08 s only over the cards that animate.
+        // WordPin cards are skipped, so the delay steps by 0.08 s only over the cards that animate.
         int writCount = 0;
         for (int i = 0, length = animList.Count; i < length; i++)
         {
@@ -281,8 +281,8 @@ public class PlayMapController : MonoBehaviour
                 animList[i].ShowBeginAnim(writCount * 0.08f);
             }
         }
-        // The wait counts every card, Full ones too, so it can run past the last delay: 10 cards
-        // wait 1.1 s.
+        // The wait counts every card, WordPin ones too, so it can run past the last delay: 10 cards
+        // wait 0.9 s.
         float times = animList.Count * 0.08f + 0.1f;
 
         MonoSingleton<TimeUpdateMgr>.Instance.AddWaitSecondToPlay(times, () =>
@@ -295,22 +295,22 @@ public class PlayMapController : MonoBehaviour
     }
     public void ShowFinishWordAnim(Action finishAction)
     {
-        List<CardCellController> array = GetAnimList();
+        List<CardCellController> animList = GetAnimList();
         float countTimeFloat = 1;
 
         // Reward levels play slower, with each step 0.08 × 1.6 = 0.128 s.
         if (tempInitData != null && tempInitData.RewardLevelIdArray.Contains(tempInitData.LevelId))
         {
-            for (int i = 0, length = array.Count; i < length; i++)
+            for (int i = 0, length = animList.Count; i < length; i++)
             {
-                if (array[i] != null)
+                if (animList[i] != null)
                 {
-                    array[i].ShowRewardAnimation(i * 0.08f * speedScale);
+                    animList[i].ShowRewardAnimation(i * 0.08f * speedScale);
                 }
             }
             // The wait lasts until the last card starts plus half a second: 5 cards give 4 × 0.128
             // + 0.5 = 1.012 s.
-            countTimeFloat = (array.Count - 1) * 0.08f * speedScale + 0.5f;
+            countTimeFloat = (animList.Count - 1) * 0.08f * speedScale + 0.5f;
 
             MonoSingleton<TimeUpdateMgr>.Instance.AddWaitSecondToPlay(countTimeFloat, () =>
             {
@@ -318,10 +318,10 @@ public class PlayMapController : MonoBehaviour
                 {
                     GoldFlyPos.SetAsLastSibling();
                     // The coins start above the midpoint of the first and last sorted cards. An
-                    // empty list would fail on array[0].
-                    Vector2 offSetVec2 = new Vector2(0, array[0].GetCellH());
-                    Vector2 firstPos = array[0].transform.localPosition;
-                    Vector2 lastPos = array[array.Count - 1].transform.localPosition;
+                    // empty list would fail on animList[0].
+                    Vector2 offSetVec2 = new Vector2(0, animList[0].GetCellH());
+                    Vector2 firstPos = animList[0].transform.localPosition;
+                    Vector2 lastPos = animList[animList.Count - 1].transform.localPosition;
                     GoldFlyPos.anchoredPosition = (firstPos + lastPos) * 0.5f + offSetVec2;
                     // At most 5 coins fly however big the reward is; finishAction runs when they
                     // land.
@@ -354,14 +354,14 @@ public class PlayMapController : MonoBehaviour
         }
         else
         {
-            for (int i = 0, length = array.Count; i < length; i++)
+            for (int i = 0, length = animList.Count; i < length; i++)
             {
-                if (array[i] != null)
+                if (animList[i] != null)
                 {
-                    array[i].ShowFinishAnimation(i * 0.08f);
+                    animList[i].ShowFinishAnimation(i * 0.08f);
                 }
             }
-            countTimeFloat = (array.Count - 1) * 0.08f + 0.5f;
+            countTimeFloat = (animList.Count - 1) * 0.08f + 0.5f;
 
             MonoSingleton<TimeUpdateMgr>.Instance.AddWaitSecondToPlay(countTimeFloat, () =>
             {
@@ -383,24 +383,24 @@ public class PlayMapController : MonoBehaviour
     }
     public void ShowErrorWordAnim()
     {
-        List<CardCellController> array = GetAnimList();
-        for (int i = 0, length = array.Count; i < length; i++)
+        List<CardCellController> animList = GetAnimList();
+        for (int i = 0, length = animList.Count; i < length; i++)
         {
-            if (array[i] != null)
+            if (animList[i] != null)
             {
-                array[i].ShowErrorAnimation(i * 0.08f);
+                animList[i].ShowErrorAnimation(i * 0.08f);
             }
         }
     }
 
     public void CloseErrorWordAnim()
     {
-        List<CardCellController> array = GetAnimList();
-        for (int i = 0, length = array.Count; i < length; i++)
+        List<CardCellController> animList = GetAnimList();
+        for (int i = 0, length = animList.Count; i < length; i++)
         {
-            if (array[i] != null)
+            if (animList[i] != null)
             {
-                array[i].CloseErrorAnimation(i * 0.08f);
+                animList[i].CloseErrorAnimation(i * 0.08f);
             }
         }
     }
@@ -455,19 +455,19 @@ public class PlayMapController : MonoBehaviour
     /// </summary>
     private List<CardCellController> GetAnimList()
     {
-        List<CardCellController> array = new List<CardCellController>();
+        List<CardCellController> animList = new List<CardCellController>();
 
         var iter = nowLevelCardControllerLibrary.GetEnumerator();
         while (iter.MoveNext())
         {
             if (iter.Current.Value != null)
             {
-                array.Add(iter.Current.Value);
+                animList.Add(iter.Current.Value);
             }
         }
 
         //排序
-        array.Sort(delegate (CardCellController value0, CardCellController value1)
+        animList.Sort(delegate (CardCellController value0, CardCellController value1)
         {
             // The comparer puts a card first when its x is smaller or its y is larger. It never
             // returns 0, and it is not a consistent order for every layout.
@@ -481,7 +481,7 @@ public class PlayMapController : MonoBehaviour
                 return 1;
             }
         });
-        return array;
+        return animList;
     }
 
     /// <summary>
@@ -497,7 +497,7 @@ public class PlayMapController : MonoBehaviour
 
     public void OnClickCard(WordCellData tempData)
     {
-        // Only current-level cards in the Normal state report taps.
+        // Only current-level cards in the WordPlayFull state report taps.
         if (tempData != null && tempData.State == CellStateType.WordPlaying && tempData.PlayState == CellPlayStateType.WordPlayFull)
         {
             if (clickCallback != null && clickCallback.Target != null)

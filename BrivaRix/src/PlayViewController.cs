@@ -25,8 +25,8 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     private PlayController tempGamePlayController;
 
     /// <summary>
-    /// Null until RegistPlayUI runs, so calls made before the play UI registers check it before
-    /// use.
+    /// Null until RegistPlayUI runs; most calls made before the play UI registers check it before
+    /// use (RefreshUI() does not).
     /// </summary>
     private GameUI windowCtrl;
 
@@ -102,11 +102,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     }
     public bool CanShowFreeCoin()
     {
-        bool canShow = false;
-
-        canShow = tempGamePlayController.GetRVState();
-
-        return canShow;
+        return tempGamePlayController.GetRVState();
     }
     public void CloseFreeCoin()
     {
@@ -153,7 +149,7 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     }
     public GameMainUIData GetUIData()
     {
-        GameMainUIData tempData = new GameMainUIData()
+        return new GameMainUIData()
         {
             //关卡数量
             LevelId = tempGamePlayController.CurrentLevelId,
@@ -177,7 +173,6 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
             TopSafeArea = (int)Screen.safeArea.yMin,
             BgResourcesId = tempGamePlayController.GetBgResourcesId()
         };
-        return tempData;
     }
     internal void RequestSystemTip(string targetName)
     {
@@ -574,16 +569,14 @@ public class PlayViewController : MonoSingleton<PlayViewController>, IPlayViewCo
     #region 引导所需代码
     public List<GuideCellController> GetMoveLayerCard()
     {
-        List<GuideCellController> returnCardList = new List<GuideCellController>();
-        return returnCardList;
+        return new List<GuideCellController>();
     }
     /// <summary>
     /// Returns a new empty list whatever ids are passed.
     /// </summary>
     public List<GuideCellController> GetMoveLayerCard(List<int> idList)
     {
-        List<GuideCellController> returnCardList = new List<GuideCellController>();
-        return returnCardList;
+        return new List<GuideCellController>();
     }
     #endregion
 

@@ -39,18 +39,18 @@ public class PlayViewEffectController : Singleton<PlayViewEffectController>
             // The layer is written to the pooled source prefab before an instance is taken, so the
             // new instance picks up that layer.
             SetLayer(name, baseLayer);
-            GameObject obj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
+            GameObject effect = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
 
-            if (obj != null)
+            if (effect != null)
             {
-                obj.name = name;
-                obj.transform.SetParent(parent);
+                effect.name = name;
+                effect.transform.SetParent(parent);
                 // Placed as the first sibling, so in a UI hierarchy it draws behind the parent's
                 // other children.
-                obj.transform.SetAsFirstSibling();
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
-                return obj.transform;
+                effect.transform.SetAsFirstSibling();
+                effect.transform.localPosition = Vector3.zero;
+                effect.transform.localScale = Vector3.one;
+                return effect.transform;
             }
         }
         return null;
@@ -71,25 +71,25 @@ public class PlayViewEffectController : Singleton<PlayViewEffectController>
         {
             SetParticleRenderLayer(name);
 
-            GameObject obj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
+            GameObject effect = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
 
-            if (obj != null)
+            if (effect != null)
             {
-                obj.transform.SetParent(parent);
-                obj.transform.SetAsFirstSibling();
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
+                effect.transform.SetParent(parent);
+                effect.transform.SetAsFirstSibling();
+                effect.transform.localPosition = Vector3.zero;
+                effect.transform.localScale = Vector3.one;
                 // After closeTime seconds the instance goes back to the pool and then the callback
                 // runs; the returned transform must not be used after that.
                 TimeUpdateMgr.Instance.AddWaitSecondToPlay(closeTime, () =>
                 {
-                    GameObjectPoolManager.Recycle(obj);
+                    GameObjectPoolManager.Recycle(effect);
                     if (callBack != null)
                     {
                         callBack();
                     }
                 });
-                return obj.transform;
+                return effect.transform;
             }
         }
         return null;
@@ -105,16 +105,16 @@ public class PlayViewEffectController : Singleton<PlayViewEffectController>
         if (ResourceManager.EffectPool(name) != null)
         {
             SetParticleRenderLayer(name);
-            GameObject obj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
+            GameObject effect = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
 
-            if (obj != null)
+            if (effect != null)
             {
-                obj.name = name;
-                obj.transform.SetParent(parent);
-                obj.transform.SetAsFirstSibling();
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
-                return obj.transform;
+                effect.name = name;
+                effect.transform.SetParent(parent);
+                effect.transform.SetAsFirstSibling();
+                effect.transform.localPosition = Vector3.zero;
+                effect.transform.localScale = Vector3.one;
+                return effect.transform;
             }
         }
         return null;
@@ -131,16 +131,16 @@ public class PlayViewEffectController : Singleton<PlayViewEffectController>
         if (parent.Find(name) == null && ResourceManager.EffectPool(name) != null)
         {
             SetLayer(name, baseLayer);
-            GameObject obj = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
+            GameObject effect = GameObjectPoolManager.GetObj(ResourceManager.EffectPool(name));
 
-            if (obj != null)
+            if (effect != null)
             {
-                obj.name = name;
-                obj.transform.SetParent(parent);
-                obj.transform.SetAsFirstSibling();
-                obj.transform.localPosition = Vector3.zero;
-                obj.transform.localScale = Vector3.one;
-                return obj.transform;
+                effect.name = name;
+                effect.transform.SetParent(parent);
+                effect.transform.SetAsFirstSibling();
+                effect.transform.localPosition = Vector3.zero;
+                effect.transform.localScale = Vector3.one;
+                return effect.transform;
             }
         }
         return null;
@@ -237,8 +237,8 @@ public class PlayViewEffectController : Singleton<PlayViewEffectController>
     {
         if (ResourceManager.EffectPool(name) != null)
         {
-            GameObject obj = ResourceManager.EffectPool(name);
-            ParticleLayerSet tempLayer = obj.GetComponent<ParticleLayerSet>();
+            GameObject prefab = ResourceManager.EffectPool(name);
+            ParticleLayerSet tempLayer = prefab.GetComponent<ParticleLayerSet>();
             if (tempLayer != null)
             {
                 // TargetLayer is set before SetTargetLowLayer is called, so that call works with

@@ -36,35 +36,32 @@ public class PlayViewManager
     /// </summary>
     public static WindowData GetGameUIWindowData(GameMainUIData uiData)
     {
-        WindowData tempData = new WindowData()
+        return new WindowData()
         {
             Path = GameUIWindowData.Path,
             UIType = GameUIWindowData.UIType,
             UIData = uiData
         };
-        return tempData;
     }
     public static WindowData GetGuideUIWindowData()
     {
-        WindowData tempData = new WindowData()
+        return new WindowData()
         {
             Path = GuideUIWindowData.Path,
             UIType = GuideUIWindowData.UIType,
         };
-        return tempData;
     }
     /// <summary>
     /// Opens as a PopUp, unlike the Normal play and guide windows.
     /// </summary>
     public static WindowData GetLevelCompleteUIWindowData(LevelCompleteUIData uiData)
     {
-        WindowData tempData = new WindowData()
+        return new WindowData()
         {
             Path = LevelCompleteUIWindowData.Path,
             UIType = LevelCompleteUIWindowData.UIType,
             UIData = uiData
         };
-        return tempData;
     }
     #endregion
 }

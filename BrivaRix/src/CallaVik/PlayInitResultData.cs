@@ -6,7 +6,8 @@ namespace CallaVik {
 	namespace Data {
 		/// <summary>
 		/// Result of setting up a level. The chapter bounds default to -1, which marks a bound that
-		/// was not set; RewardLevelPos and RewardLevelIdArray are parallel per-reward lists.
+		/// was not set; RewardLevelIdArray holds the reward level ids and RewardLevelPos every cell
+		/// position of those levels.
 		/// </summary>
 		public class PlayInitResultData {
 			public int				LevelId						= 1;
@@ -23,7 +24,7 @@ namespace CallaVik {
 			public List<Vector2Int> RewardLevelPos				= new List<Vector2Int>();	// 奖励位置
 			public List<int>		RewardLevelIdArray			= new List<int>();
 			/// <summary>
-			/// NowLevelPos and LastLevelPos are the climb heights that feed the height gauge's
+			/// LastLevelPos and NowLevelPos are the climb heights that feed the height gauge's
 			/// current and target values.
 			/// </summary>
 			public int				NowLevelPos					= 0;
@@ -79,7 +80,7 @@ namespace CallaVik {
 			public int				Combo						= 0;
 
 			/// <summary>
-			/// Indices of the keyboard key and card a hint moved; -1 means that side was not
+			/// Ids of the keyboard key and card a hint moved; -1 means that side was not
 			/// touched.
 			/// </summary>
 			public int				rebackKeyboard				= -1;
