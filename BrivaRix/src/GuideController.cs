@@ -51,7 +51,7 @@ public class GuideController : Singleton<GuideController>
         LoadConfig();
         // Must run after LoadConfig: the cell-state table is built from the loaded guide lists,
         // and RegisterInGuideArray only keeps cells that already have a key in it.
-        GetAllGuideItemState();
+        RebuildAllGuideCellState();
         ShowGuideWindow();
     }
 
@@ -90,7 +90,7 @@ public class GuideController : Singleton<GuideController>
 
                 // Only level guides (EventType 0) widen the min/max level range that is later used
                 // to fire the tutorial start and complete analytics.
-                if (configData.EventType == 0)
+                if (configData.EventType == (int)GuideEventType.LevelEvent)
                 {
                     if (minGuideLevel > data.TargetLevelId)
                         minGuideLevel = data.TargetLevelId;
@@ -117,22 +117,22 @@ public class GuideController : Singleton<GuideController>
                 // The cell lists are '#'-separated integers; "3##7" yields [3, 7] because empty
                 // pieces are skipped. Split never returns an empty array, so the length test
                 // always passes.
-                string[] numArr = configData.MoveLayerCellId.Split('#');
-                if (numArr.Length > 0)
+                string[] moveLayerCellIdParts = configData.MoveLayerCellId.Split('#');
+                if (moveLayerCellIdParts.Length > 0)
                 {
                     data.MoveLayerCellId.Clear();
-                    for (int i = 0, iMax = numArr.Length; i < iMax; i++)
-                        if (!string.IsNullOrEmpty(numArr[i]))
-                            data.MoveLayerCellId.Add(Convert.ToInt32(numArr[i]));
+                    for (int i = 0, iMax = moveLayerCellIdParts.Length; i < iMax; i++)
+                        if (!string.IsNullOrEmpty(moveLayerCellIdParts[i]))
+                            data.MoveLayerCellId.Add(Convert.ToInt32(moveLayerCellIdParts[i]));
                 }
 
-                string[] number2Arr = configData.MoveLayerShowCellId.Split('#');
-                if (number2Arr.Length > 0)
+                string[] moveLayerShowCellIdParts = configData.MoveLayerShowCellId.Split('#');
+                if (moveLayerShowCellIdParts.Length > 0)
                 {
                     data.MoveLayerShowCellId.Clear();
-                    for (int i = 0, iMax = number2Arr.Length; i < iMax; i++)
-                        if (!string.IsNullOrEmpty(number2Arr[i]))
-                            data.MoveLayerShowCellId.Add(Convert.ToInt32(number2Arr[i]));
+                    for (int i = 0, iMax = moveLayerShowCellIdParts.Length; i < iMax; i++)
+                        if (!string.IsNullOrEmpty(moveLayerShowCellIdParts[i]))
+                            data.MoveLayerShowCellId.Add(Convert.ToInt32(moveLayerShowCellIdParts[i]));
                 }
 
 
@@ -141,14 +141,14 @@ public class GuideController : Singleton<GuideController>
                 // dropped.
                 switch (configData.EventType)
                 {
-                    case 0:
+                    case (int)GuideEventType.LevelEvent:
                         if (levelGuideInfo.ContainsKey(configData.TargetLevelId))
                             levelGuideInfo[configData.TargetLevelId].Add(data);
                         else
                             levelGuideInfo.Add(configData.TargetLevelId, new List<GameGuideInfo> {data});
                         break;
-                    case 1:
-                    case 2:
+                    case (int)GuideEventType.ErrorWordEvent:
+                    case (int)GuideEventType.ExtraEvent:
                         var tempEventType = (GuideEventType) configData.EventType;
 
                         if (eventGuideInfo.ContainsKey(tempEventType))
@@ -165,10 +165,10 @@ public class GuideController : Singleton<GuideController>
 
     /// <summary>
     /// Replaces every step after the first one of level NeedChangeConfigLevelId with one step per
-    /// entry in arr, all cloned from the second configured step. That level must have at least two
-    /// steps, or indexing [1] throws.
+    /// entry in keyboardIds, all cloned from the second configured step. That level must have at
+    /// least two steps, or indexing [1] throws.
     /// </summary>
-    public void ChangeConfig(List<int> arr)
+    public void ChangeConfig(List<int> keyboardIds)
     {
         if (levelGuideInfo.ContainsKey(NeedChangeConfigLevelId))
         {
@@ -180,7 +180,7 @@ public class GuideController : Singleton<GuideController>
 
             var itemInfo = tempInfo[1];
 
-            for (int i = 0, max = arr.Count; i < max; i++)
+            for (int i = 0, max = keyboardIds.Count; i < max; i++)
             {
                 var data = new GameGuideInfo();
                 // IDs are renumbered from 1, so they can clash with the first step's configured
@@ -205,11 +205,11 @@ public class GuideController : Singleton<GuideController>
                 data.TalkInfoValue = null;
 
                 // Each new step highlights its own cell plus fixed ids 100, 200, ... one per
-                // entry; for arr = [5, 9] that is [5, 100, 200] and [9, 100, 200].
-                data.MoveLayerCellId = new List<int>() {arr[i]};
+                // entry; for keyboardIds = [5, 9] that is [5, 100, 200] and [9, 100, 200].
+                data.MoveLayerCellId = new List<int>() {keyboardIds[i]};
                 for (int j = 0; j < max; j++)
                     data.MoveLayerCellId.Add(100 + j * 100);
-                data.HandTargetCellId = arr[i];
+                data.HandTargetCellId = keyboardIds[i];
 
                 tempList.Add(data);
             }
@@ -218,7 +218,7 @@ public class GuideController : Singleton<GuideController>
 
             // The cell-state table is rebuilt so cells of the new steps count as unfinished and
             // can register.
-            GetAllGuideItemState();
+            RebuildAllGuideCellState();
         }
     }
 
@@ -233,11 +233,11 @@ public class GuideController : Singleton<GuideController>
     public void ShowGuideWindow()
     {
         GameObject uiRoot = GameObjectPoolManager.GetObj("UIPrefabs/GuideUI/GuideLayer");
-        RectTransform movePiece = uiRoot.transform as RectTransform;
-        movePiece.SetParent(GameObject.Find("Guide").transform);
-        movePiece.transform.localPosition = Vector3.zero;
-        movePiece.transform.localScale = Vector3.one;
-        movePiece.sizeDelta = (movePiece.parent as RectTransform).sizeDelta;
+        RectTransform guideLayerRect = uiRoot.transform as RectTransform;
+        guideLayerRect.SetParent(GameObject.Find("Guide").transform);
+        guideLayerRect.transform.localPosition = Vector3.zero;
+        guideLayerRect.transform.localScale = Vector3.one;
+        guideLayerRect.sizeDelta = (guideLayerRect.parent as RectTransform).sizeDelta;
     }
 
     /// <summary>
@@ -316,19 +316,19 @@ public class GuideController : Singleton<GuideController>
                 int i = 0, iMax = nowShowGuide.MoveLayerCellId.Count;
                 while (i < iMax)
                 {
-                    var playId = nowShowGuide.MoveLayerCellId[i];
+                    var cellId = nowShowGuide.MoveLayerCellId[i];
                     // An id of -1 is a placeholder and needs no cell.
-                    if (playId != -1)
+                    if (cellId != -1)
                     {
                         // This waits until the cell with this id has registered. A cell that never
                         // registers, or one removed as finished, stalls the guide here.
-                        while (!allGuideItem.ContainsKey(playId))
+                        while (!allGuideItem.ContainsKey(cellId))
                         {
                             yield return Yielders.GetWaitForSeconds(0.2f);
                         }
 
-                        if (allGuideItem[playId] != null)
-                            tempGuideCellItem.Add(allGuideItem[playId]);
+                        if (allGuideItem[cellId] != null)
+                            tempGuideCellItem.Add(allGuideItem[cellId]);
                     }
 
                     i++;
@@ -368,7 +368,7 @@ public class GuideController : Singleton<GuideController>
     private GameGuideInfo SetGuideInfoPanelText(GameGuideInfo guideInfo,
         List<GuideCellController> tempGuideCellItem)
     {
-        var number = GetStringValueNumber(guideInfo.TalkInfo);
+        GetStringValueNumber(guideInfo.TalkInfo);
 
         return guideInfo;
     }
@@ -606,10 +606,7 @@ public class GuideController : Singleton<GuideController>
             }
 
 
-        var result = JsonConvert.SerializeObject(saveDataInfo, tempJsonSerializerSettings);
-
-
-        return result;
+        return JsonConvert.SerializeObject(saveDataInfo, tempJsonSerializerSettings);
     }
 
     /// <summary>
@@ -727,7 +724,7 @@ public class GuideController : Singleton<GuideController>
     private void RemoveUsedGuideItem()
     {
         // A cell is dropped from tracking only once every step that uses it is finished.
-        GetAllGuideItemState();
+        RebuildAllGuideCellState();
 
         using (var ie = allGuideCellState.GetEnumerator())
             while (ie.MoveNext())
@@ -742,7 +739,7 @@ public class GuideController : Singleton<GuideController>
             }
     }
 
-    private void GetAllGuideItemState()
+    private void RebuildAllGuideCellState()
     {
         // Rebuilds the table from scratch. A cell shared by several steps stays false (unfinished)
         // if any of those steps is unfinished, no matter which step is seen first.

@@ -82,12 +82,12 @@ public class GuideUIController : UIWindowBase
     }
 
     // 初始化
-    public override void UIInit(IUIData playUIData)
+    public override void UIInit(IUIData data)
     {
     }
 
     // 刷新
-    public override void UIDataChanged(IUIData playUIData)
+    public override void UIDataChanged(IUIData data)
     {
 
     }
@@ -252,10 +252,10 @@ public class GuideUIController : UIWindowBase
 
     void ScaleLayer(float tempScale)
     {
-        Vector3 scaleword = new Vector3(tempScale, tempScale, 1f);
-        GameLayer.localScale = scaleword;
-        HandLayer.localScale = scaleword;
-        ShowNotTouchLayer.localScale = scaleword;
+        Vector3 layerScale = new Vector3(tempScale, tempScale, 1f);
+        GameLayer.localScale = layerScale;
+        HandLayer.localScale = layerScale;
+        ShowNotTouchLayer.localScale = layerScale;
 
         SetLayoutForAd();
     }
