@@ -52,9 +52,9 @@ public class TurntableItem : MonoBehaviour
                 {
                     // For Gold, the shown amount comes from the second '_' part of the product's
                     // var_name, not from AwardCount. The name must hold at least one '_'.
-                    string[] channels = resource.var_name.Split('_');
+                    string[] nameParts = resource.var_name.Split('_');
                     costPriceText.text = resource.localized_price;
-                    value = channels[1];
+                    value = nameParts[1];
                 }
                 break;
             case TurntableAwardType.Item:

@@ -92,8 +92,9 @@ public class TurntableMiniUI : MonoBehaviour
 
     #region 公共方法
     /// <summary>
-    /// A tap only counts when the caller allows touch and the show animation has started. Both
-    /// flags are false after CleanAllTimer or a hide.
+    /// A tap only counts when the caller allows touch and the show animation has started. Either
+    /// flag being false blocks the tap: CleanAllTimer clears isCanTouch, a hide clears
+    /// isAnimationCanTouch.
     /// </summary>
     public bool IsCantouch()                                                            //是否可以点击
     {
@@ -295,7 +296,7 @@ public class TurntableMiniUI : MonoBehaviour
         showAnimationTime = turntableMiniUIData.ShowAnimationTime >= 0 ? turntableMiniUIData.ShowAnimationTime : defaultShowAnimationTime;                      //显示动画时间
         showAnimationTimer = showAnimationTime;                                                                                                                 //显示动画计时器
         showAnimationCurve = turntableMiniUIData.ShowAnimationCurve != null ? turntableMiniUIData.ShowAnimationCurve : defaultShowAnimationCurve;              //显示动画曲线
-        showTurnSpeed = Mathf.Abs(turntableMiniUIData.TurnSpeed) < 290000f ? turntableMiniUIData.TurnSpeed : defaultTurnSpeed;                               //显示转动速度
+        showTurnSpeed = Mathf.Abs(turntableMiniUIData.TurnSpeed) < TurntableMiniUIData.InvalidTurnSpeed ? turntableMiniUIData.TurnSpeed : defaultTurnSpeed;  //显示转动速度
         //初始化动画参数-------------------
         turntableBG.rotation = Quaternion.identity;//初始化角度
         curAnimation = UpdateShowAnimation;
@@ -380,7 +381,7 @@ public class TurntableMiniUI : MonoBehaviour
         turnAnimationCurve = turntableMiniUIData.TurnSpeedAniamtionCurve != null ? turntableMiniUIData.TurnSpeedAniamtionCurve : defaultTurnAnimationCurve;                                 //加速动画曲线
         turnAnimationTime = turntableMiniUIData.TurnAniamtionTime >= 0 ? turntableMiniUIData.TurnAniamtionTime : defaultTurnAnimationTime;                                               //加速动画时间
         turnAnimationTimer = turnAnimationTime;                                                                                                                                          //加速动画计时器
-        turnSpeed = Mathf.Abs(turntableMiniUIData.TurnSpeed) < 290000f ? turntableMiniUIData.TurnSpeed : defaultTurnSpeed;                                                         //转速
+        turnSpeed = Mathf.Abs(turntableMiniUIData.TurnSpeed) < TurntableMiniUIData.InvalidTurnSpeed ? turntableMiniUIData.TurnSpeed : defaultTurnSpeed;                            //转速
         turnAnimationSpeedCutTime = turntableMiniUIData.TurnSpeedCutAniamtionTime >= 0 ? turntableMiniUIData.TurnSpeedCutAniamtionTime : defaultTurnSpeedCutAnimationTime;              //转速改变动画时间
         turnAnimationSpeedCutTimer = turnAnimationSpeedCutTime;                                                                                                                          //转速改变动画计时器
     }

@@ -11,8 +11,8 @@ using Facebook.MiniJSON;
 using DG.Tweening;
 
 /// <summary>
-/// Full wheel. It spins at a fixed speed until stopped, picks a weighted prize from the three
-/// slices after the current one, eases to that slice, then shows the prize and opens the free-coins
+/// Full wheel. It spins at a fixed speed until stopped, picks a weighted prize from the current
+/// slice and the ones after it, eases to that slice, then shows the prize and opens the free-coins
 /// screen.
 /// </summary>
 public class TurntableUI : UIWindowBase
@@ -176,7 +176,7 @@ public class TurntableUI : UIWindowBase
 
     private void Update()
     {
-        // The Target check skips a delegate whose target object has been destroyed.
+        // The Target check skips only a delegate with no target object (a static method).
         if (curAction != null && curAction.Target != null)
         {
             curAction();
@@ -207,12 +207,12 @@ public class TurntableUI : UIWindowBase
     private void SpeedCut()
     {
         // The previous z is kept so the end can be found when a frame no longer moves the wheel.
-        Vector3 position = turnPoint.localRotation.eulerAngles;
+        Vector3 previousAngles = turnPoint.localRotation.eulerAngles;
         // TURNTABLE_SPEED is negative, so each frame moves the angle downward, clamped at the
         // target.
         turnPoint.localRotation = Quaternion.Euler(Lerp(turnPoint.localRotation.eulerAngles,
             new Vector3(0, 0, targetRoatationZ), TURNTABLE_SPEED * Time.deltaTime));
-        if (Math.Abs(turnPoint.localRotation.eulerAngles.z - position.z) < 0.01f)
+        if (Math.Abs(turnPoint.localRotation.eulerAngles.z - previousAngles.z) < 0.01f)
         {
             GameViewController.Instance.AddShowTurntableCount();
             curAction = null;
@@ -279,17 +279,17 @@ public class TurntableUI : UIWindowBase
                 System.Random random = new System.Random();
                 // Weighted pick. Example: weights 1, 2, 1 with a roll of 2 fall into the second
                 // slice, because 2 minus 1 gives 1, which is less than 2.
-                int index = random.Next(0, sumWeigth);
+                int roll = random.Next(0, sumWeigth);
                 targetIndex = itemCurIndex >= TurntableItemDataList.Count ? 0 : itemCurIndex;
                 for (int i = 0; i < targets.Count; i++)
                 {
-                    if (index >= 0 && index < TurntableItemDataList[targets[i]].Weight)             //如果随机数在权重范围内
+                    if (roll >= 0 && roll < TurntableItemDataList[targets[i]].Weight)             //如果随机数在权重范围内
                     {
                         break;
                     }
                     else
                     {
-                        index -= TurntableItemDataList[targets[i]].Weight;
+                        roll -= TurntableItemDataList[targets[i]].Weight;
                         targetIndex = targetIndex + 1 >= TurntableItemDataList.Count ? 0 : targetIndex + 1;
                     }
                 }
@@ -389,9 +389,9 @@ public class TurntableUI : UIWindowBase
                 var resource = GameViewController.Instance.GetIAPInfo(data.ExtraInfo);
                 if (resource != null)
                 {
-                    var channels = resource.var_name.Split('_');
+                    var nameParts = resource.var_name.Split('_');
                     costPriceText.text = resource.localized_price;
-                    value = channels[1];
+                    value = nameParts[1];
                 }
                 break;
             case TurntableAwardType.Item:
@@ -417,7 +417,7 @@ public class TurntableUI : UIWindowBase
     }
 
     /// <summary>
-    /// If the game has been completed during the delays, the window stays open and the free-coins
+    /// If the level-complete window is open by then, the window stays open and the free-coins
     /// screen is not shown.
     /// </summary>
     private void ShowRewardTip()
