@@ -283,9 +283,9 @@ public class FileController : Singleton<FileController> {
         {
             System.Net.HttpWebRequest request = System.Net.WebRequest.Create(url) as System.Net.HttpWebRequest;
             request.Method = "HEAD";
-            using System.Net.HttpWebResponse real = request.GetResponse() as System.Net.HttpWebResponse;
-            Debug.Log("ContentLength--->" + url + "   " + real.ContentLength);
-            return real.ContentLength;
+            using System.Net.HttpWebResponse response = request.GetResponse() as System.Net.HttpWebResponse;
+            Debug.Log("ContentLength--->" + url + "   " + response.ContentLength);
+            return response.ContentLength;
         }
         catch (Exception ec)
         {

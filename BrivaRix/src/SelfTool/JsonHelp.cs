@@ -14,8 +14,8 @@ namespace SelfTool {
 			JsonSerializer serializer = new JsonSerializer();
 			TextReader tr = new StringReader(str);
 			JsonTextReader jtr = new JsonTextReader(tr);
-			object obj = serializer.Deserialize(jtr);
-			if(obj != null)
+			object parsed = serializer.Deserialize(jtr);
+			if(parsed != null)
 			{
 				StringWriter textWriter = new StringWriter();
 				// Re-serializes the parsed object with four-space indentation.
@@ -25,7 +25,7 @@ namespace SelfTool {
 					Indentation = 4,
 					IndentChar = ' '
 				};
-				serializer.Serialize(jsonWriter, obj);
+				serializer.Serialize(jsonWriter, parsed);
 				return textWriter.ToString();
 			}
 			else

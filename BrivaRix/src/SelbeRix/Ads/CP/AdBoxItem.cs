@@ -16,8 +16,8 @@ namespace SelbeRix.Ads.CP {
 		
 		private bool isInstanced;
 		private int iconIndex;
-		private float timeFlag;
-		private float waitFlag;
+		private float frameTimer;
+		private float loopWaitTime;
 		private float intervalTime = 0.05f;
 		Vector2 UVSize = new Vector2(0.125f,0.125f);
 		/// <summary>
@@ -87,10 +87,10 @@ namespace SelbeRix.Ads.CP {
 		{
 			if (isInstanced)
 			{
-				timeFlag += Time.deltaTime;
+				frameTimer += Time.deltaTime;
 				// Advances one cell per tick of at least 0.05s, about 20 frames per second; time
 				// beyond the threshold is dropped, not carried over.
-				if (timeFlag >= intervalTime)
+				if (frameTimer >= intervalTime)
 				{
 					if (iconIndex < UVPostionArray.Length-1)
 					{
@@ -100,24 +100,23 @@ namespace SelbeRix.Ads.CP {
 					{
 						// After the last cell it holds about one second (more than 20 ticks of
 						// 0.05) before restarting at cell 0.
-						waitFlag += intervalTime;
-						if (waitFlag>1f)
+						loopWaitTime += intervalTime;
+						if (loopWaitTime>1f)
 						{
 							iconIndex = 0;
-							waitFlag = 0;
+							loopWaitTime = 0;
 						}
 					}
 					
 					iconImg.uvRect = new Rect(UVPostionArray[iconIndex], UVSize);
-					timeFlag = 0;
+					frameTimer = 0;
 				}
 			}
 		}
 
-		private Sprite CreateSprit(Texture2D borderImg)
+		private Sprite CreateSprit(Texture2D borderTexture)
 		{
-			Sprite sprite = Sprite.Create(borderImg, new Rect(0, 0, borderImg.width, borderImg.height),new Vector2(0.5f,0.5f));
-			return sprite;
+			return Sprite.Create(borderTexture, new Rect(0, 0, borderTexture.width, borderTexture.height),new Vector2(0.5f,0.5f));
 		}
 	}
 }

@@ -208,14 +208,14 @@ namespace SelbeRix.Ads.CP {
 			if (bottomUI == null)
 			{
 				GameObject aDScrollView = AdResoucesManager.LoadResource(CPUtil.GetHiCPPrefabPath("AdScrollViewUI"));
-				GameObject obj = Instantiate(aDScrollView);
-				obj.transform.parent = transform;
-				obj.transform.localScale = Vector3.one;
-				RectTransform rect = obj.GetComponent<RectTransform>();
+				GameObject scrollViewObj = Instantiate(aDScrollView);
+				scrollViewObj.transform.parent = transform;
+				scrollViewObj.transform.localScale = Vector3.one;
+				RectTransform rect = scrollViewObj.GetComponent<RectTransform>();
 				rect.anchoredPosition3D = new Vector3(0, Screen.safeArea.yMin, 0);
 				rect.offsetMax = new Vector2(0, 200);
 				rect.offsetMin = new Vector2(0, 0);
-				bottomUI = obj.GetComponent<AdScrollView>();
+				bottomUI = scrollViewObj.GetComponent<AdScrollView>();
 			}
 
 			Texture bg = null;

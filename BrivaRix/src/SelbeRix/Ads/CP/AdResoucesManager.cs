@@ -51,8 +51,7 @@ namespace SelbeRix.Ads.CP {
 
 		public static GameObject LoadResource(string path)
 		{
-			GameObject player = Resources.Load(path) as GameObject;
-			return player;
+			return Resources.Load(path) as GameObject;
 		}
 	}
 }

@@ -88,14 +88,14 @@ namespace SelbeRix.Ads.CP
 				else
 				{
 					GameObject boxItemPrefab = AdResoucesManager.LoadResource(CPUtil.GetHiCPPrefabPath("AdBoxItemUI"));
-					GameObject unit = GameObject.Instantiate(boxItemPrefab);
-					if (unit != null)
+					GameObject boxItem = GameObject.Instantiate(boxItemPrefab);
+					if (boxItem != null)
 					{
-						unit.transform.parent = content;
+						boxItem.transform.parent = content;
 						// 0.74 scale is applied only to newly created tiles; reused ones keep
 						// whatever scale they had.
-						unit.transform.localScale = new Vector3(0.74f, 0.74f, 0.74f);
-						unit.transform.localPosition = Vector3.zero;
+						boxItem.transform.localScale = new Vector3(0.74f, 0.74f, 0.74f);
+						boxItem.transform.localPosition = Vector3.zero;
 
 						Texture border = borderTexture;
 						Texture icon = null;
@@ -105,7 +105,7 @@ namespace SelbeRix.Ads.CP
 
 						if (border != null && icon != null)
 						{
-							AdBoxItem item = unit.GetComponent<AdBoxItem>();
+							AdBoxItem item = boxItem.GetComponent<AdBoxItem>();
 							item.Init(border, icon, adUnits[i], OnBtnClickAction);
 						}
 					}
@@ -115,7 +115,7 @@ namespace SelbeRix.Ads.CP
 
 		private void OnBtnClickAction(AdUnit adunit)
 		{
-			// false marks a switch made from inside the open player rather than a fresh open.
+			// PlayAd does not read its second argument; CPService's box items pass false as well.
 			AdPlayerController.Instance.PlayAd(adunit, false);
 		}
 	}

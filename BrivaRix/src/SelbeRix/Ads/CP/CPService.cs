@@ -38,12 +38,12 @@ namespace SelbeRix.Ads.CP
 
         public void UpdateCP(int levelId)
         {
-            List<AdUnitHandler> list = GetCPUnit(hiCP, levelId);
-            if (list != null && list.Count > 0)
+            List<AdUnitHandler> readyHandlerList = GetCPUnit(hiCP, levelId);
+            if (readyHandlerList != null && readyHandlerList.Count > 0)
             {
                 readyList = new List<AdUnit>();
-                Debug.Log("readyAdUnitList=============" + list.Count);
-                list.ForEach(t =>
+                Debug.Log("readyAdUnitList=============" + readyHandlerList.Count);
+                readyHandlerList.ForEach(t =>
                 {
                     readyList.Add(t.AdUnit);
                 });
@@ -57,7 +57,7 @@ namespace SelbeRix.Ads.CP
 
         public List<GameObject> GetAdBoxItems(int count = 0)
         {
-            List<GameObject> list = new List<GameObject>();
+            List<GameObject> boxItems = new List<GameObject>();
             if (count == 0)
             {
                 count = readyList.Count;
@@ -67,10 +67,10 @@ namespace SelbeRix.Ads.CP
                 for (int i = 0; i < count && i < readyList.Count; i++)
                 {
                     GameObject item = GetAdBoxNoBorder(readyList[i]);
-                    list.Add(item);
+                    boxItems.Add(item);
                 }
             }
-            return list;
+            return boxItems;
         }
 
         private void RequestHiCP(string json)
@@ -154,7 +154,7 @@ namespace SelbeRix.Ads.CP
         {
             GameObject uiRoot = GameObject.Find("RootUI/UI/UIRoot");
             GameObject res = AdResoucesManager.LoadResource(CPUtil.GetHiCPPrefabPath("AdPlayerController"));
-            GameObject adUi = Instantiate(res) as GameObject;
+            GameObject adUi = Instantiate(res);
             adUi.transform.parent = uiRoot.transform;
             adUi.transform.localPosition = Vector3.zero;
             adUi.transform.localScale = Vector3.one;
