@@ -25,34 +25,34 @@ public class ComponentBindTool : MonoBehaviour {
 	public RawImage GetRawImage(string key)
 	{
 
-		RawImage tempImage = null;
+		RawImage tempRawImage = null;
 		ComponentData tempData = GetMyComponent (key);
 		if (tempData != null && tempData.ComponentType  == ComponentType.RawImage) {
-			tempImage = tempData.RawImage;
+			tempRawImage = tempData.RawImage;
 		}
-		return tempImage;
+		return tempRawImage;
 	}
 
 	public ParticleSystem GetParticleSystem(string key)
 	{
 
-		ParticleSystem tempImage = null;
+		ParticleSystem tempParticleSystem = null;
 		ComponentData tempData = GetMyComponent (key);
 		if (tempData != null && tempData.ComponentType  == ComponentType.ParticleSystem) {
-			tempImage = tempData.ParticleSystem;
+			tempParticleSystem = tempData.ParticleSystem;
 		}
-		return tempImage;
+		return tempParticleSystem;
 	}
 
 	public Text GetText(string key)
 	{
 			
-		Text tempImage = null;
+		Text tempText = null;
 		ComponentData tempData = GetMyComponent (key);
 		if (tempData != null && tempData.ComponentType  == ComponentType.Text) {
-			tempImage = tempData.Text;
+			tempText = tempData.Text;
 		}
-		return tempImage;
+		return tempText;
 	}
 
 	/// <summary>

@@ -26,33 +26,33 @@ public class GameDataController {
     private List<LevelData> ChapterDataList = new List<LevelData>();
 
     private List<LevelData> GetLevelDataList(string path) {
-        List<LevelData> LevelList = new List<LevelData>();
+        List<LevelData> levelDataList = new List<LevelData>();
         // Throws if no TextAsset exists at path; there is no fallback to an empty table.
-        string levelDescribeTitle = Resources.Load<TextAsset>(path).text;
+        string tableText = Resources.Load<TextAsset>(path).text;
         // Splits on '\n' only, so with CRLF line endings the last column keeps a trailing '\r';
         // column 8 is trimmed for that reason.
-        string[] levelInfo = levelDescribeTitle.Split('\n');
+        string[] lines = tableText.Split('\n');
         // Starts at 1 because row 0 is the header row.
-        for (int i = 1; i < levelInfo.Length; i++) {
-            if (!String.IsNullOrEmpty(levelInfo[i].Trim())) {
+        for (int i = 1; i < lines.Length; i++) {
+            if (!String.IsNullOrEmpty(lines[i].Trim())) {
                 // Rows need at least nine comma-separated columns, and no field may contain a
                 // comma; a short row or a non-numeric id throws and stops the whole load.
-                string[] Data = levelInfo[i].Split(',');
-                LevelData LevelInfo = new LevelData {
-                    Degree = (LevelDataDegreeType)int.Parse(Data[0]),
-                    SubjectId = int.Parse(Data[1]),
-                    ParentSubjectId = int.Parse(Data[2]),
-                    Name = Data[3],
-                    Describtion = Data[4],
-                    BgResourcesId = Data[5],
-                    RewardItemList = GetRewardItems(Data[6]),
-                    Color = Data[7],
-                    Tone = int.Parse(String.IsNullOrEmpty(Data[8].Trim()) ? "0" : Data[8].Trim()),
+                string[] columns = lines[i].Split(',');
+                LevelData levelData = new LevelData {
+                    Degree = (LevelDataDegreeType)int.Parse(columns[0]),
+                    SubjectId = int.Parse(columns[1]),
+                    ParentSubjectId = int.Parse(columns[2]),
+                    Name = columns[3],
+                    Describtion = columns[4],
+                    BgResourcesId = columns[5],
+                    RewardItemList = GetRewardItems(columns[6]),
+                    Color = columns[7],
+                    Tone = int.Parse(String.IsNullOrEmpty(columns[8].Trim()) ? "0" : columns[8].Trim()),
                 };
-                LevelList.Add(LevelInfo);
+                levelDataList.Add(levelData);
             }
         }
-        return LevelList;
+        return levelDataList;
     }
 
     /// <summary>
@@ -100,11 +100,11 @@ public class GameDataController {
             ChapterList.Add(chapter);
         }
         for (int i = 0; i < PackDataList.Count; i++) {
-            Pack Pack = new Pack();
-            Pack.PackInfo = PackDataList[i];
+            Pack pack = new Pack();
+            pack.PackInfo = PackDataList[i];
             // Packs share the Chapter objects already in ChapterList rather than copies.
-            Pack.ChapterDataList = GetChapterListByPackId(PackDataList[i].SubjectId, ChapterList);
-            PackList.Add(Pack);
+            pack.ChapterDataList = GetChapterListByPackId(PackDataList[i].SubjectId, ChapterList);
+            PackList.Add(pack);
         }
     }
 

@@ -23,8 +23,7 @@ public class LevelShowController : Singleton<LevelShowController>
         // With TypeNameHandling.Objects, "$type" fields in the asset decide which types are
         // created. A missing asset gives an empty string, which deserializes to null, and Analysis
         // then throws on it.
-        var temp = JsonConvert.DeserializeObject<Dictionary<int, ChapterConfigInfo>>(GetConfigFile("LabChapter"),tempJsonSerializerSettings);
-        Analysis(temp);
+        Analysis(JsonConvert.DeserializeObject<Dictionary<int, ChapterConfigInfo>>(GetConfigFile("LabChapter"),tempJsonSerializerSettings));
     }
 
     private string GetConfigFile(string tempName)
@@ -49,8 +48,8 @@ public class LevelShowController : Singleton<LevelShowController>
                 if (ie.Current.Value != null)
                 {
                     var tempInfo = ie.Current.Key;
-                    // Chapter keys are unique in a deserialized dictionary, so this check only
-                    // guards against the library being cleared without a reload.
+                    // Chapter keys are unique in a deserialized dictionary and ChapterLibrary was
+                    // cleared above, so this check always passes.
                     if (ChapterLibrary.ContainsKey(tempInfo) == false)
                     {
                         var tempBaseInfo = new ChapterBaseInfo();

@@ -33,7 +33,7 @@ public class PackBg : MonoBehaviour
         if (ResourceManager.EffectPool(bgResouseId)!=null && !isLock)
         {
             GameObject EffectPerfabs = ResourceManager.EffectPool(bgResouseId);
-            EffectObj = UnityEngine.Object.Instantiate(EffectPerfabs) as GameObject;
+            EffectObj = UnityEngine.Object.Instantiate(EffectPerfabs);
             EffectObj.transform.parent = this.transform;
             EffectObj.SetActive(false);
             EffectObj.transform.localPosition = Vector3.zero;

@@ -85,7 +85,7 @@ public class SettingsUI : UIWindowBase
     /// Tap count on the hidden button. It is cleared on reaching the threshold and when the window
     /// closes.
     /// </summary>
-    private int backdoorFlag = 0;
+    private int backDoorTapCount = 0;
     #endregion
 
 
@@ -97,13 +97,13 @@ public class SettingsUI : UIWindowBase
 
         BackDoorBtn.onClick.AddListener(() =>
         {
-            backdoorFlag++;
+            backDoorTapCount++;
             // The 30th tap opens the developer menu and restarts the count, so each further 30
             // taps opens another copy.
-            if (backdoorFlag >= 30)
+            if (backDoorTapCount >= 30)
             {
                 ShowBackDoor();
-                backdoorFlag = 0;
+                backDoorTapCount = 0;
             }
         });
 
@@ -269,8 +269,7 @@ public class SettingsUI : UIWindowBase
     {
         // With a real banner, the safe-area inset is used unscaled. With no banner, it is scaled
         // into reference units. For example, an 88-pixel inset on a 2668-pixel screen becomes 44.
-        float screenadaptValue = bannerHeight > 0.01f ? 1 : this.screenAdaptValue;
-        float yOffset = screenadaptValue * Screen.safeArea.yMin;
+        float yOffset = (bannerHeight > 0.01f ? 1 : this.screenAdaptValue) * Screen.safeArea.yMin;
 
         RectTransform rect = this.BannerMovePanel.GetComponent<RectTransform>();
         switch (bannerType)
@@ -296,7 +295,7 @@ public class SettingsUI : UIWindowBase
         // Restore the off-screen start state so the next open slides in again from x = -700.
         ControlPosObj.transform.localPosition = startPostion;
         this.canvasGroup.alpha = 0;
-        this.backdoorFlag = 0;
+        this.backDoorTapCount = 0;
     }
 
     private void SetMusic(bool isOpen)

@@ -46,15 +46,15 @@ public class StartUI : UIWindowBase
     private RectTransform effect;
 
     /// <summary>
-    /// This polls the start data only once every 51 frames rather than every frame, because index
-    /// resets after passing 50.
+    /// This polls the start data only once every 51 frames rather than every frame, because
+    /// pollFrameCount resets after passing 50.
     /// </summary>
     public void Update()
     {
-        index++;
-        if (index > 50)
+        pollFrameCount++;
+        if (pollFrameCount > 50)
         {
-            index = 0;
+            pollFrameCount = 0;
             currentUIData = GameViewController.Instance.GetStartUIData();
             if (currentUIData.IsFBLogin)
             {
@@ -201,7 +201,7 @@ public class StartUI : UIWindowBase
         }
     }
 
-    private int index;
+    private int pollFrameCount;
 
     private IEnumerator AutoEnter()
     {
@@ -281,13 +281,13 @@ public class StartUI : UIWindowBase
     }
 
     /// <summary>
-    /// On return to this window, the gift box and top bar are refreshed. The data fetched here goes
-    /// into a local and does not replace the field.
+    /// On return to this window, the gift box and top bar are refreshed. The data fetched here is
+    /// discarded and does not replace the field.
     /// </summary>
     public override void UIReActive()
     {
         ShowSpecialOfferGift();
-        StartUIData currentUIData = GameViewController.Instance.GetStartUIData();
+        GameViewController.Instance.GetStartUIData();
         topTipsUI.InitUI(TopTipsUI.TopTipUIType.StartUI);
     }
 
@@ -354,7 +354,7 @@ public class StartUI : UIWindowBase
                 Destroy(Gift);
             }
             BuyBoxBg.onClick.RemoveAllListeners();
-            Gift = Instantiate(ResourceManager.EffectPool("StartUI_BuyBox_01")) as GameObject;
+            Gift = Instantiate(ResourceManager.EffectPool("StartUI_BuyBox_01"));
             Gift.GetComponent<ParticleLayerSet>().TargetLayer = MaxSortingOrder;
             Gift.GetComponent<ParticleLayerSet>().SetTargetLowLayer();
             Gift.transform.parent = BuyBoxBg.transform;

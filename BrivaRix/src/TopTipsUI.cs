@@ -330,15 +330,15 @@ public class TopTipsUI : MonoBehaviour
     private IEnumerator PlayAnimation()
     {
         yield return new WaitForSeconds(1.0f);
-        float speed = 0f;
+        float progress = 0f;
         for (int i = 0; i < 10; i++)
         {
-            speed += 0.1f;
+            progress += 0.1f;
             yield return new WaitForSeconds(0.025f);
             // This parses the text shown on screen, so the label must hold a plain integer when
             // this runs.
-            int dd = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde], speed);
-            GoleCountTxt.text = dd.ToString();
+            int shownGold = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde], progress);
+            GoleCountTxt.text = shownGold.ToString();
         }
 
         GoleCountTxt.text = GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde].ToString();
@@ -367,18 +367,18 @@ public class TopTipsUI : MonoBehaviour
                 break;
             }
         }
-        float speed = 0f;
+        float progress = 0f;
         for (int i = 0; i < 10; i++)
         {
-            speed += 0.1f;
+            progress += 0.1f;
             yield return new WaitForSeconds(0.025f);
-            int dd = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde], speed);
-            GoleCountTxt.text = dd.ToString();
+            int shownGold = (int)Mathf.Lerp(int.Parse(GoleCountTxt.text), GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde], progress);
+            GoleCountTxt.text = shownGold.ToString();
         }
 
         GoleCountTxt.text = GameViewController.Instance.GetItemDB()[ItemIDType.HiGolde].ToString();
-        // The callback runs only when it has a target object, so a static method or a lambda that
-        // captures nothing is never called.
+        // The callback runs only when it has a target object, so a static method passed as the
+        // callback is never called.
         if (FinishCallback != null && FinishCallback.Target != null)
         {
             FinishCallback();

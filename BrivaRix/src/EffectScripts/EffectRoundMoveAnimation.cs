@@ -19,14 +19,14 @@ namespace EffectScripts
 
 		public List<float> AllDelayTime = new List<float> ();
 
-		private float lineSpeed = 1f;
+		private float segmentTime = 1f;
 
 		// Use this for initialization
 		void Start () {
 			CloseAll ();
 			// Each segment gets an equal share of the lap. For example, Speed 2 with 4 points
 			// gives 0.5 s per segment, and the last segment returns to the first point.
-			lineSpeed = Speed / PathPoint.Count;
+			segmentTime = Speed / PathPoint.Count;
 		}
 
 		// Update is called once per frame
@@ -91,8 +91,8 @@ namespace EffectScripts
 				float nowTimeNormal = (nowShowTime - AllDelayTime [MoveObj.IndexOf (target)] + Speed) % Speed;	//标准化时间
 
 				for (int i = 0, max = PathPoint.Count; i < max; i++) {
-					if (nowTimeNormal > lineSpeed * i && nowTimeNormal <= lineSpeed * (i + 1)) {
-						Move (target, PathPoint [i], PathPoint [(i + 1) % max], (nowTimeNormal - lineSpeed * i) / lineSpeed);
+					if (nowTimeNormal > segmentTime * i && nowTimeNormal <= segmentTime * (i + 1)) {
+						Move (target, PathPoint [i], PathPoint [(i + 1) % max], (nowTimeNormal - segmentTime * i) / segmentTime);
 						break;
 					}
 				}
